@@ -1,0 +1,8 @@
+namespace Level {
+    /// <summary>
+    /// This class has no members.
+    /// </summary>
+    public class MyClass {
+        
+    }
+}

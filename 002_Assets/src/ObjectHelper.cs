@@ -1,0 +1,21 @@
+using UnityEngine;
+using System;
+
+public class ObjectHelper
+{
+    public ObjectHelper()
+    {
+    }
+
+    /// <summary>
+    /// Destruction is deferred to the main thread through Loom. An object already gone by then is
+    /// skipped.
+    /// </summary>
+    public static void DesotryObject(UnityEngine.Object obj)
+    {
+        Loom.QueueOnMainThread(() =>
+        {
+            if (obj != null) UnityEngine.Object.Destroy(obj);
+        });
+    }
+}

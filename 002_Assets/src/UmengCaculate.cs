@@ -1,0 +1,38 @@
+using UnityEngine;
+
+
+public class UmengCaculate {
+
+  
+	static public void StartLevel(string level ) {
+
+	#if UNITY_ANDROID
+			if (level != string.Empty) {
+			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject jo = jc.GetStatic <AndroidJavaObject>("currentActivity");
+				jo.Call("StartLevel", level);
+			}
+	#endif
+	}
+
+	static public void FinishLevel(string level) {
+	#if UNITY_ANDROID
+			if (level != string.Empty) {
+			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+			jo.Call("FinishLevel", level);
+			}
+	#endif
+	}
+
+	static public void FailLevel(string level) {
+	#if UNITY_ANDROID
+			if (level != string.Empty) {
+			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+			jo.Call("FailLevel", level);
+			}
+	#endif
+	}
+
+}
