@@ -14,6 +14,13 @@ public class LevelSceneHelper
     public static int OldStar;
     public static bool IsCompleteNow = false;
     public static bool IsNewPlay = false;
+    public static int GuideNum1;
+    public static int GuideNum2;
+    /// <summary>
+    /// 0 addition, 1 subtraction.
+    /// </summary>
+    public static int GuideType;
+    public static bool IsKouJue = false;
     /// <summary>
     /// With immediately false this only queues the video, and something must call GoLoading later.
     /// </summary>

@@ -74,6 +74,19 @@ public class Membership {
         });
     }
 
+    /// <summary>
+    /// Account deletion confirmed in the ZhuXiao dialog: the session and the saved log-in end at
+    /// once, as after LoginOut.
+    /// </summary>
+    public void ZhuXiao() {
+        IsLogin = false;
+        CurLoginUser = null;
+        PlayerPrefs.SetInt(UserDefaultKey.UserId, 0);
+        PlayerPrefs.SetString(UserDefaultKey.UserToken, string.Empty);
+        GameManager.DestoryInstance();
+        SceneManager.LoadScene("Login");
+    }
+
     public void SetPlayNewLevelDay() {
         // DayOfYear alone is stored, so the same day number in a later year also counts as today.
         playNewLevelDay = System.DateTime.Now.DayOfYear;

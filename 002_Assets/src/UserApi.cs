@@ -219,4 +219,20 @@ public class UserApi
 			}
 		);
 	}
+
+	/// <summary>
+	/// Real-name certification; succeeds when the server answers data "success".
+	/// </summary>
+	public IEnumerator Certification(int id, string name, string idNo, Action<bool, string> callback)
+	{
+		string url = AppConst.ApiHost + "member/certification.html?id=" + id + "&name=" + name + "&idno=" + idNo;
+		NetworkService service = new NetworkService();
+		yield return service.CallAPI(url, (isOk, text) =>
+			{
+				JsonDataHelper dataHelper = new JsonDataHelper();
+				ApiActionInfo actionInfo = dataHelper.ApiAction(isOk, text);
+				callback(actionInfo.Succeed, actionInfo.ErrMsg);
+			}
+		);
+	}
 }

@@ -40,4 +40,7 @@ public class UserDefaultKey
 
     public static string PaymentType = "UserDefaultKey_PaymentType";
     public static string VipPrice = "UserDefaultKey_VipPrice";
+
+    public static string AgreePrivacy = "UserDefaultKey_AgreePrivacy";
+    public static string AgreeAndroidPrivacy = "UserDefaultKey_AgreeAndroidPrivacy";
 }

@@ -15,6 +15,7 @@ public class UserInfo : IApiModel {
     public string Mobile;
     public int LearningProgress; //学习进度
     public int Medal;    //奖状
+    public int Certification;    // 1 once real-name certified
 
 	public void JsonMap(LitJson.JsonData data)
 	{
@@ -29,6 +30,7 @@ public class UserInfo : IApiModel {
 		this.Gender = JsonDataConverter.GetInt(data, "sex", 0);
         this.Mobile=JsonDataConverter.GetString(data,"mobile");
         this.Medal = JsonDataConverter.GetInt(data, "medal", 0);
+        this.Certification = JsonDataConverter.GetInt(data, "certification", 0);
        
 	}   
 }

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.TableView
+{
+    public enum TableViewLayoutOrientation
+    {
+        Horizontal,
+        Vertical
+    }
+}

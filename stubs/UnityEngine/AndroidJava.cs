@@ -1,0 +1,55 @@
+// Part of the Unity engine stand-in, the phone stand-in: AndroidJavaClass/AndroidJavaObject record each call to the Java side and answer plainly.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class AndroidJavaObject
+    {
+        /// <summary>
+        /// Every Call made, as "object.method(arg1,arg2)", oldest first.
+        /// </summary>
+        public static readonly List<string> Calls = new List<string>();
+
+        private readonly string javaName;
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            javaName = className;
+        }
+
+        public T GetStatic<T>(string fieldName)
+        {
+            if (typeof(T) == typeof(AndroidJavaObject))
+            {
+                return (T)(object)new AndroidJavaObject(fieldName);
+            }
+            return default(T);
+        }
+
+        public void Call(string methodName, params object[] args)
+        {
+            Record(methodName, args);
+        }
+
+        public T Call<T>(string methodName, params object[] args)
+        {
+            Record(methodName, args);
+            return default(T);
+        }
+
+        private void Record(string methodName, object[] args)
+        {
+            lock (Calls)
+            {
+                Calls.Add(javaName + "." + methodName + "(" + string.Join(",", args) + ")");
+            }
+        }
+    }
+
+    public partial class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className)
+        {
+        }
+    }
+}

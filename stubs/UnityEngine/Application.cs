@@ -1,0 +1,59 @@
+// Part of the Unity engine stand-in: the running application (Application): paths under one data folder, platform, log events.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+    public static partial class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        static string s_dataDir;
+        internal static string s_openedUrl;
+        internal static bool s_quitRequested;
+
+        static Application() { SetDataDir(Path.Combine(Path.GetTempPath(), "unity-standin")); }
+
+        internal static void SetDataDir(string dir)
+        {
+            s_dataDir = Path.GetFullPath(dir);
+            Directory.CreateDirectory(persistentDataPath);
+            Directory.CreateDirectory(streamingAssetsPath);
+            Directory.CreateDirectory(dataPath);
+        }
+
+        public static string persistentDataPath => Path.Combine(s_dataDir, "persistent");
+        public static string streamingAssetsPath => Path.Combine(s_dataDir, "StreamingAssets");
+        public static string dataPath => Path.Combine(s_dataDir, "Data");
+
+        public static bool isEditor => false;
+        public static bool isMobilePlatform => true;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+        public static string version => "1.0";
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        // the phone would open the page; the last URL is kept
+        public static void OpenURL(string url) { s_openedUrl = url; }
+
+        // sends OnApplicationQuit to the scripts; the engine keeps running (the host decides when to stop)
+        public static void Quit()
+        {
+            if (s_quitRequested) return;
+            s_quitRequested = true;
+            EngineDriver.Broadcast("OnApplicationQuit", null, false);
+        }
+
+        // raised for messages logged on the main thread
+        public static event LogCallback logMessageReceived;
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            if (System.Threading.Thread.CurrentThread == Runtime.s_mainThread) logMessageReceived?.Invoke(condition, stackTrace, type);
+        }
+
+        [Obsolete("Use SceneManager.LoadSceneAsync")]
+        public static AsyncOperation LoadLevelAsync(string name) => SceneManagement.SceneManager.LoadSceneAsync(name);
+    }
+}
