@@ -12,7 +12,7 @@ namespace UnityEngine
 
         private readonly string javaName;
 
-        public AndroidJavaObject(string className, params object[] args)
+        public AndroidJavaObject(string className)
         {
             javaName = className;
         }

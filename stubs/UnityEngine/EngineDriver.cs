@@ -46,7 +46,6 @@ namespace UnityEngine
             Runtime.s_prefabs.Clear();
             Runtime.s_activeScene = "";
             Runtime.s_suspendAwake = 0;
-            Interlocked.Exchange(ref Runtime.s_pendingNetwork, 0);
             SceneSetup.Clear();
             Time.Reset();
             Application.SetDataDir(dataDir);
