@@ -18,6 +18,7 @@ public class GuideBehaviour : MonoBehaviour
 
     public void OnClickShowGuide()
     {
+        LevelSceneHelper.IsKouJue = false;
         GameManager.Instance.HideBtnBack();
         AudioSource[] audios = GameObject.FindObjectsOfType<AudioSource>();
         foreach (AudioSource audio in audios)

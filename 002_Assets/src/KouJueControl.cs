@@ -24,9 +24,6 @@ public class KouJueControl : MonoBehaviour
     void Start()
     {
         gameWorking = true;
-        // An add instance is always created first; the guide branches below replace the reference
-        // and leave this one active.
-        KouJueInst = Instantiate(AddObject);
 		if(LevelSceneHelper.IsKouJue)
 		{
 		    if(LevelSceneHelper.GuideType==1)
@@ -51,6 +48,7 @@ public class KouJueControl : MonoBehaviour
 		}
 		else
 		{
+              KouJueInst = Instantiate(AddObject);
               AddObject = Resources.Load<GameObject>("Prefabs/AddKouJueInst");
               KouJueInst.SetActive(true);
               isAdd=true;
