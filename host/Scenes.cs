@@ -14,6 +14,10 @@ public static class Scenes
     {
         EngineDriver.SceneSetup["Launch"] = MakeLaunch;
         EngineDriver.SceneSetup["Login"] = () => MakeLogin();
+        EngineDriver.SceneSetup["Main"] = () => MakeMain();
+        EngineDriver.SceneSetup["Loading"] = () => MakeLoading();
+        EngineDriver.SceneSetup["Video"] = () => MakeVideo();
+        EngineDriver.SceneSetup["Teaching"] = () => MakeTeaching();
     }
 
     public static GameObject Make(string name, Transform parent = null, bool active = true)
@@ -132,5 +136,120 @@ public static class Scenes
 
         root.SetActive(true);
         return login;
+    }
+
+    /// <summary>
+    /// The Main scene: the map (Main on "Main Camera", the 40-node level path "Paths", the scroll view with
+    /// "levels", the mascot "lele"), the HUD CanvasMain, "CanvasPopup", the two audio sources, and the
+    /// prefabs the map loads (level item, win sequence, level lamp, first-launch hint).
+    /// </summary>
+    public static Main MakeMain()
+    {
+        MakeMainPrefabs();
+        Make("AudioEffect").AddComponent<AudioSource>();
+        Make("AudioDub").AddComponent<AudioSource>();
+
+        iTweenPath path = Make("Paths").AddComponent<iTweenPath>();
+        for (int i = 0; i < 40; i++)
+        {
+            path.nodes.Add(new Vector3(i, i % 2 == 0 ? -1f : 1f, 0));
+        }
+
+        GameObject camera = Make("Main Camera", null, false);
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Main main = camera.AddComponent<Main>();
+        main.lele = Make("lele");
+        main.lele.AddComponent<UnityArmatureComponent>();
+        main.scrollView = Make("ScrollView");
+        main.scrollView.AddComponent<ScrollRect>();
+        main.rectViewport = Make("Viewport", main.scrollView.transform).AddComponent<RectTransform>();
+        main.rectScrollContent = Make("Content", main.rectViewport).AddComponent<RectTransform>();
+        Make("levels", main.rectScrollContent).AddComponent<RectTransform>();
+
+        GameObject canvas = Make("CanvasMain", null, false);
+        canvas.AddComponent<RectTransform>();
+        CanvasMain canvasMain = canvas.AddComponent<CanvasMain>();
+        canvasMain.btnVip = Btn("btnVip", canvas.transform, canvasMain.OnClickVip);
+        canvasMain.imgUserVip = Ui<Image>("imgUserVip", canvas.transform);
+        canvasMain.textUserId = Ui<Text>("textUserId", canvas.transform);
+        canvasMain.textUserLesson = Ui<Text>("textUserLesson", canvas.transform);
+        Btn("btnSetting", canvas.transform, canvasMain.OnClickSetting);
+        Btn("btnTeaching", canvas.transform, canvasMain.OnClickTeaching);
+        Btn("btnWrite", canvas.transform, canvasMain.OnClickWrite);
+        Btn("PanelUser", canvas.transform, canvasMain.ClickPanelUser);
+        Make("CanvasPopup").AddComponent<RectTransform>();
+
+        canvas.SetActive(true);
+        camera.SetActive(true);
+        return main;
+    }
+
+    /// <summary>The prefabs the Main scene loads from Resources, made once per engine.</summary>
+    public static void MakeMainPrefabs()
+    {
+        if (Resources.Load<GameObject>("Prefabs/main/LevelItem") != null)
+        {
+            return;
+        }
+        GameObject item = EngineDriver.CreatePrefab("Prefabs/main/LevelItem");
+        item.AddComponent<RectTransform>();
+        LevelItem levelItem = item.AddComponent<LevelItem>();
+        levelItem.btnLevel = Ui<Button>("btnLevel", item.transform);
+        levelItem.btnLevel.gameObject.AddComponent<Image>();
+        levelItem.textLevelTitle = Ui<Text>("textLevelTitle", item.transform);
+        levelItem.imgLevel = Ui<Image>("imgLevel", item.transform);
+        levelItem.stars = Make("stars", item.transform);
+        levelItem.imgStarLeft = Ui<Image>("imgStarLeft", levelItem.stars.transform);
+        levelItem.imgStarCenter = Ui<Image>("imgStarCenter", levelItem.stars.transform);
+        levelItem.imgStarRight = Ui<Image>("imgStarRight", levelItem.stars.transform);
+
+        GameObject complete = EngineDriver.CreatePrefab("Prefabs/main/CompleteLevel");
+        Success success = complete.AddComponent<Success>();
+        Make("bg", complete.transform);
+        success.successLele = Make("successLele", complete.transform);
+        success.successLele.AddComponent<UnityArmatureComponent>().animationName = "1";
+        success.leftStarAnim = Ui<UnityArmatureComponent>("leftStarAnim", complete.transform).gameObject;
+        success.centerStarAnim = Ui<UnityArmatureComponent>("centerStarAnim", complete.transform).gameObject;
+        success.rightStarAnim = Ui<UnityArmatureComponent>("rightStarAnim", complete.transform).gameObject;
+        success.leftStar = Ui<SpriteRenderer>("leftStar", complete.transform).gameObject;
+        success.centerStar = Ui<SpriteRenderer>("centerStar", complete.transform).gameObject;
+        success.rightStar = Ui<SpriteRenderer>("rightStar", complete.transform).gameObject;
+        success.successStar = Make("successStar", complete.transform);
+
+        GameObject lamp = EngineDriver.CreatePrefab("Prefabs/main/ShowLevelAnim");
+        lamp.AddComponent<ShowLevel>().armature = lamp.AddComponent<UnityArmatureComponent>();
+        lamp.GetComponent<UnityArmatureComponent>().animationName = "1";
+
+        EngineDriver.CreatePrefab("Prefabs/main/Hint");
+    }
+
+    /// <summary>The Loading scene: Loading with its back button, hidden until Loading shows it.</summary>
+    public static Loading MakeLoading()
+    {
+        GameObject root = Make("Loading", null, false);
+        Loading loading = root.AddComponent<Loading>();
+        loading.btnBack = Btn("btnBack", root.transform, loading.ClickBtnBack, false);
+        root.SetActive(true);
+        return loading;
+    }
+
+    /// <summary>The Video scene: VideoBehaviour, which the phone's player calls back by name.</summary>
+    public static VideoBehaviour MakeVideo()
+    {
+        return Make("Video").AddComponent<VideoBehaviour>();
+    }
+
+    /// <summary>The Teaching scene: a button per tutorial of levels 1-3 and the return button.</summary>
+    public static Teaching MakeTeaching()
+    {
+        GameObject root = Make("Teaching", null, false);
+        Teaching teaching = root.AddComponent<Teaching>();
+        Btn("btnTeaching1", root.transform, teaching.ClickTeaching1);
+        Btn("btnTeaching2", root.transform, teaching.ClickTeaching2);
+        Btn("btnTeaching3", root.transform, teaching.ClickTeaching3);
+        Btn("btnReturn", root.transform, teaching.ClickReturn);
+        root.SetActive(true);
+        return teaching;
     }
 }

@@ -112,6 +112,9 @@ namespace DragonBones
 
         public int sortingOrder { get; set; }
 
+        /// <summary>The animation a scene or prefab object starts playing once by itself; none when empty.</summary>
+        public string animationName;
+
         /// <summary>Runtime state belongs to this component, also when a copy was made from it.</summary>
         public Armature armature
         {
@@ -135,6 +138,14 @@ namespace DragonBones
                 armature.listeners[type] = list = new List<ListenerDelegate<EventObject>>();
             }
             list.Add(listener);
+        }
+
+        private void Start()
+        {
+            if (!string.IsNullOrEmpty(animationName) && animation.lastAnimationState == null)
+            {
+                animation.Play(animationName, 1);
+            }
         }
 
         private void Update()
