@@ -188,6 +188,7 @@ public class Vip : MonoBehaviour
         if (checkNum > 3)
         {
             //该订单未检查成功多次，停止检查
+            GameManager.Instance.HideLoading();
             GameManager.Instance.ShowMsg("支付验证失败", null, TextAnchor.MiddleLeft);
             this.ReleaseApplePay();
             yield break;

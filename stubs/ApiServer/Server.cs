@@ -70,6 +70,9 @@ namespace ApiServer
         /// <summary>The SMS code last made for the mobile (also written to the log), or null.</summary>
         public string LastSmsCode(string mobile) { lock (store.Sync) { string code; return store.SmsCodes.TryGetValue(mobile, out code) ? code : null; } }
 
+        /// <summary>Copies of the member's orders, oldest first.</summary>
+        public IList<Order> GetOrders(int memberId) { lock (store.Sync) { return store.Orders.Values.Where(o => o.MemberId == memberId).Select(o => o.Copy()).ToList(); } }
+
         /// <summary>A copy of the member record, or null.</summary>
         public Member GetMember(int id) { lock (store.Sync) { Member m = store.FindMember(id); return m == null ? null : m.Copy(); } }
 

@@ -52,6 +52,8 @@ namespace ApiServer
         public float Amount;
         public bool Paid;
         public string Receipt = "";
+
+        public Order Copy() { return (Order)MemberwiseClone(); }
     }
 
     public class ExceptionReport

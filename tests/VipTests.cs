@@ -1,0 +1,59 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class VipTests
+{
+    /// <summary>CanvasMain's VIP button opens the Vip popup, whose Apple button makes an order; returns its number.</summary>
+    static Vip OrderVip(out string order)
+    {
+        CanvasMain main = MainScreen.Make();
+        GameObject prefab = EngineDriver.CreatePrefab("Prefabs/main/PanelVip");
+        prefab.AddComponent<RectTransform>();
+        Vip vip = prefab.AddComponent<Vip>();
+        vip.panelVip = Scenes.Make("panelVip", prefab.transform);
+        vip.textPrice = Scenes.Ui<Text>("textPrice", vip.panelVip.transform);
+        vip.panelPay = Scenes.Make("panelPay", prefab.transform, false);
+        vip.panelPay.AddComponent<VipPay>();
+        vip.panelPaySuccess = Scenes.Make("panelPaySuccess", prefab.transform, false);
+        vip.panelPayFail = Scenes.Make("panelPayFail", prefab.transform, false);
+        vip.payFailText = Scenes.Ui<Text>("payFailText", vip.panelPayFail.transform);
+        main.OnClickVip();
+        EngineDriver.Step();
+
+        vip = GameObject.Find("PanelVip(Clone)").GetComponent<Vip>();
+        vip.OnClickApplePay();
+        Assert.True(EngineDriver.RunUntil(() => !GameManager.Instance.transform.Find("PanelLoading").gameObject.activeSelf));
+        ApiServer.Order made = TestGame.Server.GetOrders(Membership.Instance.UserId).Single();
+        Assert.Equal("apple", made.PayType);
+        Assert.False(made.Paid);
+        order = made.OutTradeNo;
+        return vip;
+    }
+
+    [Fact]
+    public void ApplePayTurnsVipOnOnceTheOrderIsPaid()
+    {
+        string order;
+        Vip vip = OrderVip(out order);
+        Assert.True(TestGame.Server.MarkOrderPaid(order));
+        vip.ApplePaySuccessCallback("receipt-1$$$$" + order);
+        Assert.True(EngineDriver.RunUntil(() => Membership.Instance.CurLoginUser.IsVip));
+        Assert.True(vip.panelPaySuccess.activeSelf);
+        Assert.Equal("receipt-1", TestGame.Server.GetOrders(Membership.Instance.UserId).Single().Receipt);
+    }
+
+    [Fact]
+    public void UnpaidAppleOrderLeavesVipOff()
+    {
+        string order;
+        Vip vip = OrderVip(out order);
+        vip.ApplePaySuccessCallback("receipt-2$$$$" + order);
+        Assert.True(EngineDriver.RunUntil(() => MainScreen.Message() == "支付验证失败", 30));
+        Assert.False(Membership.Instance.CurLoginUser.IsVip);
+        Assert.False(TestGame.Server.GetMember(Membership.Instance.UserId).Vip);
+        Assert.False(vip.panelPaySuccess.activeSelf);
+        Assert.False(GameManager.Instance.transform.Find("PanelLoading").gameObject.activeSelf);
+    }
+}
