@@ -121,6 +121,7 @@ public class FileUtil
                     }
                 }
 
+                Directory.CreateDirectory(Path.GetDirectoryName(outPutName));
                 using (FileStream stream = File.Create(outPutName))
                 {
                     int size = 2048;

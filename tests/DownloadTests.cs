@@ -1,0 +1,148 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.IO.Compression;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class DownloadTests
+{
+    // Writes level<N>_game_v1.0.zip into the server's packages folder: the files a game package holds
+    // (Levels/LevelN/resource_android/scene_1, levelresources and dll/Level.dll once unpacked).
+    static string MakePackage(int level, bool withScene = true)
+    {
+        string src = Path.Combine(Path.GetTempPath(), "pkg-src-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(src, "resource_android"));
+        Directory.CreateDirectory(Path.Combine(src, "dll"));
+        if (withScene)
+        {
+            File.WriteAllText(Path.Combine(src, "resource_android", "scene_1"), "scene");
+        }
+        File.WriteAllText(Path.Combine(src, "resource_android", "levelresources"), "assets");
+        File.WriteAllBytes(Path.Combine(src, "dll", "Level.dll"), new byte[4096]);
+        Directory.CreateDirectory(TestGame.PackagesDir);
+        string zip = Path.Combine(TestGame.PackagesDir, "level" + level + "_game_v1.0.zip");
+        File.Delete(zip);
+        ZipFile.CreateFromDirectory(src, zip);
+        Directory.Delete(src, true);
+        return zip;
+    }
+
+    static T Call<T>(Func<Action<T>, IEnumerator> api) where T : class
+    {
+        T result = null;
+        GameManager.Instance.StartCoroutine(api(r => result = r));
+        Assert.True(EngineDriver.RunUntil(() => result != null, 300));
+        return result;
+    }
+
+    // A new member signed in by phone; with vip its own Alipay order is marked paid on the server
+    // and the member signs in again with the token, as the quick login gives it.
+    static void SignIn(bool vip, params int[] completedLevels)
+    {
+        string mobile = "139" + new System.Random().Next(10000000, 99999999);
+        UserApi users = new UserApi();
+        Call<string>(cb => users.GetCaptcha(mobile, (ok, msg, sent) => cb(msg ?? "")));
+        UserInfo user = Call<UserInfo>(cb => users.MobileLogin(mobile, TestGame.Server.LastSmsCode(mobile), (ok, msg, info) => cb(info)));
+        Membership.Instance.CurLoginUser = user;
+        if (vip)
+        {
+            AlipayInfo order = Call<AlipayInfo>(cb => new OrderApi().Alipay((ok, msg, info) => cb(info)));
+            Assert.True(TestGame.Server.MarkOrderPaid(order.OutTradeNo));
+            Membership.Instance.CurLoginUser = Call<UserInfo>(cb => users.VerifyToken(user.UserId, user.UserToken, (ok, msg, info) => cb(info)));
+            Assert.True(Membership.Instance.CurLoginUser.IsVip);
+        }
+        foreach (int level in completedLevels)
+        {
+            ProgressService.getInstance().UpdateProgressForLevel(level, 3);
+        }
+    }
+
+    // The GameManager (its DownloadLevelBehaviour fetches the resource list) and a signed-in member.
+    static GameManager Start(bool vip, params int[] completedLevels)
+    {
+        TestGame.Reset();
+        GameManager manager = Scenes.MakeGameManager();
+        SignIn(vip, completedLevels);
+        return manager;
+    }
+
+    static void WaitForResList(int level)
+    {
+        Assert.True(EngineDriver.RunUntil(() => LevelResService.getInstance().GetResInfo(level, LevelResType.Game) != null, 300));
+    }
+
+    // The map's level button as the LevelItem prefab holds it, with the scene's two audio sources.
+    static LevelItem MakeLevelItem(int level)
+    {
+        if (GameObject.Find("AudioDub") == null)
+        {
+            Scenes.Make("AudioEffect").AddComponent<AudioSource>();
+            Scenes.Make("AudioDub").AddComponent<AudioSource>();
+        }
+        GameObject go = Scenes.Make("level" + level, null, false);
+        LevelItem item = go.AddComponent<LevelItem>();
+        item.btnLevel = Scenes.Btn("btnLevel", go.transform, item.ClickItem).GetComponent<Button>();
+        item.textLevelTitle = Scenes.Ui<Text>("textLevelTitle", go.transform);
+        item.stars = Scenes.Make("stars", go.transform);
+        item.imgStarLeft = Scenes.Ui<Image>("imgStarLeft", item.stars.transform);
+        item.imgStarCenter = Scenes.Ui<Image>("imgStarCenter", item.stars.transform);
+        item.imgStarRight = Scenes.Ui<Image>("imgStarRight", item.stars.transform);
+        item.imgLevel = Scenes.Ui<Image>("imgLevel", go.transform);
+        go.SetActive(true);
+        EngineDriver.Step();
+        return item;
+    }
+
+    static string LevelDir(int level)
+    {
+        return LevelResService.getInstance().GetLevelResPath(LevelResType.Game) + "Level" + level;
+    }
+
+    static string MessageText(GameManager manager)
+    {
+        return manager.transform.Find("PanelMessage").GetComponent<MessageBoxBehaviour>().textMsg.text;
+    }
+
+    [Fact]
+    public void EnteringALevelDownloadsUnpacksAndLoadsItOnce()
+    {
+        string zip = MakePackage(11);
+        GameManager manager = Start(true, 10);
+        WaitForResList(11);
+
+        MakeLevelItem(11).ClickItem();
+        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Loading", 300), MessageText(manager));
+
+        Assert.True(File.Exists(Path.Combine(LevelDir(11), "resource_android", "scene_1")));
+        Assert.True(File.Exists(Path.Combine(LevelDir(11), "dll", "Level.dll")));
+        Assert.False(File.Exists(LevelDir(11) + ".zip"));
+        string saved = File.ReadAllText(PathHelper.GetConfigDirectory() + "LevelRes.txt");
+        Assert.Contains("\"ResId\":\"level11_game\",\"LevelId\":11,\"Version\":\"1.0\"", saved);
+        Assert.Contains("\"LocalVersion\":\"1.0\",\"DownloadStatus\":1", saved);
+        Assert.Equal(LevelResService.getInstance().GetResourcePath(11, LevelResType.Game, "scene_1"), QueuedScenePath());
+
+        // The package is gone from the server, so the second entry can only load what is on disk.
+        File.Delete(zip);
+        LoadingCtrl.getInstance().RemoveScene();
+        MakeLevelItem(11).ClickItem();
+        EngineDriver.Run(1);
+        Assert.Equal(LevelResService.getInstance().GetResourcePath(11, LevelResType.Game, "scene_1"), QueuedScenePath());
+        Assert.False(manager.transform.Find("PanelMessage").gameObject.activeSelf);
+    }
+
+    static string QueuedScenePath()
+    {
+        FieldInfo field = typeof(LoadingCtrl).GetField("sceneQueue", BindingFlags.Instance | BindingFlags.NonPublic);
+        foreach (ILoadSceneCtrl ctrl in (IEnumerable)field.GetValue(LoadingCtrl.getInstance()))
+        {
+            if (ctrl is LoadHotPatchCtrl)
+            {
+                return ((LoadHotPatchCtrl)ctrl).ScenePath;
+            }
+        }
+        return null;
+    }
+}
