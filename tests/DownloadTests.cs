@@ -133,6 +133,108 @@ public class DownloadTests
         Assert.False(manager.transform.Find("PanelMessage").gameObject.activeSelf);
     }
 
+    [Fact]
+    public void CancellingFromTheProgressPanelStopsTheQueue()
+    {
+        string zip = MakePackage(12);
+        GameManager manager = Start(true, 11);
+        WaitForResList(12);
+
+        MakeLevelItem(12).ClickItem();
+        GameObject panel = manager.transform.Find("PanelProgress").gameObject;
+        Assert.True(EngineDriver.RunUntil(() => panel.activeSelf, 300));
+        panel.GetComponent<ProgressBehaviour>().ClickBtnCancel();
+
+        Assert.False(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Loading", 10));
+        Assert.False(panel.activeSelf);
+        Assert.Equal(DownloadStatus.WaitDownload, LevelResService.getInstance().GetResInfo(12, LevelResType.Game).DownloadStatus);
+        Assert.False(Directory.Exists(LevelDir(12)));
+        File.Delete(zip);
+    }
+
+    [Fact]
+    public void APackageWithoutItsFirstSceneEndsTheQueueWithItsMessage()
+    {
+        string zip = MakePackage(13, false);
+        GameManager manager = Start(true, 12);
+        WaitForResList(13);
+
+        MakeLevelItem(13).ClickItem();
+        Assert.True(EngineDriver.RunUntil(() => manager.transform.Find("PanelMessage").gameObject.activeSelf, 300));
+        Assert.Equal("关卡资源文件不完整，请重新进入关卡下载", MessageText(manager));
+        Assert.NotEqual("Loading", EngineDriver.ActiveSceneName);
+        Assert.Equal(DownloadStatus.WaitDownload, LevelResService.getInstance().GetResInfo(13, LevelResType.Game).DownloadStatus);
+        File.Delete(zip);
+    }
+
+    [Fact]
+    public void ALockedLevelShowsTheMessage()
+    {
+        TestGame.Reset();
+        GameManager manager = Scenes.MakeGameManager();
+
+        MakeLevelItem(5).ClickItem();
+        EngineDriver.Run(1);
+        Assert.Equal("需要先完成上一关，才能继续新的关卡", MessageText(manager));
+        Assert.False(manager.transform.Find("PanelProgress").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BackgroundDownloadFetchesTheNextTwoLevelsForAVip()
+    {
+        string[] zips = { MakePackage(7), MakePackage(8), MakePackage(9) };
+        GameManager manager = Start(true, 1, 2, 3, 4, 5);
+        WaitForResList(9);
+
+        manager.GetDownloadLevelBehaviour().BackgroundDownloadRes();
+        Assert.True(EngineDriver.RunUntil(() => !DownloadLevelService.getInstance().IsDownloading, 300));
+        Assert.True(File.Exists(LevelDir(7) + ".zip"));
+        Assert.True(File.Exists(LevelDir(8) + ".zip"));
+        Assert.Equal(DownloadStatus.DownloadComplete, LevelResService.getInstance().GetResInfo(8, LevelResType.Game).DownloadStatus);
+        Assert.False(File.Exists(LevelDir(9) + ".zip"));
+        foreach (string zip in zips)
+        {
+            File.Delete(zip);
+        }
+    }
+
+    [Fact]
+    public void DeletingALevelInTheCacheListRemovesItsFilesAndMarksItForDownload()
+    {
+        string zip = MakePackage(14);
+        GameManager manager = Start(true, 13);
+        WaitForResList(14);
+        MakeLevelItem(14).ClickItem();
+        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Loading", 300), MessageText(manager));
+        File.Delete(zip);
+
+        GameObject row = EngineDriver.CreatePrefab("Prefabs/setting/CacheItem");
+        row.AddComponent<RectTransform>();
+        CacheItem rowItem = row.AddComponent<CacheItem>();
+        rowItem.textTitle = Scenes.Ui<Text>("textTitle", row.transform);
+        rowItem.btnDel = Scenes.Btn("btnDel", row.transform, rowItem.OnClckDel).GetComponent<Button>();
+        Scenes.Ui<Text>("Text", rowItem.btnDel.transform);
+        GameObject clearAll = EngineDriver.CreatePrefab("Prefabs/setting/ClearAllCache");
+        clearAll.AddComponent<RectTransform>();
+        clearAll.AddComponent<Button>();
+        GameObject panel = Scenes.Make("CacheList", null, false);
+        CacheList cacheList = panel.AddComponent<CacheList>();
+        cacheList.content = Scenes.Make("content", panel.transform);
+        cacheList.content.AddComponent<RectTransform>();
+        panel.SetActive(true);
+        EngineDriver.Step();
+
+        CacheItem item = cacheList.content.transform.GetChild(14 - 4).GetComponent<CacheItem>();
+        Assert.Equal("删除", item.btnDel.transform.Find("Text").GetComponent<Text>().text);
+        item.OnClckDel();
+        Scenes.Click(manager.transform.Find("PanelMessage").GetComponent<MessageBoxBehaviour>().btnConfirm);
+
+        Assert.False(Directory.Exists(LevelDir(14)));
+        Assert.Equal("未下载", item.btnDel.transform.Find("Text").GetComponent<Text>().text);
+        string saved = File.ReadAllText(PathHelper.GetConfigDirectory() + "LevelRes.txt");
+        Assert.Contains("level14_game_v1.0.zip\",\"LocalVersion\":\"1.0\",\"DownloadStatus\":0,\"DownloadErrNum\":0,\"IsUnZiped\":false", saved);
+    }
+
     static string QueuedScenePath()
     {
         FieldInfo field = typeof(LoadingCtrl).GetField("sceneQueue", BindingFlags.Instance | BindingFlags.NonPublic);
