@@ -104,6 +104,7 @@ public static class Scenes
         progressBehaviour.goLoading = Make("goLoading", progress.transform);
         Btn("btnCancelProgress", progress.transform, progressBehaviour.ClickBtnCancel);
 
+        MakeRestPrefab();
         GameManager manager = root.AddComponent<GameManager>();
         root.SetActive(true);
         return manager;
@@ -132,5 +133,14 @@ public static class Scenes
 
         root.SetActive(true);
         return login;
+    }
+
+    /// <summary>The rest screen RestService shows under the GameManager: RestBehaviour and its continue button.</summary>
+    public static void MakeRestPrefab()
+    {
+        GameObject panel = EngineDriver.CreatePrefab("Prefabs/main/PanelRest");
+        panel.AddComponent<Image>();
+        RestBehaviour rest = panel.AddComponent<RestBehaviour>();
+        Btn("btnContinue", panel.transform, rest.OnClickCancel);
     }
 }

@@ -113,7 +113,7 @@ public class JsonDataConverter
             {
                 if (data.IsBoolean)
                 {
-                    return DataConverter.ToBool(data);
+                    return (bool)data;
                 }
                 else if (data.IsString)
                 {

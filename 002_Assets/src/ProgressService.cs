@@ -178,7 +178,7 @@ public class ProgressService
     {
         // Written as a bare JSON array, like LevelRes.txt, and read back through the wrapper helper.
         System.Text.StringBuilder sbBuilder = new System.Text.StringBuilder();
-        foreach (var item in progressList)
+        foreach (var item in GetList())
         {
             if (sbBuilder.Length > 0) sbBuilder.Append(",");
             sbBuilder.Append(JsonUtility.ToJson(item));

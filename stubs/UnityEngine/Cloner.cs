@@ -142,7 +142,14 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (v is Events.UnityEventBase) return Activator.CreateInstance(t);
+            if (v is Events.UnityEventBase ev)
+            {
+                // listeners on scripts of the copied tree (a prefab's own wiring) are bound to their copies
+                var copy = (Events.UnityEventBase)Activator.CreateInstance(t);
+                foreach (Delegate d in ev.Snapshot())
+                    if (d.Target is Object target && map.TryGetValue(target, out Object m2)) copy.Add(Delegate.CreateDelegate(d.GetType(), m2, d.Method));
+                return copy;
+            }
             if (engine) return v;
             if (t.IsDefined(typeof(SerializableAttribute), false) && !(v is Delegate) && t.Assembly != typeof(object).Assembly && t.Assembly != typeof(Object).Assembly)
             {
