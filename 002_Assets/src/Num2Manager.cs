@@ -131,6 +131,7 @@ public class Num2Manager : BaseNumManager {
     }
 
 	protected override void BeginPlay(){
+        stepIndex = 0;
         iTweenUtil.ScaleTo(drill, gameObject, new Vector3(1f, 1f, 1f), 0.5f, 0, string.Empty, iTween.EaseType.linear, iTween.LoopType.none);
 
         Guide();

@@ -384,6 +384,8 @@ public class Num8Manager : BaseNumManager
     private void PlayStep()
     {
         this.triggerIndex = -1;
+        this.movePathIndex = 0;
+        this.ResetCollider();
         this.end.GetComponent<PolygonCollider2D>().enabled = false;
         this.start.GetComponent<PolygonCollider2D>().enabled = true;
         this.curColliderName = "strokes1";
