@@ -593,4 +593,72 @@ public class WriteTests
             Application.logMessageReceived -= log;
         }
     }
+
+    [Fact]
+    public void PinInItsSlotAndPoppedEffectCount()
+    {
+        TestGame.Reset();
+        int pins = Write_Pin.finishCount, pins1 = Write_Pin_1.finishCount;
+        int effects = Write_Pin.effectFinishCount, effects1 = Write_Pin_1.effectFinishCount;
+        foreach (string effect in new[] { "ConfettiBlast", "ConfettiBlast_1", "FireworkGreen", "FireworkPurple", "FireworkRed", "FireworkYellow" })
+        {
+            EngineDriver.CreatePrefab("Prefabs/" + effect).AddComponent<ParticleSystem>();
+            EngineDriver.CreatePrefab("Prefabs/" + effect + "Cluster").AddComponent<ParticleSystem>();
+        }
+
+        // each pin lies tilted on a tilted board; in its slot it stands upright
+        Transform board = Make("board", null).transform;
+        board.localEulerAngles = new Vector3(0f, 0f, 20f);
+        Type[] slots = { typeof(Pin_Collision_1), typeof(Pin_Collision_2), typeof(Pin_Collision_3), typeof(Pin_Collision_4) };
+        var pinList = new List<GameObject>();
+        for (int k = 1; k <= 4; k++)
+        {
+            GameObject slot = Make("slot" + k, null, 2f * k - 5f, 3f);
+            slot.AddComponent<BoxCollider2D>().isTrigger = true;
+            slot.AddComponent(slots[k - 1]);
+            GameObject pin = Make("pin_" + k, board);
+            pin.transform.position = new Vector3(2f * k - 5f, 0f, 0f);
+            pin.transform.eulerAngles = new Vector3(0f, 0f, 30f);
+            pin.AddComponent<Rigidbody2D>();
+            pin.AddComponent<CircleCollider2D>().radius = 0.2f;
+            pinList.Add(pin);
+        }
+        EngineDriver.Step();
+        foreach (GameObject pin in pinList)
+        {
+            pin.transform.position += new Vector3(0.3f, 3f, 0f);
+        }
+        EngineDriver.Run(1.5f);
+        Assert.Equal(pins + 4, Write_Pin.finishCount);
+        Assert.Equal(pins1 + 4, Write_Pin_1.finishCount);
+        foreach (GameObject pin in pinList)
+        {
+            Assert.Equal(2f * (pinList.IndexOf(pin) + 1) - 5f, pin.transform.position.x, 3);
+            Assert.True(pin.transform.rotation == Quaternion.identity);
+        }
+
+        // a piece tilted less than 45 degrees either way keeps its tilt; a tapped one pops and counts once
+        Type[] pieces = { typeof(PaoTouched), typeof(RocketTouched), typeof(GiftTouched), typeof(BubbbleTouche) };
+        var pieceList = new List<GameObject>();
+        for (int i = 0; i < pieces.Length; i++)
+        {
+            GameObject piece = Arm(pieces[i].Name, null, 2f * i - 3f, -2f);
+            piece.AddComponent<Rigidbody2D>();
+            piece.AddComponent<BoxCollider2D>();
+            piece.AddComponent(pieces[i]);
+            piece.transform.localEulerAngles = new Vector3(0f, 0f, -10f);
+            pieceList.Add(piece);
+        }
+        EngineDriver.Step();
+        foreach (GameObject piece in pieceList)
+        {
+            Assert.Equal(350f, piece.transform.localEulerAngles.z, 1);
+            Tap(piece.transform.position);
+        }
+        EngineDriver.Run(3f);
+        Assert.Equal(effects + 4, Write_Pin.effectFinishCount);
+        EngineDriver.Run(20f);
+        Assert.Equal(effects + 4, Write_Pin.effectFinishCount);
+        Assert.Equal(effects1 + 4, Write_Pin_1.effectFinishCount);
+    }
 }

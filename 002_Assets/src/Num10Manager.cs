@@ -153,8 +153,8 @@ public class Num10Manager : BaseNumManager
         {
             return;
         }
-        // Always true, so the guide starts for every stroke unless one is already running.
-        if (writeIndex != 1 || writeIndex != 4)
+        // Strokes 1 and 4 are not demonstrated.
+        if (writeIndex != 1 && writeIndex != 4)
         {
             StartCoroutine(AutoFillCoroutine());
         }

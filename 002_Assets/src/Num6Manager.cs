@@ -62,9 +62,7 @@ public class Num6Manager : BaseNumManager {
         strokes3Collider = GameObject.Find("strokes3").GetComponent<PolygonCollider2D>();
         strokes3Collider.enabled = false;
         strokes1Collider = GameObject.Find("strokes1").GetComponent<PolygonCollider2D>();
-        // strokes2Collider is looked up on "strokes1" too, so both fields hold the same collider
-        // and enabling or disabling either affects that one object.
-        strokes2Collider = GameObject.Find("strokes1").GetComponent<PolygonCollider2D>();
+        strokes2Collider = GameObject.Find("strokes2").GetComponent<PolygonCollider2D>();
 
         GameObject lights = GameObject.Find("lights");
         for (int i = 0; i < lights.transform.childCount; i ++) {

@@ -100,7 +100,7 @@ public class PaoTouched : MonoBehaviour {
 	void Update () {
         Debug.Log(gameObject.transform.localEulerAngles.z);
         // Snaps the object back upright once its tilt passes 45 degrees.
-        if (gameObject.transform.localEulerAngles.z > 45 || gameObject.transform.localEulerAngles.z < -45)
+        if (gameObject.transform.localEulerAngles.z > 45 && gameObject.transform.localEulerAngles.z < 315)
         {
             gameObject.transform.localEulerAngles = new Vector3(0, 0, 0);
         }
