@@ -220,7 +220,6 @@ public class WriteTests
             case 2:
             {
                 GameObject drill = null;
-                Transform stones = null;
                 Vector2 a = V(-1f, 1.5f), b = V(1f, 1.5f), c = V(1f, -0.5f), d = V(-1f, -0.5f);
                 return new Game
                 {
@@ -232,7 +231,7 @@ public class WriteTests
                         bit.radius = 0.2f;
                         bit.isTrigger = true;
                         TweenPath("path", area1, a, V(-0.5f, 1.5f), V(0f, 1.5f), V(0.5f, 1.5f), b, V(1f, 1f), V(1f, 0.5f), V(1f, 0f), c);
-                        stones = Make("stones", area1).transform;
+                        Transform stones = Make("stones", area1).transform;
                         foreach (Vector2 p in new[] { V(0f, 1.5f), V(1f, 0.5f), V(0f, -0.5f) })
                         {
                             GameObject stone = Make("stone" + stones.childCount, stones, p.x, p.y);
@@ -444,7 +443,6 @@ public class WriteTests
             case 9:
             {
                 GameObject kettle = null;
-                Transform frameTurnip = null;
                 return new Game
                 {
                     Manager = typeof(Num9Manager),
@@ -463,7 +461,7 @@ public class WriteTests
                         kettle = Make("kettle", area1, 0.67f, 0.88f, 1f);
                         Arm("kettleAnim", kettle.transform);
                         Make("hand", area1, 0.96f, 0.85f, 1f, 0f);
-                        frameTurnip = Make("frameTurnip", area1).transform;
+                        Make("frameTurnip", area1);
                         Make("frame", area1);
                         EngineDriver.CreatePrefab("Prefabs/turnip");
                         TweenPath("guidePath", area1, U);
