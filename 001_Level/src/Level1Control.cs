@@ -535,7 +535,7 @@ public class Level1Control : MonoBehaviour
     {
         for (int i = 0; i < answers.transform.childCount; i++)
         {
-            iTweenUtil.ScaleTo(answers.transform.GetChild(i).gameObject, this.gameObject, new Vector3(0, 0, 0), 0.3f, 0, "HideAnswer", iTween.EaseType.linear, iTween.LoopType.none);
+            iTweenUtil.ScaleTo(answers.transform.GetChild(i).gameObject, this.gameObject, new Vector3(0, 0, 0), 0.3f, 0, i == 0 ? "HideAnswer" : "", iTween.EaseType.linear, iTween.LoopType.none);
         }
     }
 

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: pointer input (Input), fed by EngineDriver.MouseDown/MouseUp/MouseMove; no touches.
+// Part of the Unity engine stand-in: pointer input (Input), fed by EngineDriver.MouseDown/MouseUp/MouseMove; on the phone a pressed pointer is also the first touch.
 using System;
 using System.Collections.Generic;
 
@@ -20,9 +20,9 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => button == 0 && s_held;
         public static bool GetMouseButtonUp(int button) => button == 0 && s_upFrame == Time.frameCount;
 
-        // the driver gives mouse input only, so there are never touches
-        public static int touchCount => 0;
-        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
+        // the pressed pointer is one touch, still reported in the frame it is lifted
+        public static int touchCount => s_held || s_upFrame == Time.frameCount ? 1 : 0;
+        public static Touch GetTouch(int index) => index < touchCount ? new Touch { position = s_mousePosition } : throw new ArgumentException("Index out of bounds.");
     }
 
     public static partial class EngineDriver
