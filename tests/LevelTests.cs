@@ -99,4 +99,88 @@ public class LevelTests
 
         LevelPackage.AssertCompleted(2, 30);
     }
+
+    /// <summary>Level 2's scene: the camera with L2Control, the two roles and their roads of squares, square 25 and the die.</summary>
+    static Component MakeLevel2(out Component lele, out Component baobao, out Component dice)
+    {
+        for (int n = 1; n <= 6; n++)
+        {
+            LevelPackage.Add(EngineDriver.CreatePrefab("Prefabs/L2_number_" + n), "L2NumberBehaviour");
+        }
+        Transform root = Scenes.Make("Level2", null, false).transform;
+        GameObject camera = Make("Main Camera", root);
+        camera.transform.position = new Vector3(0, 0, -10);
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        var control = (ILMonoBehaviour)LevelPackage.Add(camera, "L2Control");
+        GameObject fractured = Scenes.Make("FracturedObject", root, false);
+        fractured.AddComponent<FracturedObject>();
+        GameObject explosion = Scenes.Make("ExplosionSource", root, false);
+        control.objectParams.AddRange(new Object[] { fractured, Scenes.Make("Plane", root, false), explosion });
+
+        Make("hint", root);
+        Make("GameEndEffect", root).AddComponent<ParticleSystem>();
+        Make("AudioEffects", root).AddComponent<AudioSource>();
+        Make("AudioDub", root).AddComponent<AudioSource>();
+        Make("rightPlane", root);
+        Make("leftPlane", root);
+        lele = MakeRole(root, "lele", "L2LeLe", -2);
+        baobao = MakeRole(root, "baobao", "L2BaoBao", -4.5f);
+        MakeSquare("level2_button25", root, 31, -3);
+
+        GameObject die = Make("dice", root);
+        die.AddComponent<Rigidbody>();
+        die.AddComponent<BoxCollider>();
+        dice = LevelPackage.Add(die, "DiceBehaviour");
+        ((ILMonoBehaviour)dice).objectParams.AddRange(new Object[] { fractured, explosion });
+        root.gameObject.SetActive(true);
+        return control;
+    }
+
+    static Component MakeRole(Transform root, string name, string type, float y)
+    {
+        Transform road = Make(name == "lele" ? "roadLele" : "roadBaobao", root).transform;
+        for (int i = 1; i < 25; i++)
+        {
+            MakeSquare("level2_button" + i, road, i * 1.2f, y);
+        }
+        GameObject role = Make(name, root, 0, y + 0.5f);
+        Make("anim", role.transform).AddComponent<UnityArmatureComponent>();
+        return LevelPackage.Add(role, type);
+    }
+
+    static void MakeSquare(string name, Transform parent, float x, float y)
+    {
+        GameObject square = Make(name, parent, x, y);
+        square.AddComponent<BoxCollider2D>();
+        Scenes.Make("spriteNum", square.transform, false).AddComponent<SpriteRenderer>();
+    }
+
+    [Fact]
+    public void Level2TurnsAlternateUntilSquare25()
+    {
+        TestGame.Reset();
+        Component control = null, lele = null, baobao = null, dice = null;
+        LevelPackage.Play(2, () => control = MakeLevel2(out lele, out baobao, out dice));
+        Transform road = GameObject.Find("roadLele").transform;
+
+        int target = 0, baobaoAt = -1;
+        for (int turn = 1; target < 25; turn++)
+        {
+            Assert.True(EngineDriver.RunUntil(() => LevelPackage.Get<bool>(control, "playingLele") && LevelPackage.Get<object>(dice, "Status").ToString() == "ShowEnd", 60));
+            // Baobao has had its turn since Lele's last one
+            Assert.True(LevelPackage.Get<int>(baobao, "roleIndex") > baobaoAt);
+            baobaoAt = LevelPackage.Get<int>(baobao, "roleIndex");
+            LevelPackage.Tap(GameObject.Find("dice"));
+            Assert.True(EngineDriver.RunUntil(() => LevelPackage.Get<bool>(control, "canTouchNumButton"), 30));
+            target = System.Math.Min(25, LevelPackage.Get<int>(lele, "roleIndex") + LevelPackage.Get<int>(control, "diceNum"));
+            if (turn == 1)
+            {
+                LevelPackage.Tap(road.Find("level2_button" + (target - 1)).gameObject);
+            }
+            LevelPackage.Tap(target == 25 ? GameObject.Find("level2_button25") : road.Find("level2_button" + target).gameObject);
+        }
+
+        LevelPackage.AssertCompleted(2, 30);
+    }
 }

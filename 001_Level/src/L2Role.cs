@@ -40,7 +40,7 @@ public class L2Role : ILMonoBehaviour
 
     int endIndex;
 
-    void Start()
+    void OnEnable()
     {
         roleIndex = 0;
         audioEffects = GameObject.Find("AudioEffects").GetComponent<AudioSource>();
