@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>A level package unpacked where LevelResService reads it, entered through LevelSceneHelper and the Loading scene.</summary>

@@ -183,4 +183,90 @@ public class LevelTests
 
         LevelPackage.AssertCompleted(2, 30);
     }
+
+    static readonly string[] Fruits = { "fruit_redapple", "fruit_greenapple", "fruit_orange", "fruit_grape", "fruit_kiwi", "fruit_banana" };
+
+    /// <summary>The fruit counting scene: nine slots, the walk stops, the cards, markers, effects and the "fruit_location" path.</summary>
+    static Component MakeFruitCounting()
+    {
+        foreach (string fruit in Fruits)
+        {
+            GameObject prefab = EngineDriver.CreatePrefab("Prefabs/" + fruit);
+            prefab.AddComponent<UnityArmatureComponent>();
+            prefab.AddComponent<BoxCollider2D>();
+        }
+        Transform root = Scenes.Make("Level24", null, false).transform;
+        Transform positions = Make("Positions", root).transform;
+        Transform stops = Make("StopPosition", root).transform;
+        iTweenPath path = Make("fruit_location", root).AddComponent<iTweenPath>();
+        path.pathName = "fruit_location";
+        for (int i = 1; i <= 9; i++)
+        {
+            Make("position_" + i, positions, -6 + 2 * ((i - 1) % 3), 2 - 2 * ((i - 1) / 3));
+            Make("MuPai_" + i, root);
+            path.nodes.Add(new Vector3(-4 + i, -3.5f, 0));
+        }
+        Make("Start_1", stops, -9, 4);
+        Make("End_1", stops, 9, -4);
+        for (int i = 1; i <= 3; i++)
+        {
+            Make("Stop_" + i, stops, -6 + 2 * (i - 1), 4);
+        }
+        foreach (string card in new[] { "figure", "fruit", "num" })
+        {
+            Make(card, root, 5, 2).AddComponent<SpriteRenderer>();
+        }
+        foreach (string effect in new[] { "numBurst", "ConfettiBlast", "GameEndEffect" })
+        {
+            Make(effect, root).AddComponent<ParticleSystem>().gameObject.AddComponent<ParticleSystemRenderer>();
+        }
+        Make("AudioPlayer", root).AddComponent<AudioSource>();
+        Component main = LevelPackage.Add(Make("Level24_Main", root), "Level24_Main");
+        root.gameObject.SetActive(true);
+        return main;
+    }
+
+    static List<GameObject> StandingFruits(string prefix)
+    {
+        var list = new List<GameObject>();
+        foreach (UnityArmatureComponent fruit in Object.FindObjectsOfType<UnityArmatureComponent>())
+        {
+            if (fruit.name.StartsWith(prefix)) list.Add(fruit.gameObject);
+        }
+        return list;
+    }
+
+    [Fact]
+    public void FruitCountingEndsAfterNineRoundsWithStarsByWrongTaps()
+    {
+        TestGame.Reset();
+        Component main = null;
+        LevelPackage.Play(3, () => main = MakeFruitCounting());
+
+        for (int round = 1; round <= 9; round++)
+        {
+            Assert.True(EngineDriver.RunUntil(() => LevelPackage.Get<bool>(main, "gameWorking") && LevelPackage.Get<int>(main, "Choose_Num") == round, 60));
+            string wanted = Fruits[LevelPackage.Get<int>(main, "Choose_Fruit")];
+            List<GameObject> picks = StandingFruits(wanted);
+            Assert.Equal(round, picks.Count);
+            if (round == 1)
+            {
+                GameObject other = StandingFruits("fruit").Find(f => !f.name.StartsWith(wanted));
+                LevelPackage.Tap(other);
+                LevelPackage.Tap(other);
+            }
+            foreach (GameObject fruit in picks)
+            {
+                LevelPackage.Tap(fruit);
+            }
+            for (int n = 1; n <= round; n++)
+            {
+                string name = "target_" + n;
+                Assert.True(EngineDriver.RunUntil(() => GameObject.Find(name) != null && GameObject.Find(name).GetComponent<UnityArmatureComponent>().animation.lastAnimationName == "8", 30));
+                LevelPackage.Tap(GameObject.Find(name));
+            }
+        }
+
+        LevelPackage.AssertCompleted(2, 30);
+    }
 }
