@@ -100,7 +100,8 @@ namespace UnityEngine
                 Step();
                 if (done()) return true;
                 if (Time.s_time >= end) return done();
-                if (Runtime.ExternalWorkPending()) Thread.Sleep(1);
+                // a frame takes real time while a request runs, as on a device, so engine time keeps pace with it
+                if (Runtime.ExternalWorkPending()) Thread.Sleep((int)(FrameTime * 1000));
             }
         }
 
