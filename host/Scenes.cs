@@ -47,7 +47,7 @@ public static class Scenes
     /// <summary>Presses a button the way a tap on it would.</summary>
     public static bool Click(GameObject go)
     {
-        Button button = go.GetComponent<Button>();
+        Button button = go.GetComponent<Button>() ?? go.GetComponentInChildren<Button>();
         if (button == null)
         {
             return false;
@@ -198,6 +198,7 @@ public static class Scenes
         LevelItem levelItem = item.AddComponent<LevelItem>();
         levelItem.btnLevel = Ui<Button>("btnLevel", item.transform);
         levelItem.btnLevel.gameObject.AddComponent<Image>();
+        levelItem.btnLevel.onClick.AddListener(levelItem.ClickItem);
         levelItem.textLevelTitle = Ui<Text>("textLevelTitle", item.transform);
         levelItem.imgLevel = Ui<Image>("imgLevel", item.transform);
         levelItem.stars = Make("stars", item.transform);
