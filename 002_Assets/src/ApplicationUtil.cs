@@ -20,7 +20,7 @@ public static class ApplicationUtil
     private static string[] chineseDigits = { "零", "一", "二", "三", "四", "五", "六", "七", "八", "九" };
 
     /// <summary>
-    /// Platform name the server expects, the same as NetworkService sends.
+    /// Platform name the server expects; in Android builds "android", as NetworkService sends.
     /// </summary>
     public static string GetPlatform()
     {

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -13,12 +12,7 @@ public class LinearMovePath : MonoBehaviour {
     [HideInInspector]
     public System.Action<GameObject> OnMoveComplete = null;
 
-    public void Move(Vector3 touchPostion)
-    {
-        LinearMove(touchPostion);
-    }
-
-    public void LinearMove(Vector3 touchPosition)
+    public void Move(Vector3 touchPosition)
     {
         // 觸控點投影到線段上，超出兩端的部分停在端點
         Vector2 line = targetPoint - startPoint;

@@ -27,10 +27,6 @@ public class ProgressService
     /// </summary>
     private string progressConfigPath;
 
-    public ProgressService()
-    {
-    }
-
     public static ProgressService getInstance()
     {
         if (instance == null)

@@ -2,17 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Payment panel inside the VIP popup (Vip.panelPay); closing it closes the popup through ActionClose.
+/// Payment panel inside the VIP popup (Vip.panelPay); Vip hands it ActionClose, which closes the popup.
 /// </summary>
 public class VipPay : MonoBehaviour
 {
     public Action ActionClose;
-
-    public void OnClickCancel()
-    {
-        if (ActionClose != null)
-        {
-            ActionClose();
-        }
-    }
 }

@@ -60,11 +60,6 @@ public class _DownloadHandler : DownloadHandlerScript
         totalLength = beginLength + contentLength;
     }
 
-    protected override float GetProgress()
-    {
-        return Progress;
-    }
-
     protected override void CompleteContent()
     {
         OnDispose();
