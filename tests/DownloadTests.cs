@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.IO.Compression;
-using System.Reflection;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -38,35 +38,23 @@ public class DownloadTests
         return result;
     }
 
-    // A new member signed in by phone; with vip its own Alipay order is marked paid on the server
-    // and the member signs in again with the token, as the quick login gives it.
-    static void SignIn(bool vip, params int[] completedLevels)
+    // The GameManager (its DownloadLevelBehaviour fetches the resource list) and a new member signed in by phone;
+    // with vip its own Alipay order is marked paid on the server and it signs in again with the token, as the quick login does.
+    static GameManager Start(bool vip, params int[] completedLevels)
     {
-        string mobile = "139" + new System.Random().Next(10000000, 99999999);
-        UserApi users = new UserApi();
-        Call<string>(cb => users.GetCaptcha(mobile, (ok, msg, sent) => cb(msg ?? "")));
-        UserInfo user = Call<UserInfo>(cb => users.MobileLogin(mobile, TestGame.Server.LastSmsCode(mobile), (ok, msg, info) => cb(info)));
-        Membership.Instance.CurLoginUser = user;
+        UserInfo user = MainMapTests.StartSignedIn();
         if (vip)
         {
             AlipayInfo order = Call<AlipayInfo>(cb => new OrderApi().Alipay((ok, msg, info) => cb(info)));
             Assert.True(TestGame.Server.MarkOrderPaid(order.OutTradeNo));
-            Membership.Instance.CurLoginUser = Call<UserInfo>(cb => users.VerifyToken(user.UserId, user.UserToken, (ok, msg, info) => cb(info)));
+            Membership.Instance.CurLoginUser = Call<UserInfo>(cb => new UserApi().VerifyToken(user.UserId, user.UserToken, (ok, msg, info) => cb(info)));
             Assert.True(Membership.Instance.CurLoginUser.IsVip);
         }
         foreach (int level in completedLevels)
         {
             ProgressService.getInstance().UpdateProgressForLevel(level, 3);
         }
-    }
-
-    // The GameManager (its DownloadLevelBehaviour fetches the resource list) and a signed-in member.
-    static GameManager Start(bool vip, params int[] completedLevels)
-    {
-        TestGame.Reset();
-        GameManager manager = Scenes.MakeGameManager();
-        SignIn(vip, completedLevels);
-        return manager;
+        return GameManager.Instance;
     }
 
     static void WaitForResList(int level)
@@ -114,7 +102,7 @@ public class DownloadTests
         WaitForResList(11);
 
         MakeLevelItem(11).ClickItem();
-        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Loading", 300), MessageText(manager));
+        Assert.True(TestGame.WaitFor(() => EngineDriver.ActiveSceneName == "Loading"), MessageText(manager));
 
         Assert.True(File.Exists(Path.Combine(LevelDir(11), "resource_android", "scene_1")));
         Assert.True(File.Exists(Path.Combine(LevelDir(11), "dll", "Level.dll")));
@@ -122,14 +110,14 @@ public class DownloadTests
         string saved = File.ReadAllText(PathHelper.GetConfigDirectory() + "LevelRes.txt");
         Assert.Contains("\"ResId\":\"level11_game\",\"LevelId\":11,\"Version\":\"1.0\"", saved);
         Assert.Contains("\"LocalVersion\":\"1.0\",\"DownloadStatus\":1", saved);
-        Assert.Equal(LevelResService.getInstance().GetResourcePath(11, LevelResType.Game, "scene_1"), QueuedScenePath());
+        Assert.Equal(LevelPackage.ScenePath(11, "scene_1"), QueuedScenePath());
 
         // The package is gone from the server, so the second entry can only load what is on disk.
         File.Delete(zip);
         LoadingCtrl.getInstance().RemoveScene();
         MakeLevelItem(11).ClickItem();
         EngineDriver.Run(1);
-        Assert.Equal(LevelResService.getInstance().GetResourcePath(11, LevelResType.Game, "scene_1"), QueuedScenePath());
+        Assert.Equal(LevelPackage.ScenePath(11, "scene_1"), QueuedScenePath());
         Assert.False(manager.transform.Find("PanelMessage").gameObject.activeSelf);
     }
 
@@ -160,7 +148,7 @@ public class DownloadTests
         WaitForResList(13);
 
         MakeLevelItem(13).ClickItem();
-        Assert.True(EngineDriver.RunUntil(() => manager.transform.Find("PanelMessage").gameObject.activeSelf, 300));
+        Assert.True(TestGame.WaitFor(() => manager.transform.Find("PanelMessage").gameObject.activeSelf));
         Assert.Equal("关卡资源文件不完整，请重新进入关卡下载", MessageText(manager));
         Assert.NotEqual("Loading", EngineDriver.ActiveSceneName);
         Assert.Equal(DownloadStatus.WaitDownload, LevelResService.getInstance().GetResInfo(13, LevelResType.Game).DownloadStatus);
@@ -205,7 +193,7 @@ public class DownloadTests
         GameManager manager = Start(true, 13);
         WaitForResList(14);
         MakeLevelItem(14).ClickItem();
-        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Loading", 300), MessageText(manager));
+        Assert.True(TestGame.WaitFor(() => EngineDriver.ActiveSceneName == "Loading"), MessageText(manager));
         File.Delete(zip);
 
         GameObject row = EngineDriver.CreatePrefab("Prefabs/setting/CacheItem");
@@ -237,14 +225,6 @@ public class DownloadTests
 
     static string QueuedScenePath()
     {
-        FieldInfo field = typeof(LoadingCtrl).GetField("sceneQueue", BindingFlags.Instance | BindingFlags.NonPublic);
-        foreach (ILoadSceneCtrl ctrl in (IEnumerable)field.GetValue(LoadingCtrl.getInstance()))
-        {
-            if (ctrl is LoadHotPatchCtrl)
-            {
-                return ((LoadHotPatchCtrl)ctrl).ScenePath;
-            }
-        }
-        return null;
+        return LevelPackage.Get<IEnumerable>(LoadingCtrl.getInstance(), "sceneQueue").OfType<LoadHotPatchCtrl>().FirstOrDefault()?.ScenePath;
     }
 }

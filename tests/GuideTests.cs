@@ -135,6 +135,19 @@ public class GuideTests
 
     static string[] Tail(List<string> heard) => heard.GetRange(heard.Count - 5, 5).ToArray();
 
+    // Opens a guide scene as a tapped rhyme fact does; returns its hint.
+    static GameObject OpenGuide(string scene, int type, int num1, int num2)
+    {
+        Start();
+        LevelSceneHelper.GuideNum1 = num1;
+        LevelSceneHelper.GuideNum2 = num2;
+        LevelSceneHelper.GuideType = type;
+        LevelSceneHelper.IsKouJue = true;
+        SceneManager.LoadScene(scene);
+        EngineDriver.Step();
+        return GameObject.Find("hint");
+    }
+
     [Fact]
     public void RhymeTableFillsItsCellsAndATappedFactIsSpokenAndOpensItsGuide()
     {
@@ -168,14 +181,7 @@ public class GuideTests
     [InlineData(1, 5, 2)]
     public void BoatGuideMovesTheFruitsSpeaksTheResultAndReturnsToTheRhymeTables(int type, int num1, int num2)
     {
-        Start();
-        LevelSceneHelper.GuideNum1 = num1;
-        LevelSceneHelper.GuideNum2 = num2;
-        LevelSceneHelper.GuideType = type;
-        LevelSceneHelper.IsKouJue = true;
-        SceneManager.LoadScene("Guide1");
-        EngineDriver.Step();
-        GameObject hint = GameObject.Find("hint");
+        GameObject hint = OpenGuide("Guide1", type, num1, num2);
         Transform guide = GameObject.Find("Guide").transform, boat = GameObject.Find("boat").transform, shore = GameObject.Find("shore").transform;
         AudioSource dub = GameObject.Find("GuideAudioDub").GetComponent<AudioSource>();
         Transform from = type == 0 ? boat : shore, to = type == 0 ? guide : boat;
@@ -200,14 +206,7 @@ public class GuideTests
     [Fact]
     public void TrainGuideLoadsBothNumbersSpeaksTheSumAndReturnsToTheRhymeTables()
     {
-        Start();
-        LevelSceneHelper.GuideNum1 = 2;
-        LevelSceneHelper.GuideNum2 = 3;
-        LevelSceneHelper.GuideType = 0;
-        LevelSceneHelper.IsKouJue = true;
-        SceneManager.LoadScene("Guide2");
-        EngineDriver.Step();
-        GameObject hint = GameObject.Find("hint");
+        GameObject hint = OpenGuide("Guide2", 0, 2, 3);
         AudioSource dub = GameObject.Find("GuideAudioDub").GetComponent<AudioSource>();
         Transform[] carriages = { GameObject.Find("carriage1").transform, GameObject.Find("carriage2").transform };
 

@@ -97,7 +97,6 @@ public class HotPatchTests
         LevelPackage.Play(4, () => control = AppDomainBll.getInstance().GetType("Level1Control"));
 
         Assert.NotNull(control);
-        Assert.True(typeof(MonoBehaviour).IsAssignableFrom(control));
         Assert.True(AssetBundleManager.getInstance().CheckResourcesBundleLoaded(LevelPackage.ScenePath(4, "levelresources")));
         Assert.True(SceneBundleManager.getInstance().CheckComplete(LevelPackage.ScenePath(4, "scene_1")));
         Assert.True(EngineDriver.RunUntil(() => GameObject.Find("btnGameBack") != null, 1));

@@ -42,7 +42,7 @@ public class LoginTests
 
     static void AssertMainWithCloudLevel(int level)
     {
-        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Main", 10));
+        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Main"));
         Assert.Equal(2, ProgressService.getInstance().GetProgress(level).Star);
     }
 
@@ -86,7 +86,7 @@ public class LoginTests
         EngineDriver.Step();
         Type("inputMobile", mobile);
         Click("btnVerify");
-        Assert.True(EngineDriver.RunUntil(() => TestGame.Server.LastSmsCode(mobile) != null, 5));
+        Assert.True(EngineDriver.RunUntil(() => TestGame.Server.LastSmsCode(mobile) != null));
     }
 
     [Fact]
@@ -109,7 +109,7 @@ public class LoginTests
         Type("inputCaptcha", TestGame.Server.LastSmsCode("13800000002") + "9");
         Click("btnLogin");
         MessageBoxBehaviour box = GameManager.Instance.transform.Find("PanelMessage").GetComponent<MessageBoxBehaviour>();
-        Assert.True(EngineDriver.RunUntil(() => box.IsShowMsgBox, 5));
+        Assert.True(EngineDriver.RunUntil(() => box.IsShowMsgBox));
         Assert.Equal("验证码错误", box.textMsg.text);
         EngineDriver.Run(1);
         Assert.Equal("Login", EngineDriver.ActiveSceneName);

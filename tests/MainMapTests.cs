@@ -75,10 +75,10 @@ public class MainMapTests
         AndroidJavaObject.Calls.Clear();
         LevelSceneHelper.Complete();
 
-        Assert.True(EngineDriver.RunUntil(() => AndroidJavaObject.Calls.Exists(c => c.Contains("showVideoCommand(")), 10));
+        Assert.True(EngineDriver.RunUntil(() => AndroidJavaObject.Calls.Exists(c => c.Contains("showVideoCommand("))));
         Assert.EndsWith("/Level4/trailer.mp4)", AndroidJavaObject.Calls.FindLast(c => c.Contains("showVideoCommand(")));
         GameObject.Find("Video").GetComponent<VideoBehaviour>().FinishPlayCallback();
-        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Main", 10));
+        Assert.True(TestGame.WaitFor(() => EngineDriver.ActiveSceneName == "Main"));
 
         Assert.Equal(2, new ProgressService().GetProgress(4).Star);
         Assert.True(EngineDriver.RunUntil(() => TestGame.Server.GetMember(user.UserId).Learn.GetValueOrDefault(4) == 2));
@@ -102,7 +102,7 @@ public class MainMapTests
         LevelSceneHelper.LevelId = 2;
         LevelSceneHelper.Star = 1;
         new LoadMainSceneCtrl { clearResources = true, updateProgress = true }.Begin();
-        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Main", 10));
+        Assert.True(TestGame.WaitFor(() => EngineDriver.ActiveSceneName == "Main"));
 
         Assert.Equal(3, LevelSceneHelper.OldStar);
         Assert.False(LevelSceneHelper.IsNewPlay);

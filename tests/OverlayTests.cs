@@ -17,7 +17,7 @@ public class OverlayTests
     }
 
     /// <summary>Answers the gate's question (product / factor) rightly or wrongly.</summary>
-    static void AnswerGate(bool right)
+    internal static void AnswerGate(bool right)
     {
         ParentalgateBehaviour gate = GameObject.Find("ParentalgateUI").GetComponent<ParentalgateBehaviour>();
         int answer = int.Parse(gate.textQuestion1.text) / int.Parse(gate.textQuestion2.text);
@@ -67,8 +67,9 @@ public class OverlayTests
         Func<int> reports = () => TestGame.Server.ExceptionReports.Count(r => r.Title == title);
         Debug.LogError(title);
         Debug.LogError(title);
+        // both reports would be sent in this frame, so the second would land soon after the first
+        Assert.True(EngineDriver.RunUntil(() => reports() > 0));
         Assert.False(EngineDriver.RunUntil(() => reports() > 1, 3));
-        Assert.Equal(1, reports());
     }
 
     [Fact]

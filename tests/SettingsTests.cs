@@ -33,15 +33,6 @@ static class MainScreen
         return main;
     }
 
-    /// <summary>Answers the parental gate from its question: the product divided by the shown factor.</summary>
-    public static void AnswerGate()
-    {
-        Transform gate = GameManager.Instance.transform.Find("ParentalgateUI");
-        int answer = int.Parse(gate.Find("textQuestion1").GetComponent<Text>().text) / int.Parse(gate.Find("textQuestion2").GetComponent<Text>().text);
-        Scenes.Click(gate.Find("btnAnswer" + answer).gameObject);
-        EngineDriver.Run(0.2f);
-    }
-
     public static string Message()
     {
         return GameManager.Instance.transform.Find("PanelMessage/textMsg").GetComponent<Text>().text;
@@ -66,7 +57,7 @@ public class SettingsTests
         basic.btnMobile = Scenes.Ui<Image>("btnMobile", panel.transform).gameObject;
         basic.textMobile = Scenes.Ui<Text>("textMobile", panel.transform).gameObject;
         main.OnClickSetting();
-        MainScreen.AnswerGate();
+        OverlayTests.AnswerGate(true);
         return GameObject.Find("PanelBasic").GetComponent<SettingBasic>();
     }
 
@@ -145,7 +136,7 @@ public class SettingsTests
     {
         MainScreen.Make();
         Scenes.Make("PanelZhuXiao").AddComponent<ZhuXiao>().ClickZhuXiao();
-        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Login", 5));
+        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Login"));
         Assert.Null(Membership.Instance.CurLoginUser);
         Assert.Equal(0, PlayerPrefs.GetInt(UserDefaultKey.UserId));
         Assert.Equal("", PlayerPrefs.GetString(UserDefaultKey.UserToken));

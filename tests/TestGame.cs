@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -44,5 +45,17 @@ public static class TestGame
         AppConst.ApiHost = Server.BaseUrl;
         Scenes.Register();
         return dir;
+    }
+
+    /// <summary>Runs frames until done() holds, each frame taking real time too: work that the game hands to a
+    /// worker thread (Loom.RunAsync) is not seen by the driver, so frames alone could spend the budget before it ends.</summary>
+    public static bool WaitFor(Func<bool> done, float maxSeconds = 60f)
+    {
+        return EngineDriver.RunUntil(() =>
+        {
+            if (done()) return true;
+            Thread.Sleep((int)(EngineDriver.FrameTime * 1000));
+            return false;
+        }, maxSeconds);
     }
 }

@@ -51,7 +51,7 @@ public class VideoTests
         VideoHandedToPhone();
         Video.ClickBackCallback();
 
-        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Main", 10));
+        Assert.True(TestGame.WaitFor(() => EngineDriver.ActiveSceneName == "Main"));
         Assert.False(LoadingCtrl.getInstance().HaveScene());
         Assert.Null(UnityFactory.factory.BuildArmatureComponent("lele"));
     }

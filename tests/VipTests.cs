@@ -50,7 +50,7 @@ public class VipTests
         string order;
         Vip vip = OrderVip(out order);
         vip.ApplePaySuccessCallback("receipt-2$$$$" + order);
-        Assert.True(EngineDriver.RunUntil(() => MainScreen.Message() == "支付验证失败", 30));
+        Assert.True(EngineDriver.RunUntil(() => MainScreen.Message() == "支付验证失败"));
         Assert.False(Membership.Instance.CurLoginUser.IsVip);
         Assert.False(TestGame.Server.GetMember(Membership.Instance.UserId).Vip);
         Assert.False(vip.panelPaySuccess.activeSelf);
