@@ -99,7 +99,6 @@ namespace ApiServer
                 string name = Q(c, "name"), idNo = Q(c, "idno");
                 if (name == "" || !Regex.IsMatch(idNo, @"^(\d{15}|\d{17}[\dXx])$")) return Fail("姓名或身份证号码有误");
                 m.RealName = name;
-                m.IdNo = idNo;
                 m.Certification = 1;
                 return Ok("success");
             }));
@@ -124,11 +123,7 @@ namespace ApiServer
                 {
                     int memberId;
                     int.TryParse(Field(form, "memberid"), out memberId);
-                    s.Exceptions.Add(new ExceptionReport
-                    {
-                        MemberId = memberId, Title = Field(form, "title"), Detail = Field(form, "detail"), DevInfo = Field(form, "devinfo"),
-                        Platform = Field(form, "platform"), AppVersion = Field(form, "appversion"), Time = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
-                    });
+                    s.Exceptions.Add(new ExceptionReport { Title = Field(form, "title") });
                     s.Log("exception report from member " + memberId + ": " + Field(form, "title"));
                     return Ok("success");
                 });

@@ -45,9 +45,6 @@ namespace ApiServer
         /// <summary>"http://127.0.0.1:PORT/", the value for AppConst.ApiHost.</summary>
         public string BaseUrl { get; private set; }
 
-        /// <summary>Server settings served by config/system.html and other/ipCheck.html.</summary>
-        public ServerSettings Settings { get { return store.Settings; } }
-
         /// <summary>Marks a recorded order paid and makes its member VIP; false when no such order.</summary>
         public bool MarkOrderPaid(string outTradeNo) { return store.MarkOrderPaid(outTradeNo); }
 

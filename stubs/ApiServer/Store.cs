@@ -30,7 +30,6 @@ namespace ApiServer
         public int Medal;
         public int Certification;
         public string RealName = "";
-        public string IdNo = "";
         public string DeviceId = "";
         public string WechatId = "";
         /// <summary>Best star per course (level id).</summary>
@@ -58,13 +57,7 @@ namespace ApiServer
 
     public class ExceptionReport
     {
-        public int MemberId;
         public string Title;
-        public string Detail;
-        public string DevInfo;
-        public string Platform;
-        public string AppVersion;
-        public long Time;
     }
 
     public class AppVersion

@@ -1,18 +1,16 @@
-// Part of the Unity engine stand-in: the running application (Application): paths under one data folder, platform, log events.
+// Part of the Unity engine stand-in: the running application (Application): paths under one data folder, log events.
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public static partial class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         static string s_dataDir;
-        internal static string s_openedUrl;
         internal static bool s_quitRequested;
 
         static Application() { SetDataDir(Path.Combine(Path.GetTempPath(), "unity-standin")); }
@@ -31,12 +29,11 @@ namespace UnityEngine
 
         public static bool isEditor => false;
         public static bool isMobilePlatform => true;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string version => "1.0";
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        // the phone would open the page; the last URL is kept
-        public static void OpenURL(string url) { s_openedUrl = url; }
+        // the phone would open the page; nothing is opened here
+        public static void OpenURL(string url) { }
 
         // sends OnApplicationQuit to the scripts; the engine keeps running (the host decides when to stop)
         public static void Quit()

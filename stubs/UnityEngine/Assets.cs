@@ -1,5 +1,4 @@
 // Part of the Unity engine stand-in: art and data assets (Texture, Texture2D, Sprite, AudioClip, TextAsset, Material); art is blank.
-using System;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -112,13 +111,10 @@ namespace UnityEngine
         };
     }
 
-    // A placeholder clip lasts 0 seconds; AudioClip.Create gives one of a chosen length.
+    // A placeholder clip lasts 0 seconds.
     public sealed partial class AudioClip : Object
     {
-        public float length { get; private set; }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
+        public float length { get; }
     }
 
     public partial class TextAsset : Object
@@ -129,7 +125,6 @@ namespace UnityEngine
         internal TextAsset(byte[] bytes) { m_bytes = bytes ?? new byte[0]; }
 
         public string text => Encoding.UTF8.GetString(m_bytes);
-        public byte[] bytes => m_bytes;
         public override string ToString() => text;
     }
 

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         static GameObject s_fallback;
 
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;

@@ -1,7 +1,6 @@
 // Part of the Unity engine stand-in: components (Component, Behaviour, MonoBehaviour) with coroutines and timed invokes.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -22,17 +21,8 @@ namespace UnityEngine
         internal virtual void OnRemoved() { }
 
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-
-        public void SendMessage(string methodName) => m_gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => m_gameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => m_gameObject.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_gameObject.SendMessage(methodName, value, options);
     }
 
     public partial class Behaviour : Component
@@ -95,16 +85,12 @@ namespace UnityEngine
             }
             return Runtime.StartCoroutine(this, routine);
         }
-        public void StopCoroutine(IEnumerator routine) { if (routine != null) Runtime.StopCoroutines(this, s => s.root == routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) Runtime.StopCoroutines(this, s => s == routine.m_state); }
         public void StopAllCoroutines() => Runtime.StopCoroutines(this, null);
 
         // ---- invokes ----
         public void Invoke(string methodName, float time) => Runtime.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Runtime.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Runtime.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Runtime.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Runtime.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Runtime.IsInvoking(this, methodName);
     }
 }

@@ -33,18 +33,12 @@ namespace UnityEngine
     public partial class AsyncOperation : YieldInstruction
     {
         internal bool m_isDone;
-        internal float m_progress;
         bool m_allowSceneActivation = true;
 
         public virtual bool isDone => m_isDone;
-        public virtual float progress => m_isDone ? 1f : m_progress;
         public virtual bool allowSceneActivation { get => m_allowSceneActivation; set => m_allowSceneActivation = value; }
 
         // marks the operation finished
-        protected internal void SetDone()
-        {
-            m_isDone = true;
-            m_progress = 1f;
-        }
+        protected internal void SetDone() => m_isDone = true;
     }
 }

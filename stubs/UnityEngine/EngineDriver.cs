@@ -49,7 +49,6 @@ namespace UnityEngine
             SceneSetup.Clear();
             Time.Reset();
             Application.SetDataDir(dataDir);
-            Application.s_openedUrl = null;
             Application.s_quitRequested = false;
             Resources.ClearCache();
             ResetInput();
@@ -107,8 +106,6 @@ namespace UnityEngine
 
         // The phone app going to the background (true) or back (false): OnApplicationPause to every active script.
         public static void ApplicationPause(bool paused) => Broadcast("OnApplicationPause", paused, true);
-        // The app losing (false) or regaining (true) focus: OnApplicationFocus to every active script.
-        public static void ApplicationFocus(bool focused) => Broadcast("OnApplicationFocus", focused, true);
 
         internal static void Broadcast(string message, object arg, bool hasArg)
         {

@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition => s_mousePosition;
         public static bool GetMouseButtonDown(int button) => button == 0 && s_downFrame == Time.frameCount;
-        public static bool GetMouseButton(int button) => button == 0 && s_held;
         public static bool GetMouseButtonUp(int button) => button == 0 && s_upFrame == Time.frameCount;
 
         // the pressed pointer is one touch, still reported in the frame it is lifted

@@ -1,5 +1,4 @@
 // Part of the Unity engine stand-in: the base of every engine object (Object), with Unity's destroyed-is-null semantics.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -36,12 +35,8 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
 
         // ---- creation and destruction ----
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, true, position, rotation);
@@ -63,20 +58,13 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            Object[] all = FindObjectsOfType(typeof(T));
-            T[] result = new T[all.Length];
-            for (int i = 0; i < all.Length; i++) result[i] = (T)all[i];
-            return result;
-        }
-        static Object[] FindObjectsOfType(Type type)
-        {
-            var result = new List<Object>();
+            var result = new List<T>();
             foreach (GameObject go in Runtime.LiveObjects())
             {
                 if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) { result.Add(go); continue; }
+                if (go is T g) { result.Add(g); continue; }
                 foreach (Component c in go.m_components)
-                    if (type.IsInstanceOfType(c) && !c.m_destroyed) result.Add(c);
+                    if (c is T t && !c.m_destroyed) result.Add(t);
             }
             return result.ToArray();
         }

@@ -3,12 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1 }
+    public enum ForceMode { Impulse = 1 }
 
     public partial struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
     }
 
@@ -40,7 +39,7 @@ namespace UnityEngine
             float len = d.magnitude;
             if (len < 1e-9f || !LocalBox.IntersectRay(new Ray(a, d), out float t) || t > len) return false;
             float dist = t / len * max;
-            hitInfo = new RaycastHit { collider = this, distance = dist, point = ray.GetPoint(dist) };
+            hitInfo = new RaycastHit { collider = this, distance = dist };
             return true;
         }
     }

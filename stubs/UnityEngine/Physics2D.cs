@@ -58,7 +58,6 @@ namespace UnityEngine
         internal virtual bool ContainsLocal(Vector2 p) => false;
         internal virtual Vector2[] LocalOutline() => new Vector2[0];
 
-        internal bool OverlapPoint(Vector2 point) => ContainsWorld(point);
         internal virtual bool ContainsWorld(Vector2 point) => ContainsLocal(ToLocal(point));
 
         internal virtual Bounds bounds
@@ -80,7 +79,7 @@ namespace UnityEngine
         internal virtual bool Cast(Vector2 origin, Vector2 dir, float maxDistance, out float distance)
         {
             distance = 0f;
-            if (OverlapPoint(origin)) return true;
+            if (ContainsWorld(origin)) return true;
             Vector2[] poly = LocalOutline();
             if (poly.Length < 2 || dir.sqrMagnitude < 1e-12f) return false;
             Vector2 a = ToLocal(origin), b = ToLocal(origin + dir.normalized * maxDistance);
@@ -152,7 +151,6 @@ namespace UnityEngine
         {
             get { float r = WorldRadius; return new Bounds(WorldCenter, new Vector3(r * 2f, r * 2f, 0f)); }
         }
-        internal override bool ContainsLocal(Vector2 p) => false;
         internal bool TouchesBox(Bounds b)
         {
             Vector2 c = WorldCenter;
@@ -231,7 +229,7 @@ namespace UnityEngine
             const int layerMask = DefaultRaycastLayers;
             var list = new List<Collider2D>();
             foreach (Collider2D c in Collider2D.s_all.ToArray())
-                if (Eligible(c, layerMask) && c.OverlapPoint(point)) list.Add(c);
+                if (Eligible(c, layerMask) && c.ContainsWorld(point)) list.Add(c);
             list.Sort(TopFirst);
             return list.ToArray();
         }

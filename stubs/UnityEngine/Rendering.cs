@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         Material m_material;
 
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
 
         // the renderer's own material, made on first use

@@ -30,27 +30,13 @@ namespace UnityEngine
 
         public static T[] LoadAll<T>(string path) where T : Object
         {
-            Object[] all = LoadAll(path, typeof(T));
-            var result = new T[all.Length];
-            for (int i = 0; i < all.Length; i++) result[i] = (T)all[i];
-            return result;
-        }
-        static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            var list = new List<Object>();
+            var list = new List<T>();
             string prefix = path.TrimEnd('/') + "/";
             foreach (KeyValuePair<string, GameObject> p in Runtime.s_prefabs)
-                if ((p.Key == path || p.Key.StartsWith(prefix)) && !p.Value.m_destroyed && systemTypeInstance.IsAssignableFrom(typeof(GameObject))) list.Add(p.Value);
-            if (list.Count > 0 || systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object)) return list.ToArray();
-            for (int i = 0; i < PlaceholderSheetSize; i++) list.Add(Load(path + "_" + i, systemTypeInstance));
+                if ((p.Key == path || p.Key.StartsWith(prefix)) && !p.Value.m_destroyed && p.Value is T t) list.Add(t);
+            if (list.Count > 0 || typeof(T) == typeof(GameObject) || typeof(T) == typeof(Object)) return list.ToArray();
+            for (int i = 0; i < PlaceholderSheetSize; i++) list.Add(Load<T>(path + "_" + i));
             return list.ToArray();
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.SetDone();
-            return op;
         }
 
         // A blank asset named after the last path segment; a TextAsset reads Data/Resources/<path>.* when such a file exists.

@@ -2,16 +2,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Threading;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
     internal sealed class CoroutineState
     {
         public MonoBehaviour owner;
-        public IEnumerator root;
         public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         public object wait;
         public double resumeAt;
@@ -79,7 +76,7 @@ namespace UnityEngine
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var s = new CoroutineState { owner = owner, root = routine };
+            var s = new CoroutineState { owner = owner };
             s.stack.Push(routine);
             s_coroutines.Add(s);
             Advance(s);
@@ -116,25 +113,6 @@ namespace UnityEngine
             }
         }
 
-        static readonly Dictionary<Type, PropertyInfo> s_isDoneProps = new Dictionary<Type, PropertyInfo>();
-
-        // true for an object that is waited on through a public bool "isDone" property
-        internal static bool TryIsDone(object o, out bool isDone)
-        {
-            isDone = false;
-            if (o is AsyncOperation op) { isDone = op.isDone; return true; }
-            Type t = o.GetType();
-            if (!s_isDoneProps.TryGetValue(t, out PropertyInfo p))
-            {
-                p = t.GetProperty("isDone", BindingFlags.Public | BindingFlags.Instance);
-                if (p != null && p.PropertyType != typeof(bool)) p = null;
-                s_isDoneProps[t] = p;
-            }
-            if (p == null) return false;
-            isDone = (bool)p.GetValue(o);
-            return true;
-        }
-
         static bool IsReady(CoroutineState s, bool endOfFrame)
         {
             object w = s.wait;
@@ -143,7 +121,7 @@ namespace UnityEngine
             if (w == null) return true;
             if (w is WaitForSeconds) return Time.s_time >= s.resumeAt - 1e-6;
             if (w is Coroutine c) return c.m_state.done;
-            if (TryIsDone(w, out bool done)) return done;
+            if (w is AsyncOperation op) return op.isDone;
             return true;
         }
 
@@ -168,15 +146,13 @@ namespace UnityEngine
         }
 
         static bool IsExternal(object w) =>
-            w != null && w.GetType() != typeof(AsyncOperation) && TryIsDone(w, out bool d) && !d;
+            (w is AsyncOperation op && w.GetType() != typeof(AsyncOperation) && !op.isDone) || (w is WWW www && !www.isDone);
 
         // ---- invokes ----
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
             s_invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.s_time + Math.Max(0f, time), repeat = repeat });
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             s_invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            s_invokes.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
 
         internal static void StepInvokes()
         {
@@ -277,7 +253,7 @@ namespace UnityEngine
         {
             foreach (SceneLoad load in s_sceneLoads.ToArray())
             {
-                if (load.op != null && !load.op.allowSceneActivation) { load.op.m_progress = 0.9f; continue; }
+                if (load.op != null && !load.op.allowSceneActivation) continue;
                 s_sceneLoads.Remove(load);
                 PerformLoad(load.name);
                 load.op?.SetDone();
@@ -290,7 +266,6 @@ namespace UnityEngine
                 if (go.IsLive && go.m_transform.m_parent == null && !go.m_dontDestroy) DestroyNow(go);
             s_activeScene = name;
             if (EngineDriver.SceneSetup.TryGetValue(name, out Action setup) && setup != null) setup();
-            SceneManager.RaiseSceneLoaded(name);
             EngineDriver.RaiseSceneLoaded(name);
         }
     }

@@ -13,9 +13,7 @@ namespace UnityEngine
 
     public static partial class Random
     {
-        static System.Random s_random = new System.Random();
-
-        public static void InitState(int seed) { s_random = new System.Random(seed); }
+        static readonly System.Random s_random = new System.Random();
 
         // min inclusive, max exclusive; with the bounds swapped the value lies in [max, min)
         public static int Range(int min, int max)

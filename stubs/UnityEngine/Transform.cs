@@ -1,5 +1,4 @@
 // Part of the Unity engine stand-in: the object hierarchy and placement (Transform).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -21,7 +20,6 @@ namespace UnityEngine
             get => m_parent;
             set => SetParent(value, true);
         }
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == m_parent) return;
@@ -62,15 +60,12 @@ namespace UnityEngine
             }
             return t;
         }
-        public void SetSiblingIndex(int index)
+        public void SetAsFirstSibling()
         {
             if (m_parent == null) return;
-            List<Transform> list = m_parent.m_children;
-            list.Remove(this);
-            list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
+            m_parent.m_children.Remove(this);
+            m_parent.m_children.Insert(0, this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
         // ---- placement ----

@@ -25,13 +25,11 @@ namespace DragonBones
 
     public partial class Armature
     {
-        internal readonly UnityArmatureComponent component;
         internal readonly Dictionary<string, List<ListenerDelegate<EventObject>>> listeners =
             new Dictionary<string, List<ListenerDelegate<EventObject>>>();
 
-        internal Armature(UnityArmatureComponent component)
+        internal Armature()
         {
-            this.component = component;
             animation = new Animation(this);
         }
 
@@ -108,25 +106,13 @@ namespace DragonBones
 
     public partial class UnityArmatureComponent : MonoBehaviour
     {
-        private Armature _armature;
-
         public int sortingOrder { get; set; }
 
         /// <summary>The animation a scene or prefab object starts playing once by itself; none when empty.</summary>
         public string animationName;
 
-        /// <summary>Runtime state belongs to this component, also when a copy was made from it.</summary>
-        public Armature armature
-        {
-            get
-            {
-                if (_armature == null || _armature.component != this)
-                {
-                    _armature = new Armature(this);
-                }
-                return _armature;
-            }
-        }
+        /// <summary>Runtime state belongs to this component; a copy made from it gets its own.</summary>
+        public Armature armature { get; } = new Armature();
 
         public Animation animation { get { return armature.animation; } }
 

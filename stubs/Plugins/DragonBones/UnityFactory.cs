@@ -1,4 +1,4 @@
-// Stand-in for the DragonBones Unity factory: records loaded skeleton and atlas data by name and builds armature components.
+// Stand-in for the DragonBones Unity factory: records loaded skeleton data by name and builds armature components.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,7 +11,6 @@ namespace DragonBones
         // Clear may run on a worker thread, so the records are locked and no engine object is touched there.
         private readonly object gate = new object();
         private readonly HashSet<string> dragonBonesData = new HashSet<string>();
-        private readonly HashSet<string> textureAtlasData = new HashSet<string>();
 
         public void LoadDragonBonesData(string dragonBonesJSONPath, string name = null, float scale = 0.01f)
         {
@@ -21,12 +20,9 @@ namespace DragonBones
             }
         }
 
+        // atlases only draw the armatures, so nothing is kept
         public void LoadTextureAtlasData(string textureAtlasJSONPath, string name = null, float scale = 0f)
         {
-            lock (gate)
-            {
-                textureAtlasData.Add(name ?? textureAtlasJSONPath);
-            }
         }
 
         /// <summary>A GameObject named after the armature with its component; null while no skeleton data is loaded.</summary>
@@ -48,7 +44,6 @@ namespace DragonBones
             lock (gate)
             {
                 dragonBonesData.Clear();
-                textureAtlasData.Clear();
             }
         }
     }

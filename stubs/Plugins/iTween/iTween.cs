@@ -8,15 +8,15 @@ public partial class iTween : MonoBehaviour
 {
     public enum EaseType { linear, easeInBack }
 
-    public enum LoopType { none, loop, pingPong }
+    // the game only passes none: a tween runs once
+    public enum LoopType { none }
 
     private enum Kind { Move, Scale, Rotate, Fade }
 
     private Kind kind;
     private Hashtable args;
-    private bool started, done, reverse, local;
+    private bool started, done, local;
     private float delay, duration, elapsed;
-    private LoopType loopType;
     // Move: the path walked; Scale and Rotate: from and to.
     private Vector3[] points;
     private float alphaFrom;
@@ -103,8 +103,6 @@ public partial class iTween : MonoBehaviour
         tween.args = cleaned;
         tween.delay = Float(cleaned, "delay", 0f);
         tween.local = cleaned["islocal"] is bool isLocal && isLocal;
-        object loop = cleaned["looptype"];
-        tween.loopType = loop is LoopType type ? type : loop is string name ? (LoopType)Enum.Parse(typeof(LoopType), name, true) : LoopType.none;
         if (tween.delay <= 0)
         {
             tween.Begin();
@@ -255,19 +253,12 @@ public partial class iTween : MonoBehaviour
         }
         elapsed += Time.deltaTime;
         float p = duration > 0 ? Mathf.Clamp01(elapsed / duration) : 1f;
-        Apply(reverse ? 1f - p : p);
+        Apply(p);
         if (p < 1f)
         {
             return;
         }
-        if (loopType == LoopType.none)
-        {
-            Finish(true);
-            return;
-        }
-        elapsed = 0;
-        reverse = loopType == LoopType.pingPong && !reverse;
-        Complete();
+        Finish(true);
     }
 
     private void Finish(bool complete)

@@ -19,7 +19,5 @@ namespace UnityEngine.EventSystems
     public partial class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-        public Vector2 position { get; set; }
     }
 }

@@ -67,10 +67,6 @@ namespace UnityEngine.Networking
     {
         private readonly byte[] preallocated;
 
-        public DownloadHandlerScript()
-        {
-        }
-
         public DownloadHandlerScript(byte[] preallocatedBuffer)
         {
             preallocated = preallocatedBuffer;

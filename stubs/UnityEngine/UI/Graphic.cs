@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, MiddleLeft = 3, MiddleCenter = 4 }
 }
 
 namespace UnityEngine.UI
@@ -12,7 +12,6 @@ namespace UnityEngine.UI
     public abstract partial class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
     }
 
     public abstract partial class MaskableGraphic : Graphic { }
@@ -28,9 +27,7 @@ namespace UnityEngine.UI
 
     public partial class Image : MaskableGraphic
     {
-        float m_fillAmount = 1f;
-
         public Sprite sprite { get; set; }
-        public float fillAmount { get => m_fillAmount; set => m_fillAmount = Mathf.Clamp01(value); }
+        public float fillAmount { get; set; } = 1f;
     }
 }

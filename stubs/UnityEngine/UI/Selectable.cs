@@ -27,27 +27,10 @@ namespace UnityEngine.UI
 
     public partial class InputField : Selectable
     {
-        [Serializable] public partial class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public partial class SubmitEvent : UnityEvent<string> { }
-
         string m_text = "";
 
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-
-        // setting the text (the player typing) raises onValueChanged, then onEndEdit as the field is left
-        public string text
-        {
-            get => m_text;
-            set
-            {
-                string v = value ?? "";
-                if (v == m_text) return;
-                m_text = v;
-                onValueChanged.Invoke(v);
-                onEndEdit.Invoke(v);
-            }
-        }
+        // setting the text is the player typing
+        public string text { get => m_text; set => m_text = value ?? ""; }
     }
 
     public partial class ScrollRect : UIBehaviour { }
