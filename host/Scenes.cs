@@ -47,7 +47,7 @@ public static class Scenes
     /// <summary>Presses a button the way a tap on it would.</summary>
     public static bool Click(GameObject go)
     {
-        Button button = go.GetComponent<Button>() ?? go.GetComponentInChildren<Button>();
+        Button button = go.GetComponentInChildren<Button>(false);
         if (button == null)
         {
             return false;
