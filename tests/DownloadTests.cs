@@ -40,7 +40,7 @@ public class DownloadTests
 
     // The GameManager (its DownloadLevelBehaviour fetches the resource list) and a new member signed in by phone;
     // with vip its own Alipay order is marked paid on the server and it signs in again with the token, as the quick login does.
-    static GameManager Start(bool vip, params int[] completedLevels)
+    internal static GameManager Start(bool vip, params int[] completedLevels)
     {
         UserInfo user = MainMapTests.StartSignedIn();
         if (vip)

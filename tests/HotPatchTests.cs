@@ -31,7 +31,10 @@ static class LevelPackage
     /// <summary>Starts the level as LevelItem does; makeScene builds scene_1's objects when the scene loads.</summary>
     public static void Enter(int levelId, Action makeScene)
     {
-        Scenes.MakeGameManager();
+        if (GameManager.Instance == null)
+        {
+            Scenes.MakeGameManager();
+        }
         EngineDriver.SceneSetup["Loading"] = () =>
         {
             GameObject go = Scenes.Make("Loading", null, false);
@@ -92,7 +95,7 @@ public class HotPatchTests
     [Fact]
     public void DownloadedLevelLoadsItsDllBundlesAndScene()
     {
-        TestGame.Reset();
+        DownloadTests.Start(true);
         Type control = null;
         LevelPackage.Play(4, () => control = AppDomainBll.getInstance().GetType("Level1Control"));
 
@@ -107,7 +110,7 @@ public class HotPatchTests
     [InlineData(true, "scene_1", "加载关卡资源失败，请重新进入关卡")]
     public void MissingFileEndsTheLoadWithItsMessage(bool withDll, string bundle, string message)
     {
-        TestGame.Reset();
+        DownloadTests.Start(true);
         LevelPackage.Unpack(5, withDll, bundle);
         LevelPackage.Enter(5, () => { });
 

@@ -69,27 +69,27 @@ public class MainMapTests
     public void CompletingALevelSavesItsStarsShowsTheWinAndWalksOn()
     {
         UserInfo user = StartSignedIn();
-        SetProgress(3, 3, 3);
-        LevelSceneHelper.LevelId = 4;
+        SetProgress(3, 3);
+        LevelSceneHelper.LevelId = 3;
         LevelSceneHelper.Star = 2;
         AndroidJavaObject.Calls.Clear();
         LevelSceneHelper.Complete();
 
         Assert.True(EngineDriver.RunUntil(() => AndroidJavaObject.Calls.Exists(c => c.Contains("showVideoCommand("))));
-        Assert.EndsWith("/Level4/trailer.mp4)", AndroidJavaObject.Calls.FindLast(c => c.Contains("showVideoCommand(")));
+        Assert.EndsWith("/Level3/trailer.mp4)", AndroidJavaObject.Calls.FindLast(c => c.Contains("showVideoCommand(")));
         GameObject.Find("Video").GetComponent<VideoBehaviour>().FinishPlayCallback();
         Assert.True(TestGame.WaitFor(() => EngineDriver.ActiveSceneName == "Main"));
 
-        Assert.Equal(2, new ProgressService().GetProgress(4).Star);
-        Assert.True(EngineDriver.RunUntil(() => TestGame.Server.GetMember(user.UserId).Learn.GetValueOrDefault(4) == 2));
+        Assert.Equal(2, new ProgressService().GetProgress(3).Star);
+        Assert.True(EngineDriver.RunUntil(() => TestGame.Server.GetMember(user.UserId).Learn.GetValueOrDefault(3) == 2));
 
-        // The win plays, the new stars light, level 5 opens and the mascot walks to it.
+        // The win plays, the new stars light, level 4 opens and the mascot walks to it.
         Assert.True(EngineDriver.RunUntil(() => LevelSceneHelper.LevelId == 0, 30));
-        Assert.Equal("main_star_center_on", Sprite("level4", "stars/imgStarCenter"));
-        Assert.Equal("main_star_right_off", Sprite("level4", "stars/imgStarRight"));
-        Assert.Equal("main_level_item_on", Sprite("level5", "btnLevel"));
+        Assert.Equal("main_star_center_on", Sprite("level3", "stars/imgStarCenter"));
+        Assert.Equal("main_star_right_off", Sprite("level3", "stars/imgStarRight"));
+        Assert.Equal("main_level_item_on", Sprite("level4", "btnLevel"));
         GameObject lele = GameObject.Find("lele");
-        Assert.Equal(1f, lele.transform.position.y, 3);
+        Assert.Equal(-1f, lele.transform.position.y, 3);
         Assert.Equal("2", lele.GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
         Assert.Null(GameObject.Find("CompleteLevel(Clone)"));
     }

@@ -104,12 +104,12 @@ public class OverlayTests
     public void LeavingALevelReportsTheFailToThePhone()
     {
         GameManager manager = Start();
-        LevelSceneHelper.LevelId = 5;
+        LevelSceneHelper.LevelId = 3;
         manager.ShowBtnBack();
         Click("btnGameBack");
         Click("btnConfirm");
         LevelSceneHelper.LevelId = 0;
-        Assert.Contains("currentActivity.FailLevel(Level5)", AndroidJavaObject.Calls);
+        Assert.Contains("currentActivity.FailLevel(Level3)", AndroidJavaObject.Calls);
         EngineDriver.Step();
         Assert.Equal("Loading", EngineDriver.ActiveSceneName);
     }

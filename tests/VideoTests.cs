@@ -29,14 +29,13 @@ public class VideoTests
     public void TheQueuedVideoGoesToThePhoneThenTheNextSceneLoads()
     {
         StartGame();
-        LevelSceneHelper.LevelId = 5;
+        LevelSceneHelper.LevelId = 3;
         LevelSceneHelper.LoadVideo("scene_1.mp4", false);
         PackageSceneHelper.LoadScene("Write");
         LoadingCtrl.getInstance().GoLoading();
 
         string call = VideoHandedToPhone();
-        Assert.Contains("showVideoCommand(file://", call);
-        Assert.EndsWith("/Video/Level5/scene_1.mp4)", call);
+        Assert.EndsWith("/StreamingAssets/res/Video/Level3/scene_1.mp4)", call);
         Video.SkinCallback();
         Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Write", 10));
     }
@@ -46,7 +45,7 @@ public class VideoTests
     {
         StartGame();
         UnityFactory.factory.LoadDragonBonesData("level_armature");
-        LevelSceneHelper.LevelId = 5;
+        LevelSceneHelper.LevelId = 3;
         LevelSceneHelper.LoadVideoAndScene("scene_1.mp4", "scene_1");
         VideoHandedToPhone();
         Video.ClickBackCallback();

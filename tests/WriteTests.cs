@@ -16,6 +16,7 @@ public class WriteTests
         public Vector2[] Fail;          // part-way along the first stroke, then off it (last point)
         public Vector2[][] Drags;       // the strokes, in order
         public Func<bool> Done = () => true;
+        public Action<int> Dragged = i => { };  // checks after drag i
     }
 
     static Transform area1, parts;
@@ -391,8 +392,8 @@ public class WriteTests
                         Region<BoxCollider2D>("collider", trace[1], V(0f, 0.5f));
                         Region<BoxCollider2D>("end", trace[2], trace[2], -0.3f, 0.2f);
                         GameObject hand = Make("hand", area1, -0.91f, 1.63f, 1f, 0f);
-                        leafs = Make("leafs", area1).transform;
-                        foreach (Vector2 p in new[] { V(-1f, 2f), V(0f, 1f) })
+                        leafs = Make("leafs", area1, 0.4f, -0.1f).transform;
+                        foreach (Vector2 p in new[] { V(-1.4f, 2.1f), V(-0.4f, 1.1f) })
                         {
                             Item<Num7Leaf>("item" + leafs.childCount, leafs, p, 0f).gameObject.AddComponent<Num7Grape>();
                         }
@@ -403,7 +404,13 @@ public class WriteTests
                         return () => leafs.GetChild(0).localScale.x > 0.01f;
                     },
                     Fail = new[] { V(-2f, 2f), V(-0.75f, 2f), V(-0.75f, 3.5f) },
-                    Drags = new[] { trace, trace },
+                    // the grapes: one picked, then the stroke left, puts it back where it hung
+                    Drags = new[] { trace, new[] { V(-2f, 2f), V(-0.75f, 2f), V(-2f, 2f), V(-0.75f, 2f), V(-0.75f, 3.5f) }, trace },
+                    Dragged = i =>
+                    {
+                        Transform grape = i == 1 ? leafs.GetChild(0) : null;
+                        Assert.True(i != 1 || EngineDriver.RunUntil(() => grape.localScale.x == 1f && grape.localPosition == new Vector3(-1.4f, 2.1f, 1f), 3f), "grape back");
+                    },
                 };
             }
             case 8:
@@ -560,13 +567,15 @@ public class WriteTests
             EngineDriver.Run(0.5f);
 
             // each finished stroke goes on to the next, the last to the cards
-            foreach (Vector2[] drag in game.Drags)
+            for (int i = 0; i < game.Drags.Length; i++)
             {
+                Vector2[] drag = game.Drags[i];
                 Down(drag[0]);
                 Move(drag);
                 EngineDriver.Run(0.1f);
                 Up();
                 EngineDriver.Run(1f);
+                game.Dragged(i);
             }
             Assert.True(game.Done());
             CardManager cards = GameObject.Find("area2").GetComponent<CardManager>();

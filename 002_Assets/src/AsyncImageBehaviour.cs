@@ -106,7 +106,7 @@ public class AsyncImageBehaviour : MonoBehaviour
     }
     public string GetFileName(string url)
     {
-        return url.GetHashCode() + ".png";
+        return DataConverter.StringToMd5(url) + ".png";
     }
 
     public string path

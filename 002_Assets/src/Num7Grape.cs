@@ -53,7 +53,7 @@ public class Num7Grape : MonoBehaviour {
     /// </summary>
     private void iTweenOncomplete(string param) {
         if (param == "ScaleZeroForGrape") {
-            gameObject.transform.position = originalPosition;
+            gameObject.transform.localPosition = originalPosition;
             iTweenUtil.ScaleTo(gameObject, this.gameObject, new Vector3(1f, 1f, 1f), 0.5f, 0f, "ResetScaleForGrape", iTween.EaseType.linear, iTween.LoopType.none);
         }
     }

@@ -279,8 +279,7 @@ namespace ApiServer
             return m.Learn.OrderBy(l => l.Key).Select(l => new Dictionary<string, object> { ["course"] = l.Key, ["star"] = l.Value }).ToList();
         }
 
-        /// <summary>Flags go out as 1/0: JsonDataConverter.GetBool reads 1/0 and "true"/"false", while a JSON
-        /// true/false reaches DataConverter.ToBool as a JsonData and does not convert.</summary>
+        /// <summary>Flags go out as 1/0, which JsonDataConverter.GetBool reads.</summary>
         private static int Flag(bool value)
         {
             return value ? 1 : 0;

@@ -1,12 +1,8 @@
-// Part of the Unity engine stand-in: the inspector and component attributes (SerializeField, HideInInspector, RequireComponent).
+// Part of the Unity engine stand-in: the inspector and component attributes (HideInInspector, RequireComponent).
 using System;
 
 namespace UnityEngine
 {
-    // marks a non-public field that Instantiate copies
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-    public sealed partial class SerializeField : Attribute { }
-
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public sealed partial class HideInInspector : Attribute { }
 

@@ -95,7 +95,7 @@ namespace UnityEngine
         static bool IsEngineBase(Type t) =>
             t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform) || t == typeof(RectTransform);
 
-        // Copies what Unity would serialize: public or [SerializeField] fields of scripts; the engine components' own state.
+        // Copies what Unity would serialize: public fields of scripts; the engine components' own state.
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
             for (Type t = src.GetType(); t != null && !IsEngineBase(t) && t != typeof(object); t = t.BaseType)
@@ -104,7 +104,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(Flags))
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                    if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!engine && !f.IsPublic) continue;
                     object v = CloneValue(f.GetValue(src), f.FieldType, map, engine);
                     if (v != Skip) f.SetValue(dst, v);
                 }

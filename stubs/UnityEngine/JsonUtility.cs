@@ -12,7 +12,7 @@ using System.Text.Json;
 namespace UnityEngine
 {
     /// <summary>
-    /// Writes and reads the fields Unity serializes: public or [SerializeField] instance fields
+    /// Writes and reads the fields Unity serializes: public instance fields
     /// (base classes first) of primitive, string, enum (as its number), [Serializable] class or
     /// struct type, or a one-dimensional array or List of those. Properties, dictionaries and
     /// other types are skipped; a null string, object or list is written empty.
@@ -71,9 +71,9 @@ namespace UnityEngine
                 return fields;
             }
             fields.AddRange(SerializedFields(type.BaseType));
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
             {
-                if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false) && IsSerializable(field.FieldType))
+                if (!field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false) && IsSerializable(field.FieldType))
                 {
                     fields.Add(field);
                 }

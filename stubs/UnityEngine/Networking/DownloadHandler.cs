@@ -23,8 +23,6 @@ namespace UnityEngine.Networking
             return bytes == null ? null : Encoding.UTF8.GetString(bytes);
         }
 
-        protected virtual float GetProgress() => 0f;
-
         protected virtual bool ReceiveData(byte[] data, int dataLength) => true;
 
         protected virtual void ReceiveContentLength(int contentLength)
