@@ -114,9 +114,18 @@ public static class Scenes
         return manager;
     }
 
-    /// <summary>The Login scene: Login with its normal buttons and the phone panel.</summary>
+    /// <summary>
+    /// The Login scene: Login with its normal buttons and the phone panel, and CanvasLogin with the
+    /// first-launch privacy prompt, shown until the phone has the consent. After a log-out, which
+    /// destroys the GameManager, the scene makes a new one.
+    /// </summary>
     public static Login MakeLogin()
     {
+        if (GameManager.Instance == null)
+        {
+            MakeGameManager();
+        }
+        MakeLoginPrefabs();
         GameObject root = Make("Login", null, false);
         Login login = root.AddComponent<Login>();
 
@@ -135,8 +144,37 @@ public static class Scenes
         Btn("btnLogin", login.MobileLogin.transform, mobile.onMobileLogin);
         Btn("btnCloseMobile", login.MobileLogin.transform, mobile.onCloseMobileLogin);
 
+        GameObject canvas = Make("CanvasLogin");
+        canvas.AddComponent<RectTransform>();
+        GameObject prompt = Make("PanelPrivacyBegin", canvas.transform, PlayerPrefs.GetString(UserDefaultKey.AgreeAndroidPrivacy) != "1");
+        PrivacyBegin privacy = prompt.AddComponent<PrivacyBegin>();
+        Btn("btnAgree", prompt.transform, privacy.ClickAgree);
+        Btn("btnReject", prompt.transform, privacy.ClickReject);
+        Btn("btnPrivacy", prompt.transform, privacy.ClickOpenPrivacy);
+        Btn("btnClient", prompt.transform, privacy.ClickOpenClient);
+
         root.SetActive(true);
         return login;
+    }
+
+    /// <summary>The privacy and terms pages PrivacyBegin opens, made once per engine.</summary>
+    public static void MakeLoginPrefabs()
+    {
+        if (Resources.Load<GameObject>("Prefabs/main/PanelPrivacy") != null)
+        {
+            return;
+        }
+        GameObject page = EngineDriver.CreatePrefab("Prefabs/main/PanelPrivacy");
+        page.AddComponent<RectTransform>();
+        PrivacyBehaviour privacy = page.AddComponent<PrivacyBehaviour>();
+        privacy.webView = page.AddComponent<UniWebView>();
+        Btn("btnClosePrivacy", page.transform, privacy.ClickClose);
+
+        page = EngineDriver.CreatePrefab("Prefabs/main/PanelClient");
+        page.AddComponent<RectTransform>();
+        ClientBehaviour client = page.AddComponent<ClientBehaviour>();
+        client.webView = page.AddComponent<UniWebView>();
+        Btn("btnCloseClient", page.transform, client.ClickClose);
     }
 
     /// <summary>
@@ -146,10 +184,7 @@ public static class Scenes
     /// </summary>
     public static Main MakeMain()
     {
-        MakeMainPrefabs();
-        Make("AudioEffect").AddComponent<AudioSource>();
-        Make("AudioDub").AddComponent<AudioSource>();
-
+        MakeCanvasMain();
         iTweenPath path = Make("Paths").AddComponent<iTweenPath>();
         for (int i = 0; i < 40; i++)
         {
@@ -167,7 +202,16 @@ public static class Scenes
         main.rectViewport = Make("Viewport", main.scrollView.transform).AddComponent<RectTransform>();
         main.rectScrollContent = Make("Content", main.rectViewport).AddComponent<RectTransform>();
         Make("levels", main.rectScrollContent).AddComponent<RectTransform>();
+        camera.SetActive(true);
+        return main;
+    }
 
+    /// <summary>The Main scene's HUD: CanvasMain, "CanvasPopup", the two audio sources, and the prefabs the scene loads.</summary>
+    public static CanvasMain MakeCanvasMain()
+    {
+        MakeMainPrefabs();
+        Make("AudioEffect").AddComponent<AudioSource>();
+        Make("AudioDub").AddComponent<AudioSource>();
         GameObject canvas = Make("CanvasMain", null, false);
         canvas.AddComponent<RectTransform>();
         CanvasMain canvasMain = canvas.AddComponent<CanvasMain>();
@@ -180,10 +224,8 @@ public static class Scenes
         Btn("btnWrite", canvas.transform, canvasMain.OnClickWrite);
         Btn("PanelUser", canvas.transform, canvasMain.ClickPanelUser);
         Make("CanvasPopup").AddComponent<RectTransform>();
-
         canvas.SetActive(true);
-        camera.SetActive(true);
-        return main;
+        return canvasMain;
     }
 
     /// <summary>The prefabs the Main scene loads from Resources, made once per engine.</summary>
@@ -224,6 +266,119 @@ public static class Scenes
         lamp.GetComponent<UnityArmatureComponent>().animationName = "1";
 
         EngineDriver.CreatePrefab("Prefabs/main/Hint");
+        MakeSettingPrefabs();
+        MakeVipPrefabs();
+    }
+
+    /// <summary>
+    /// The settings popup (four tabs, each a highlight and a panel, the log-out button, and the
+    /// account-deletion and real-name dialogs opened by their buttons), the phone-binding popup, and
+    /// the cache list's row and clear-all button.
+    /// </summary>
+    static void MakeSettingPrefabs()
+    {
+        GameObject root = EngineDriver.CreatePrefab("Prefabs/setting/Setting");
+        root.AddComponent<RectTransform>();
+        Setting setting = root.AddComponent<Setting>();
+        Btn("btnBasic", root.transform, setting.ClickBasic);
+        Btn("btnCache", root.transform, setting.ClickCache);
+        Btn("btnService", root.transform, setting.ClickService);
+        Btn("btnAbout", root.transform, setting.ClickAbout);
+        Btn("btnCloseSetting", root.transform, setting.ClickClose);
+        Btn("btnLoginOut", root.transform, setting.ClickLoginout);
+        setting.selectedBasic = Make("selectedBasic", root.transform);
+        setting.selectedCache = Make("selectedCache", root.transform, false);
+        setting.selectedService = Make("selectedService", root.transform, false);
+        setting.selectedAbout = Make("selectedAbout", root.transform, false);
+
+        setting.panelBasic = Make("PanelBasic", root.transform);
+        SettingBasic basic = setting.panelBasic.AddComponent<SettingBasic>();
+        basic.rest0 = Btn("rest0", setting.panelBasic.transform, () => basic.ClickRest(0));
+        basic.rest1 = Btn("rest1", setting.panelBasic.transform, () => basic.ClickRest(30));
+        basic.rest2 = Btn("rest2", setting.panelBasic.transform, () => basic.ClickRest(60));
+        basic.rest3 = Btn("rest3", setting.panelBasic.transform, () => basic.ClickRest(120));
+        basic.btnMobile = Btn("btnBindMobile", setting.panelBasic.transform, basic.ClickBindMobile);
+        basic.textMobile = Ui<Text>("textMobile", setting.panelBasic.transform).gameObject;
+
+        setting.panelCache = Make("PanelCache", root.transform, false);
+        setting.panelCache.AddComponent<CacheList>().content = Ui<RectTransform>("content", setting.panelCache.transform).gameObject;
+        setting.panelService = Make("PanelService", root.transform, false);
+        Btn("btnServiceQQ", setting.panelService.transform, setting.panelService.AddComponent<SettingService>().OnClickServiceQQ);
+        setting.panelAbout = Make("PanelAbout", root.transform, false);
+        setting.panelAbout.AddComponent<SettingAbout>().textVersion = Ui<Text>("textVersion", setting.panelAbout.transform);
+
+        GameObject deletion = Make("PanelZhuXiao", root.transform, false);
+        ZhuXiao zhuXiao = deletion.AddComponent<ZhuXiao>();
+        zhuXiao.mConfirm = Btn("btnConfirmZhuXiao", deletion.transform, zhuXiao.ClickZhuXiao).GetComponent<Button>();
+        zhuXiao.mConfirmText = Ui<Text>("Text", zhuXiao.mConfirm.transform);
+        Btn("btnCancelZhuXiao", deletion.transform, zhuXiao.ClickCancle);
+        Btn("btnZhuXiao", root.transform, () => deletion.SetActive(true));
+
+        GameObject realName = Make("PanelCertification", root.transform, false);
+        Certification certification = realName.AddComponent<Certification>();
+        certification.imgCertification = Make("imgCertification", realName.transform);
+        certification.inputName = Ui<InputField>("inputName", realName.transform);
+        certification.inputNum = Ui<InputField>("inputNum", realName.transform);
+        Btn("btnSaveCertification", realName.transform, certification.ClickSave);
+        certification.btnClose = Btn("btnCloseCertification", realName.transform, certification.ClickClose);
+        certification.imgMsg = Make("imgMsg", realName.transform, false);
+        certification.textMsg = Ui<Text>("textMsg", certification.imgMsg.transform);
+        Btn("btnCloseMsg", certification.imgMsg.transform, certification.ClickCloseMsg);
+        Btn("btnCertification", root.transform, () =>
+        {
+            certification.userId = Membership.Instance.UserId;
+            certification.isSetting = true;
+            realName.SetActive(true);
+        });
+
+        GameObject bind = EngineDriver.CreatePrefab("Prefabs/setting/PanelBindMobile");
+        bind.AddComponent<RectTransform>();
+        MobileBinding binding = bind.AddComponent<MobileBinding>();
+        binding.bindingType = MobileBinding.BindingType.Setting;
+        binding.inputMobile = Ui<InputField>("inputMobile", bind.transform);
+        binding.inputCaptcha = Ui<InputField>("inputCaptcha", bind.transform);
+        binding.btnCaptcha = Btn("btnCaptcha", bind.transform, binding.onClickCaptcha);
+        Ui<Text>("Text", binding.btnCaptcha.transform);
+        binding.countdown = Ui<Text>("countdown", binding.btnCaptcha.transform, false).gameObject;
+        Btn("btnBind", bind.transform, binding.onBindingMobile);
+        Btn("btnCloseBind", bind.transform, binding.onClose);
+
+        GameObject row = EngineDriver.CreatePrefab("Prefabs/setting/CacheItem");
+        row.AddComponent<RectTransform>();
+        CacheItem item = row.AddComponent<CacheItem>();
+        item.textTitle = Ui<Text>("textTitle", row.transform);
+        item.btnDel = Btn("btnDel", row.transform, item.OnClckDel).GetComponent<Button>();
+        Ui<Text>("Text", item.btnDel.transform);
+
+        GameObject clearAll = EngineDriver.CreatePrefab("Prefabs/setting/ClearAllCache");
+        clearAll.AddComponent<Image>();
+        clearAll.AddComponent<Button>();
+    }
+
+    /// <summary>The VIP offer with its pay, success and fail panels, and the panel for a member who already has VIP.</summary>
+    static void MakeVipPrefabs()
+    {
+        GameObject root = EngineDriver.CreatePrefab("Prefabs/main/PanelVip");
+        root.AddComponent<RectTransform>();
+        Vip vip = root.AddComponent<Vip>();
+        vip.panelVip = Make("panelVip", root.transform);
+        vip.textPrice = Ui<Text>("textPrice", vip.panelVip.transform);
+        Btn("btnVipConfirm", vip.panelVip.transform, vip.OnClickConfirm);
+        Btn("btnVipCancel", vip.panelVip.transform, vip.OnClickCancel);
+        vip.panelPay = Make("panelPay", root.transform, false);
+        VipPay pay = vip.panelPay.AddComponent<VipPay>();
+        Btn("btnWechatPay", vip.panelPay.transform, pay.OnClickWechatPay);
+        Btn("btnAlipay", vip.panelPay.transform, pay.OnClickAlipay);
+        Btn("btnClosePay", vip.panelPay.transform, pay.OnClickClose);
+        vip.panelPaySuccess = Make("panelPaySuccess", root.transform, false);
+        Btn("btnCloseSuccess", vip.panelPaySuccess.transform, vip.OnClickCloseSuccess);
+        vip.panelPayFail = Make("panelPayFail", root.transform, false);
+        vip.payFailText = Ui<Text>("payFailText", vip.panelPayFail.transform);
+        Btn("btnCloseFail", vip.panelPayFail.transform, vip.OnClickCloseFail);
+
+        GameObject bought = EngineDriver.CreatePrefab("Prefabs/main/PanelVipIsBuy");
+        bought.AddComponent<RectTransform>();
+        Btn("btnCloseVipIsBuy", bought.transform, bought.AddComponent<VipIsPay>().OnClickCancel);
     }
 
     /// <summary>The Loading scene: Loading with its back button, hidden until Loading shows it.</summary>

@@ -196,21 +196,12 @@ public class DownloadTests
         Assert.True(TestGame.WaitFor(() => EngineDriver.ActiveSceneName == "Loading"), MessageText(manager));
         File.Delete(zip);
 
-        GameObject row = EngineDriver.CreatePrefab("Prefabs/setting/CacheItem");
-        row.AddComponent<RectTransform>();
-        CacheItem rowItem = row.AddComponent<CacheItem>();
-        rowItem.textTitle = Scenes.Ui<Text>("textTitle", row.transform);
-        rowItem.btnDel = Scenes.Btn("btnDel", row.transform, rowItem.OnClckDel).GetComponent<Button>();
-        Scenes.Ui<Text>("Text", rowItem.btnDel.transform);
-        GameObject clearAll = EngineDriver.CreatePrefab("Prefabs/setting/ClearAllCache");
-        clearAll.AddComponent<RectTransform>();
-        clearAll.AddComponent<Button>();
-        GameObject panel = Scenes.Make("CacheList", null, false);
-        CacheList cacheList = panel.AddComponent<CacheList>();
-        cacheList.content = Scenes.Make("content", panel.transform);
-        cacheList.content.AddComponent<RectTransform>();
-        panel.SetActive(true);
+        Scenes.MakeMainPrefabs();
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/setting/Setting"));
         EngineDriver.Step();
+        Scenes.Click(GameObject.Find("btnCache"));
+        EngineDriver.Step();
+        CacheList cacheList = GameObject.Find("PanelCache").GetComponent<CacheList>();
 
         CacheItem item = cacheList.content.transform.GetChild(14 - 4).GetComponent<CacheItem>();
         Assert.Equal("删除", item.btnDel.transform.Find("Text").GetComponent<Text>().text);

@@ -79,6 +79,26 @@ public class LoginTests
         AssertMainWithCloudLevel(6);
     }
 
+    [Fact]
+    public void AfterLoggingOutANewLogInReachesMain()
+    {
+        TestGame.Reset();
+        OpenLogin();
+        Click("btnGuest");
+        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Main"));
+        EngineDriver.Step();
+        Click("btnSetting");
+        OverlayTests.AnswerGate(true);
+        Click("btnLoginOut");
+        Click("btnConfirm");
+        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Login"));
+        Assert.Null(Membership.Instance.CurLoginUser);
+        EngineDriver.Step();
+        Click("btnGuest");
+        Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Main"));
+        Assert.True(Membership.Instance.CurLoginUser.UserId > 0);
+    }
+
     static void AskCode(string mobile)
     {
         OpenLogin();

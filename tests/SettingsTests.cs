@@ -18,19 +18,15 @@ static class MainScreen
         PlayerPrefs.SetInt(UserDefaultKey.UserId, user.UserId);
         PlayerPrefs.SetString(UserDefaultKey.UserToken, user.UserToken);
 
-        Scenes.Make("CanvasPopup");
-        Scenes.Ui<AudioSource>("AudioEffect", null);
-        Scenes.Ui<AudioSource>("AudioDub", null);
-        GameObject root = Scenes.Make("CanvasMain", null, false);
-        root.AddComponent<RectTransform>();
-        CanvasMain main = root.AddComponent<CanvasMain>();
-        main.btnVip = Scenes.Ui<Image>("btnVip", root.transform).gameObject;
-        main.imgUserVip = Scenes.Ui<Image>("imgUserVip", root.transform);
-        main.textUserId = Scenes.Ui<Text>("textUserId", root.transform);
-        main.textUserLesson = Scenes.Ui<Text>("textUserLesson", root.transform);
-        root.SetActive(true);
+        CanvasMain main = Scenes.MakeCanvasMain();
         EngineDriver.Run(0.5f);
         return main;
+    }
+
+    public static void Click(string name)
+    {
+        Assert.True(Scenes.Click(GameObject.Find(name)));
+        EngineDriver.Step();
     }
 
     public static string Message()
@@ -44,19 +40,8 @@ public class SettingsTests
     /// <summary>CanvasMain's setting button, the gate, then the Setting popup's basic tab.</summary>
     static SettingBasic OpenSettings()
     {
-        CanvasMain main = MainScreen.Make();
-        GameObject prefab = EngineDriver.CreatePrefab("Prefabs/setting/Setting");
-        prefab.AddComponent<RectTransform>();
-        prefab.AddComponent<Setting>();
-        GameObject panel = Scenes.Make("PanelBasic", prefab.transform);
-        SettingBasic basic = panel.AddComponent<SettingBasic>();
-        basic.rest0 = Scenes.Ui<Image>("rest0", panel.transform).gameObject;
-        basic.rest1 = Scenes.Ui<Image>("rest1", panel.transform).gameObject;
-        basic.rest2 = Scenes.Ui<Image>("rest2", panel.transform).gameObject;
-        basic.rest3 = Scenes.Ui<Image>("rest3", panel.transform).gameObject;
-        basic.btnMobile = Scenes.Ui<Image>("btnMobile", panel.transform).gameObject;
-        basic.textMobile = Scenes.Ui<Text>("textMobile", panel.transform).gameObject;
-        main.OnClickSetting();
+        MainScreen.Make();
+        MainScreen.Click("btnSetting");
         OverlayTests.AnswerGate(true);
         return GameObject.Find("PanelBasic").GetComponent<SettingBasic>();
     }
@@ -64,9 +49,8 @@ public class SettingsTests
     [Fact]
     public void RestMinutesChosenInSettingsStartTheRestAfterThatPlayTime()
     {
-        SettingBasic basic = OpenSettings();
-        EngineDriver.CreatePrefab("Prefabs/main/PanelRest").AddComponent<RectTransform>();
-        basic.ClickRest(30);
+        OpenSettings();
+        MainScreen.Click("rest1");
         PlayerPrefs.SetFloat(UserDefaultKey.TotalPlayTime, 30 * 60f);
         EngineDriver.Run(1.1f);
         Assert.Equal(1, PlayerPrefs.GetInt(UserDefaultKey.InRest));
@@ -76,31 +60,21 @@ public class SettingsTests
     public void BindingAPhoneTakesItsSmsCodeAndRefusesAWrongOne()
     {
         SettingBasic basic = OpenSettings();
-        GameObject prefab = EngineDriver.CreatePrefab("Prefabs/setting/PanelBindMobile");
-        prefab.AddComponent<RectTransform>();
-        MobileBinding binding = prefab.AddComponent<MobileBinding>();
-        binding.inputMobile = Scenes.Ui<InputField>("inputMobile", prefab.transform);
-        binding.inputCaptcha = Scenes.Ui<InputField>("inputCaptcha", prefab.transform);
-        binding.btnCaptcha = Scenes.Ui<Button>("btnCaptcha", prefab.transform).gameObject;
-        binding.btnCaptcha.AddComponent<Image>();
-        Scenes.Make("Text", binding.btnCaptcha.transform);
-        binding.countdown = Scenes.Ui<Text>("countdown", binding.btnCaptcha.transform, false).gameObject;
-        basic.ClickBindMobile();
-        EngineDriver.Step();
-        binding = GameObject.Find("PanelBindMobile(Clone)").GetComponent<MobileBinding>();
+        MainScreen.Click("btnBindMobile");
+        MobileBinding binding = GameObject.Find("PanelBindMobile(Clone)").GetComponent<MobileBinding>();
         int id = Membership.Instance.UserId;
         string mobile = "139" + new System.Random().Next(10000000, 99999999);
 
         binding.inputMobile.text = mobile;
-        binding.onClickCaptcha();
+        MainScreen.Click("btnCaptcha");
         Assert.True(EngineDriver.RunUntil(() => TestGame.Server.LastSmsCode(mobile) != null));
         binding.inputCaptcha.text = TestGame.Server.LastSmsCode(mobile) + "0";
-        binding.onBindingMobile();
+        MainScreen.Click("btnBind");
         Assert.True(EngineDriver.RunUntil(() => MainScreen.Message() == "验证码错误"));
         Assert.Equal("", TestGame.Server.GetMember(id).Mobile);
 
         binding.inputCaptcha.text = TestGame.Server.LastSmsCode(mobile);
-        binding.onBindingMobile();
+        MainScreen.Click("btnBind");
         Assert.True(EngineDriver.RunUntil(() => MainScreen.Message() == "手机号码绑定成功"));
         Assert.Equal(mobile, TestGame.Server.GetMember(id).Mobile);
         Assert.Equal(mobile, basic.textMobile.GetComponent<Text>().text);
@@ -110,19 +84,12 @@ public class SettingsTests
     [Fact]
     public void CertificationIsSentAndStored()
     {
-        MainScreen.Make();
-        GameObject go = Scenes.Make("PanelCertification", null, false);
-        Certification certification = go.AddComponent<Certification>();
-        certification.imgMsg = Scenes.Make("imgMsg", go.transform, false);
-        certification.textMsg = Scenes.Ui<Text>("textMsg", certification.imgMsg.transform);
-        certification.inputName = Scenes.Ui<InputField>("inputName", go.transform);
-        certification.inputNum = Scenes.Ui<InputField>("inputNum", go.transform);
-        certification.userId = Membership.Instance.UserId;
-        go.SetActive(true);
-
+        OpenSettings();
+        MainScreen.Click("btnCertification");
+        Certification certification = GameObject.Find("PanelCertification").GetComponent<Certification>();
         certification.inputName.text = "张三";
         certification.inputNum.text = "11010519491231002X";
-        certification.ClickSave();
+        MainScreen.Click("btnSaveCertification");
         Assert.True(EngineDriver.RunUntil(() => certification.imgMsg.activeSelf));
         Assert.Equal("认证成功", certification.textMsg.text);
         ApiServer.Member member = TestGame.Server.GetMember(certification.userId);
@@ -134,8 +101,9 @@ public class SettingsTests
     [Fact]
     public void AccountDeletionLogsOut()
     {
-        MainScreen.Make();
-        Scenes.Make("PanelZhuXiao").AddComponent<ZhuXiao>().ClickZhuXiao();
+        OpenSettings();
+        MainScreen.Click("btnZhuXiao");
+        MainScreen.Click("btnConfirmZhuXiao");
         Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Login"));
         Assert.Null(Membership.Instance.CurLoginUser);
         Assert.Equal(0, PlayerPrefs.GetInt(UserDefaultKey.UserId));
@@ -146,41 +114,25 @@ public class SettingsTests
     public void AgreeingToPrivacyStoresTheConsentAndAsksForPermissions()
     {
         TestGame.Reset();
-        GameObject canvas = Scenes.Make("CanvasLogin");
-        GameObject page = EngineDriver.CreatePrefab("Prefabs/main/PanelPrivacy");
-        page.AddComponent<RectTransform>();
-        page.AddComponent<PrivacyBehaviour>().webView = page.AddComponent<UniWebView>();
-        PrivacyBegin begin = Scenes.Make("PanelPrivacyBegin", canvas.transform).AddComponent<PrivacyBegin>();
-        bool agreed = false;
-        begin.actionAgree = () => agreed = true;
-
-        begin.ClickOpenPrivacy();
+        Scenes.MakeLogin();
         EngineDriver.Step();
-        Assert.EndsWith("privacy_app.html", canvas.transform.Find("PanelPrivacy(Clone)").GetComponent<UniWebView>().url);
-        begin.ClickAgree();
-        Assert.True(agreed);
+        MainScreen.Click("btnPrivacy");
+        Assert.EndsWith("privacy_app.html", GameObject.Find("CanvasLogin/PanelPrivacy(Clone)").GetComponent<UniWebView>().url);
+        MainScreen.Click("btnAgree");
+        Assert.Null(GameObject.Find("PanelPrivacyBegin"));
         Assert.Equal(1, PlayerPrefs.GetInt(UserDefaultKey.AgreePrivacy));
         Assert.Equal("1", PlayerPrefs.GetString(UserDefaultKey.AgreeAndroidPrivacy));
         Assert.Equal("currentActivity.ApplyPermissions()", AndroidJavaObject.Calls[AndroidJavaObject.Calls.Count - 1]);
-    }
-
-    class QuitWatch : MonoBehaviour
-    {
-        public bool quit;
-
-        void OnApplicationQuit()
-        {
-            quit = true;
-        }
     }
 
     [Fact]
     public void RejectingPrivacyQuits()
     {
         TestGame.Reset();
-        QuitWatch watch = Scenes.Make("QuitWatch").AddComponent<QuitWatch>();
-        Scenes.Make("PanelPrivacyBegin").AddComponent<PrivacyBegin>().ClickReject();
-        Assert.True(watch.quit);
+        Scenes.MakeLogin();
+        EngineDriver.Step();
+        MainScreen.Click("btnReject");
+        Assert.True(EngineDriver.QuitRequested);
         Assert.Equal(0, PlayerPrefs.GetInt(UserDefaultKey.AgreePrivacy, -1));
     }
 

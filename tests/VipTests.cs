@@ -8,21 +8,9 @@ public class VipTests
     /// <summary>CanvasMain's VIP button opens the Vip popup, whose Apple button makes an order; returns its number.</summary>
     static Vip OrderVip(out string order)
     {
-        CanvasMain main = MainScreen.Make();
-        GameObject prefab = EngineDriver.CreatePrefab("Prefabs/main/PanelVip");
-        prefab.AddComponent<RectTransform>();
-        Vip vip = prefab.AddComponent<Vip>();
-        vip.panelVip = Scenes.Make("panelVip", prefab.transform);
-        vip.textPrice = Scenes.Ui<Text>("textPrice", vip.panelVip.transform);
-        vip.panelPay = Scenes.Make("panelPay", prefab.transform, false);
-        vip.panelPay.AddComponent<VipPay>();
-        vip.panelPaySuccess = Scenes.Make("panelPaySuccess", prefab.transform, false);
-        vip.panelPayFail = Scenes.Make("panelPayFail", prefab.transform, false);
-        vip.payFailText = Scenes.Ui<Text>("payFailText", vip.panelPayFail.transform);
-        main.OnClickVip();
-        EngineDriver.Step();
-
-        vip = GameObject.Find("PanelVip(Clone)").GetComponent<Vip>();
+        MainScreen.Make();
+        MainScreen.Click("btnVip");
+        Vip vip = GameObject.Find("PanelVip(Clone)").GetComponent<Vip>();
         vip.OnClickApplePay();
         Assert.True(EngineDriver.RunUntil(() => !GameManager.Instance.transform.Find("PanelLoading").gameObject.activeSelf));
         ApiServer.Order made = TestGame.Server.GetOrders(Membership.Instance.UserId).Single();
@@ -55,5 +43,28 @@ public class VipTests
         Assert.False(TestGame.Server.GetMember(Membership.Instance.UserId).Vip);
         Assert.False(vip.panelPaySuccess.activeSelf);
         Assert.False(GameManager.Instance.transform.Find("PanelLoading").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void WechatPayTurnsVipOnOnlyWhenTheServerHasThePayment()
+    {
+        MainScreen.Make();
+        MainScreen.Click("btnVip");
+        MainScreen.Click("btnVipConfirm");
+        OverlayTests.AnswerGate(true);
+        MainScreen.Click("btnWechatPay");
+        Assert.True(EngineDriver.RunUntil(() => AndroidJavaObject.Calls.Exists(c => c.StartsWith("currentActivity.WxPay("))));
+        ApiServer.Order order = TestGame.Server.GetOrders(Membership.Instance.UserId).Single();
+        Assert.Equal("wechat", order.PayType);
+        Vip vip = GameObject.Find("PanelVip(Clone)").GetComponent<Vip>();
+
+        GameObject.Find("panelPay").SendMessage("PayCallBack", "0", SendMessageOptions.RequireReceiver);
+        Assert.True(EngineDriver.RunUntil(() => vip.panelPayFail.activeSelf));
+        Assert.False(Membership.Instance.CurLoginUser.IsVip);
+
+        Assert.True(TestGame.Server.MarkOrderPaid(order.OutTradeNo));
+        GameObject.Find("panelPay").SendMessage("PayCallBack", "0", SendMessageOptions.RequireReceiver);
+        Assert.True(EngineDriver.RunUntil(() => vip.panelPaySuccess.activeSelf));
+        Assert.True(Membership.Instance.CurLoginUser.IsVip);
     }
 }

@@ -144,10 +144,20 @@ namespace UnityEngine
             }
             if (v is Events.UnityEventBase ev)
             {
-                // listeners on scripts of the copied tree (a prefab's own wiring) are bound to their copies
+                // listeners on scripts of the copied tree (a prefab's own wiring) are bound to their copies; a listener
+                // with arguments (a lambda) gets a copy of its captured values, pointing at the copied objects
                 var copy = (Events.UnityEventBase)Activator.CreateInstance(t);
                 foreach (Delegate d in ev.Snapshot())
+                {
                     if (d.Target is Object target && map.TryGetValue(target, out Object m2)) copy.Add(Delegate.CreateDelegate(d.GetType(), m2, d.Method));
+                    else if (d.Target != null && !(d.Target is Object))
+                    {
+                        object captured = s_memberwiseClone.Invoke(d.Target, null);
+                        foreach (FieldInfo f in captured.GetType().GetFields(Flags))
+                            if (f.GetValue(captured) is Object captive && map.TryGetValue(captive, out Object m3)) f.SetValue(captured, m3);
+                        copy.Add(Delegate.CreateDelegate(d.GetType(), captured, d.Method));
+                    }
+                }
                 return copy;
             }
             if (engine) return v;

@@ -23,6 +23,7 @@ namespace UnityEngine
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>(false);
         public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>(false);
+        public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
     }
 
     public partial class Behaviour : Component

@@ -16,6 +16,9 @@ namespace UnityEngine
 
         public static string ActiveSceneName => Runtime.s_activeScene;
 
+        // Application.Quit was called: the app ends.
+        public static bool QuitRequested => Application.s_quitRequested;
+
         public static event Action<string> SceneLoaded;
         internal static void RaiseSceneLoaded(string name) => SceneLoaded?.Invoke(name);
 
