@@ -30,11 +30,6 @@ public class LoginTests
         return GameObject.Find("Login").GetComponent<Login>();
     }
 
-    static void Click(string name)
-    {
-        Assert.True(Scenes.Click(GameObject.Find(name)));
-    }
-
     static void Type(string name, string text)
     {
         GameObject.Find(name).GetComponent<InputField>().text = text;
@@ -63,7 +58,7 @@ public class LoginTests
         TestGame.Reset();
         Seed("type=guest&devid=" + SystemInfo.deviceUniqueIdentifier, 5);
         OpenLogin();
-        Click("btnGuest");
+        OverlayTests.Click("btnGuest");
         AssertMainWithCloudLevel(5);
     }
 
@@ -73,7 +68,7 @@ public class LoginTests
         TestGame.Reset();
         Seed("type=weixin&openid=wx-test", 6);
         Login login = OpenLogin();
-        Click("btnWeixin");
+        OverlayTests.Click("btnWeixin");
         Assert.Contains("currentActivity.WxLogin()", AndroidJavaObject.Calls);
         login.LoginWeixinCallBack("openid=wx-test,nickname=Lele");
         AssertMainWithCloudLevel(6);
@@ -84,17 +79,17 @@ public class LoginTests
     {
         TestGame.Reset();
         OpenLogin();
-        Click("btnGuest");
+        OverlayTests.Click("btnGuest");
         Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Main"));
         EngineDriver.Step();
-        Click("btnSetting");
+        OverlayTests.Click("btnSetting");
         OverlayTests.AnswerGate(true);
-        Click("btnLoginOut");
-        Click("btnConfirm");
+        OverlayTests.Click("btnLoginOut");
+        OverlayTests.Click("btnConfirm");
         Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Login"));
         Assert.Null(Membership.Instance.CurLoginUser);
         EngineDriver.Step();
-        Click("btnGuest");
+        OverlayTests.Click("btnGuest");
         Assert.True(EngineDriver.RunUntil(() => EngineDriver.ActiveSceneName == "Main"));
         Assert.True(Membership.Instance.CurLoginUser.UserId > 0);
     }
@@ -102,10 +97,10 @@ public class LoginTests
     static void AskCode(string mobile)
     {
         OpenLogin();
-        Click("btnMobile");
+        OverlayTests.Click("btnMobile");
         EngineDriver.Step();
         Type("inputMobile", mobile);
-        Click("btnVerify");
+        OverlayTests.Click("btnVerify");
         Assert.True(EngineDriver.RunUntil(() => TestGame.Server.LastSmsCode(mobile) != null));
     }
 
@@ -117,7 +112,7 @@ public class LoginTests
         Seed("type=mobile&mobile=13800000001&vcode=" + TestGame.Server.LastSmsCode("13800000001"), 7);
         AskCode("13800000001");
         Type("inputCaptcha", TestGame.Server.LastSmsCode("13800000001"));
-        Click("btnLogin");
+        OverlayTests.Click("btnLogin");
         AssertMainWithCloudLevel(7);
     }
 
@@ -127,7 +122,7 @@ public class LoginTests
         TestGame.Reset();
         AskCode("13800000002");
         Type("inputCaptcha", TestGame.Server.LastSmsCode("13800000002") + "9");
-        Click("btnLogin");
+        OverlayTests.Click("btnLogin");
         MessageBoxBehaviour box = GameManager.Instance.transform.Find("PanelMessage").GetComponent<MessageBoxBehaviour>();
         Assert.True(EngineDriver.RunUntil(() => box.IsShowMsgBox));
         Assert.Equal("验证码错误", box.textMsg.text);

@@ -11,7 +11,7 @@ public class OverlayTests
         return Scenes.MakeGameManager();
     }
 
-    static void Click(string name)
+    internal static void Click(string name)
     {
         Assert.True(Scenes.Click(GameObject.Find(name)));
     }

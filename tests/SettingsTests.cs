@@ -23,9 +23,10 @@ static class MainScreen
         return main;
     }
 
+    /// <summary>A tap on the button, then a frame, in which what it opened starts.</summary>
     public static void Click(string name)
     {
-        Assert.True(Scenes.Click(GameObject.Find(name)));
+        OverlayTests.Click(name);
         EngineDriver.Step();
     }
 
