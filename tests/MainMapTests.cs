@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using DragonBones;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -120,6 +121,8 @@ public class MainMapTests
             MessageBoxBehaviour box = GameManager.Instance.transform.Find("PanelMessage").GetComponent<MessageBoxBehaviour>();
             Assert.True(EngineDriver.RunUntil(() => box.IsShowMsgBox));
             Assert.Equal("新版本：更多关卡", box.textMsg.text);
+            OverlayTests.Click("btnConfirm");
+            Assert.Equal("OpenURL(http://example.invalid/app.apk)", AndroidJavaObject.Calls.Last());
         }
         finally
         {

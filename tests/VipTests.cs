@@ -60,8 +60,13 @@ public class VipTests
 
         GameObject.Find("panelPay").SendMessage("PayCallBack", "0", SendMessageOptions.RequireReceiver);
         Assert.True(EngineDriver.RunUntil(() => vip.panelPayFail.activeSelf));
+        Assert.False(vip.panelPay.activeSelf);
         Assert.False(Membership.Instance.CurLoginUser.IsVip);
 
+        // Closing the fail panel shows the offer alone; confirming again reopens the pay panel.
+        MainScreen.Click("btnCloseFail");
+        MainScreen.Click("btnVipConfirm");
+        OverlayTests.AnswerGate(true);
         Assert.True(TestGame.Server.MarkOrderPaid(order.OutTradeNo));
         GameObject.Find("panelPay").SendMessage("PayCallBack", "0", SendMessageOptions.RequireReceiver);
         Assert.True(EngineDriver.RunUntil(() => vip.panelPaySuccess.activeSelf));

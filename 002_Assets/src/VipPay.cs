@@ -62,6 +62,7 @@ public class VipPay : MonoBehaviour
 
     /// <summary>
     /// Called by the phone when its payment ends; the server's order status decides, not the phone.
+    /// The pay panel closes before the success or fail panel shows.
     /// </summary>
     public void PayCallBack(string msg)
     {
@@ -70,6 +71,7 @@ public class VipPay : MonoBehaviour
         StartCoroutine(orderApi.CheckOrderStatus(outTradeNo, (isOk, errMsg, info) =>
         {
             GameManager.Instance.HideLoading();
+            gameObject.SetActive(false);
             if (isOk && info != null && info.Status == 1)
             {
                 Membership.GetInstance().CurLoginUser.IsVip = true;

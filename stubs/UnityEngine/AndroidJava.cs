@@ -6,7 +6,7 @@ namespace UnityEngine
     public partial class AndroidJavaObject
     {
         /// <summary>
-        /// Every Call made, as "object.method(arg1,arg2)", oldest first.
+        /// Every Call made, as "object.method(arg1,arg2)", and each page opened (Application.OpenURL), oldest first.
         /// </summary>
         public static readonly List<string> Calls = new List<string>();
 

@@ -32,8 +32,14 @@ namespace UnityEngine
         public static string version => "1.0";
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        // the phone would open the page; nothing is opened here
-        public static void OpenURL(string url) { }
+        // the phone would open the page: recorded among the phone's calls as "OpenURL(url)"
+        public static void OpenURL(string url)
+        {
+            lock (AndroidJavaObject.Calls)
+            {
+                AndroidJavaObject.Calls.Add("OpenURL(" + url + ")");
+            }
+        }
 
         // sends OnApplicationQuit to the scripts; the engine keeps running (the host decides when to stop)
         public static void Quit()
