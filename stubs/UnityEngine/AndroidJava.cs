@@ -39,9 +39,14 @@ namespace UnityEngine
 
         private void Record(string methodName, object[] args)
         {
+            Record(javaName + "." + methodName + "(" + string.Join(",", args) + ")");
+        }
+
+        internal static void Record(string call)
+        {
             lock (Calls)
             {
-                Calls.Add(javaName + "." + methodName + "(" + string.Join(",", args) + ")");
+                Calls.Add(call);
             }
         }
     }

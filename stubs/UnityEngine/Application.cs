@@ -33,13 +33,7 @@ namespace UnityEngine
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         // the phone would open the page: recorded among the phone's calls as "OpenURL(url)"
-        public static void OpenURL(string url)
-        {
-            lock (AndroidJavaObject.Calls)
-            {
-                AndroidJavaObject.Calls.Add("OpenURL(" + url + ")");
-            }
-        }
+        public static void OpenURL(string url) { AndroidJavaObject.Record("OpenURL(" + url + ")"); }
 
         // sends OnApplicationQuit to the scripts; the engine keeps running (the host decides when to stop)
         public static void Quit()
