@@ -87,6 +87,12 @@ public class LevelTests
                 if (q == 1 && slot == slots[0])
                 {
                     Drag(answers.GetChild(answers.GetChild(0).name == right ? 1 : 0).gameObject, slot);
+                    // the right one let go away from every slot goes back, not onto the slot the wrong one left
+                    GameObject piece = answers.Find(right).gameObject;
+                    Vector3 home = piece.transform.position;
+                    Drag(piece, Make("away", null, 0, -1));
+                    Assert.Equal(home.x, piece.transform.position.x, 3);
+                    Assert.Equal(home.y, piece.transform.position.y, 3);
                 }
                 Drag(answers.Find(right).gameObject, slot);
             }
@@ -94,6 +100,14 @@ public class LevelTests
             foreach (GameObject slot in slots)
             {
                 LevelPackage.Tap(slot);
+                if (q == 1 && slot == slots[0])
+                {
+                    // a packed item tapped again where it landed packs nothing more, so the box waits for the rest
+                    EngineDriver.Run(1f);
+                    LevelPackage.Tap(slot);
+                    EngineDriver.Run(1.5f);
+                    Assert.Equal(questions.Find(Level1Items[q]), slots[1].transform.parent);
+                }
             }
         }
 

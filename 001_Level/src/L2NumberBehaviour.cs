@@ -29,7 +29,7 @@ public class L2NumberBehaviour : MonoBehaviour
 
     public Action<NumberStatus> NumberStatusChange;
 
-    private void Start()
+    private void Awake()
     {
         // Starts small so that Show can scale it up to full size.
         transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);

@@ -1008,7 +1008,8 @@ public class Level1Control : MonoBehaviour
             iTweenUtil.MoveTo(go, this.gameObject, v, 0.5f, 0, "MoveItem", iTween.EaseType.linear, iTween.LoopType.none);
         }
         // Counted at the start of the move, not on arrival. Quick successive clicks still get
-        // separate slots, since needMoveItem stays true.
+        // separate slots, since needMoveItem stays true; a moved item is no longer clickable.
+        go.tag = "Untagged";
         moveIndex++;
     }
 

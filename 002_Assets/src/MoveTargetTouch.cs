@@ -307,9 +307,10 @@ public class MoveTargetTouch : MonoBehaviour {
         }
 
         // A zero origin doubles as "nothing picked up", so an object lifted exactly at the world
-        // origin never glides back.
+        // origin never glides back; the drag still ends.
         if (originPosition == Vector3.zero || touchObject == null)
         {
+            isTouched = false;
             return;
         }
 
@@ -348,6 +349,7 @@ public class MoveTargetTouch : MonoBehaviour {
             originPosition = Vector3.zero;
             touchObject = null;
             isTouched = false;
+            isInTarget = false;
         }
         else if (parame == "MoveTarget")
         {
