@@ -214,6 +214,28 @@ public class DownloadTests
         Assert.Contains("level14_game_v1.0.zip\",\"LocalVersion\":\"1.0\",\"DownloadStatus\":0,\"DownloadErrNum\":0,\"IsUnZiped\":false", saved);
     }
 
+    [Fact]
+    public void AnEmptyQueueCompletesAndAListUpdateKeepsTheSavedStates()
+    {
+        TestGame.Reset();
+        Scenes.MakeGameManager();
+        LevelQueue queue = new LevelQueue();
+        bool completed = false;
+        queue.OnQueueComplete += (sender, e) => completed = true;
+        queue.Start();
+        Assert.True(completed);
+        Assert.False(queue.IsRuning);
+
+        var apiList = new[] { new LevelResInfo { ResId = "level9_game", LevelId = 9, Version = "1.0", ResType = LevelResType.Game, LevelFile = "level9_game_v1.0.zip" } };
+        LevelResService.getInstance().UpdateList(apiList);
+        LevelResService.getInstance().GetResInfo(9, LevelResType.Game).DownloadStatus = DownloadStatus.DownloadComplete;
+        LevelResService.getInstance().SaveConfig();
+        // a new service, handed the server's list before it has read the saved one
+        LevelResService next = new LevelResService();
+        next.UpdateList(apiList);
+        Assert.Equal(DownloadStatus.DownloadComplete, next.GetResInfo(9, LevelResType.Game).DownloadStatus);
+    }
+
     static string QueuedScenePath()
     {
         return LevelPackage.Get<IEnumerable>(LoadingCtrl.getInstance(), "sceneQueue").OfType<LoadHotPatchCtrl>().FirstOrDefault()?.ScenePath;

@@ -137,4 +137,21 @@ public class LoginTests
         info.JsonMap(JsonMapper.ToObject("{\"id\":3,\"vip\":true,\"guest\":false}"));
         Assert.True(info.IsVip);
     }
+
+    [Fact]
+    public void AReplyWithoutDataOrAnHttpErrorIsAFailure()
+    {
+        JsonDataHelper helper = new JsonDataHelper();
+        Assert.Equal(-1, helper.GetModel<UserInfo>(true, "{\"code\":0}").Code);
+        Assert.Empty(helper.GetModelList<StudyProgressInfo>(true, "{\"code\":0}").Data);
+
+        TestGame.Reset();
+        GameManager manager = Scenes.MakeGameManager();
+        bool? ok = null;
+        string text = null;
+        manager.StartCoroutine(new NetworkService().CallAPI(AppConst.ApiHost + "member/none.html", (isOk, reply) => { ok = isOk; text = reply; }));
+        Assert.True(EngineDriver.RunUntil(() => ok != null));
+        Assert.False(ok.Value);
+        Assert.Equal("网络连接异常，错误码：404", text);
+    }
 }

@@ -111,6 +111,21 @@ public class MainMapTests
     }
 
     [Fact]
+    public void AFinishWithoutStarsEndsTheWinAndFreesTheMap()
+    {
+        StartSignedIn();
+        SetProgress(3, 3);
+        LevelSceneHelper.LevelId = 3;
+        LevelSceneHelper.Star = 0;
+        new LoadMainSceneCtrl { clearResources = true, updateProgress = true }.Begin();
+        Assert.True(TestGame.WaitFor(() => EngineDriver.ActiveSceneName == "Main"));
+
+        Assert.True(EngineDriver.RunUntil(() => LevelSceneHelper.LevelId == 0, 30));
+        Assert.Null(GameObject.Find("CompleteLevel(Clone)"));
+        Assert.True(GameObject.Find("ScrollView").GetComponent<ScrollRect>().enabled);
+    }
+
+    [Fact]
     public void ANewerServerVersionShowsTheUpdateBox()
     {
         StartSignedIn();

@@ -83,6 +83,20 @@ public class SettingsTests
     }
 
     [Fact]
+    public void ASwitchTurnedOffBeforeItWakesStaysOff()
+    {
+        TestGame.Reset();
+        GameObject go = Scenes.Make("switch", null, false);
+        SwitchUI switchUI = go.AddComponent<SwitchUI>();
+        switchUI.imageSelect = Scenes.Make("imageSelect", go.transform);
+        Text text = Scenes.Ui<Text>("Text", switchUI.imageSelect.transform);
+        switchUI.IsOn = false;
+        go.SetActive(true);
+        Assert.False(switchUI.IsOn);
+        Assert.Equal("关闭", text.text);
+    }
+
+    [Fact]
     public void CertificationIsSentAndStored()
     {
         OpenSettings();

@@ -432,6 +432,10 @@ public class WriteTests
                         foreach (Vector2 p in new[] { V(-1f, 2f), V(1f, 1.25f) })
                         {
                             Item<Num8Cloud>("cloud" + (clouds.childCount + 1), clouds, p);
+                        }
+                        // no star on the first strokes, so a trace can pass them and break off with none lit
+                        foreach (Vector2 p in new[] { V(1f, 1.25f), V(0f, 0.5f) })
+                        {
                             Item<Num8Star>("star" + (stars.childCount + 1), stars, p, 0f);
                         }
                         GameObject hand = Make("hand", area1, 0.58f, 0.32f, 1f, 0f);
@@ -443,7 +447,7 @@ public class WriteTests
                         return () => clouds.GetChild(0).localScale.x < 0.9f;
                     },
                     Fail = new[] { U[0], V(-0.75f, 2f), V(-0.75f, 3.5f) },
-                    Drags = new[] { U, U },
+                    Drags = new[] { U, new[] { U[0], V(0f, 2f), V(0f, 3.5f) }, U },
                     Done = () => stars.GetChild(0).GetComponent<Num8Star>().itemStatus == 1 && stars.GetChild(1).GetComponent<Num8Star>().itemStatus == 1,
                 };
             }

@@ -63,6 +63,10 @@ public class AssistApi
 
 		yield return service.CallAPI(url, (isOk, text) =>
 			{
+				if (!isOk)
+				{
+					return;
+				}
 				JsonData resData = JsonMapper.ToObject(text);
 				int code = JsonDataConverter.GetInt(resData, "code", -1);
 				if (code == 0)

@@ -73,9 +73,11 @@ public class AsyncImageBehaviour : MonoBehaviour
         yield return www;
         if (www.error != null)
         {
+            www.Dispose();
             yield break;
         }
         Texture2D tex2d = www.texture;
+        www.Dispose();
         try
         {
             byte[] bytes2 = tex2d.EncodeToPNG();
@@ -103,6 +105,7 @@ public class AsyncImageBehaviour : MonoBehaviour
             Sprite m_sprite2 = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0, 0));
             image.sprite = m_sprite2;
         }
+        www.Dispose();
     }
     public string GetFileName(string url)
     {

@@ -28,6 +28,7 @@ public class FileUtil
         catch (Exception ex)
         {
             Debug.Log("WriteToFile Exception ex=" + ex.Message);
+            if (fileStream != null) fileStream.Dispose();
             return;
         }
         if (isSafe)

@@ -103,7 +103,7 @@ public class JsonDataHelper
             int code = JsonDataConverter.GetInt(resultData, "code", -1);
             if (code == 0)
             {
-                JsonData resultValue = resultData["data"];
+                JsonData resultValue = resultData.ContainsKey("data") ? resultData["data"] : null;
                 if (resultValue != null && resultValue.IsObject)
                 {
                     T item = new T();
@@ -140,7 +140,7 @@ public class JsonDataHelper
             int code = JsonDataConverter.GetInt(resultData, "code", -1);
             if (code == 0)
             {
-                JsonData resultValue = resultData["data"];
+                JsonData resultValue = resultData.ContainsKey("data") ? resultData["data"] : null;
                 IList<T> items = new List<T>();
                 if (resultValue != null && resultValue.IsArray)
                 {

@@ -66,9 +66,8 @@ public class KouJueControl : MonoBehaviour
             gameWorking = false;
             _change.animation.Play("2", -1);
             yield return new WaitForSeconds(_change.animation.lastAnimationState.totalTime);
-            // The old panel is only deactivated, not destroyed, so each switch adds another
-            // inactive instance.
-            KouJueInst.SetActive(false);
+            // The old panel is destroyed, so one instance stays in the scene.
+            Destroy(KouJueInst);
             SubObject = Resources.Load<GameObject>("Prefabs/KoujueSubInst");
             KouJueInst = Instantiate(SubObject);
             KouJueInst.SetActive(true);
@@ -83,7 +82,7 @@ public class KouJueControl : MonoBehaviour
             gameWorking = false;
             _change.animation.Play("4", -1);
             yield return new WaitForSeconds(_change.animation.lastAnimationState.totalTime);
-            KouJueInst.SetActive(false);
+            Destroy(KouJueInst);
             AddObject = Resources.Load<GameObject>("Prefabs/AddKouJueInst");
             KouJueInst = Instantiate(AddObject);
             KouJueInst.SetActive(true);

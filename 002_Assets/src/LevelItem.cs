@@ -172,14 +172,18 @@ public class LevelItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Called after the success animation; with zero stars ShowStarComplete never fires, so the
-    /// follow-up animation chain stops here.
+    /// Called after the success animation; with zero stars no star lights and ShowStarComplete
+    /// fires at once.
     /// </summary>
     public void ShowStarForComplete()
     {
         if (LevelSceneHelper.Star > 0)
         {
             StartCoroutine(this.ShowStarOn());
+        }
+        else if (ShowStarComplete != null)
+        {
+            ShowStarComplete();
         }
     }
 

@@ -42,6 +42,11 @@ public class LevelQueue
         runIndex = 0;
         IsRuning = true;
         isStop = false;
+        if (queueList.Count == 0)
+        {
+            QueueComplete();
+            return;
+        }
         RunItem();
     }
     public void Stop()
@@ -74,8 +79,7 @@ public class LevelQueue
         if (isStop) {
             return;
         }
-        // An empty queue never raises the completion event, so a listener waiting on it gets no
-        // call.
+        // A queue emptied by a quit or a stop ignores the late reports of its items.
         if (queueList.Count == 0)
         {
             return;

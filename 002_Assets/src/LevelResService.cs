@@ -103,6 +103,7 @@ public class LevelResService
         //如果是第一次使用，则说明是没有本地资源配置信息的（添加1.0版本的资源信息更新）
         if (apiLevelList != null && apiLevelList.Count > 0)
         {
+            GetList();
             // An empty local list counts as a first run: every API entry is copied and level 1 is
             // marked as already installed.
             if (localLevelResList == null || localLevelResList.Count == 0)
@@ -168,10 +169,10 @@ public class LevelResService
                         info.ResType = item.ResType;
                         info.LevelFile = item.LevelFile;
                         info.Version = item.Version;
-                        // Unlike the first-run branch, IsUnZiped is not set here for level 1.
                         if (item.LevelId == 1)
                         {
                             info.LocalVersion = GetLevelBundleResVersion(info.ResType).ToString();
+                            info.IsUnZiped = true;
                             info.DownloadStatus = DownloadStatus.DownloadComplete;
                         }
                         else

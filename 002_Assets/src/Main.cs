@@ -229,7 +229,7 @@ public class Main : MonoBehaviour
         // 初始化乐乐骨骼
         this.lele.GetComponent<Transform>().position = finalPosition;
 
-        if (firstPlayApp)
+        if (firstPlayApp && this.hint == null)
         {
             // 新手提示
             GameObject heintItem = Resources.Load<GameObject>("Prefabs/main/Hint");

@@ -43,14 +43,16 @@ public class NetworkService
 		www.timeout = 30;
 		yield return www.Send();
 
-		if (www.isNetworkError)
+		if (www.isNetworkError || www.isHttpError)
 		{
 			string errMsg = GetErrMsg(www.responseCode);
 			callback(false, errMsg);
+			www.Dispose();
 			yield break;
 		}
 
 		callback(true, www.downloadHandler.text);
+		www.Dispose();
     }
 
 	public IEnumerator CallThirdAPI(string url, Action<bool, string> callback)
@@ -59,14 +61,16 @@ public class NetworkService
 		www.timeout = 30;
 		yield return www.Send();
 
-		if (www.isNetworkError)
+		if (www.isNetworkError || www.isHttpError)
 		{
 			string errMsg = GetErrMsg(www.responseCode);
 			callback(false, errMsg);
+			www.Dispose();
 			yield break;
 		}
 
 		callback(true, www.downloadHandler.text);
+		www.Dispose();
 	}
 
 	private long GetTime()
@@ -78,7 +82,7 @@ public class NetworkService
 
 	private string GetSign(string url, long time)
 	{
-		if (!url.EndsWith("?"))
+		if (!url.EndsWith("?") && !url.EndsWith("&"))
 		{
 			url += "&";
 		}
@@ -122,14 +126,16 @@ public class NetworkService
 		www.downloadHandler = new DownloadHandlerBuffer();
 
 		yield return www.Send();
-		if (www.isNetworkError)
+		if (www.isNetworkError || www.isHttpError)
 		{
 			string errMsg = GetErrMsg(www.responseCode);
 			callback(false, errMsg);
+			www.Dispose();
 			yield break;
 		}
 
 		callback(true, www.downloadHandler.text);
+		www.Dispose();
 	}
 
 	private string GetErrMsg(long errCode)

@@ -385,6 +385,7 @@ public class Num8Manager : BaseNumManager
     {
         this.triggerIndex = -1;
         this.movePathIndex = 0;
+        this.nodeIndex = 0;
         this.ResetCollider();
         this.end.GetComponent<PolygonCollider2D>().enabled = false;
         this.start.GetComponent<PolygonCollider2D>().enabled = true;
@@ -525,6 +526,8 @@ public class Num8Manager : BaseNumManager
         if (this.triggerIndex < 0)
         {
             this.reseting = false;
+            this.movePathIndex = 0;
+            this.ResetCollider();
             yield break;
         }
         while (this.triggerIndex > -1)

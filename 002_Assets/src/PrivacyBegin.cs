@@ -53,8 +53,10 @@ public class PrivacyBegin : MonoBehaviour {
         PlayerPrefs.SetString(UserDefaultKey.AgreeAndroidPrivacy, "1");
         // Calls ApplyPermissions on the current Android activity only after consent is given. This
         // call works only on Android.
+        #if UNITY_ANDROID && !UNITY_EDITOR
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         jc.GetStatic<AndroidJavaObject>("currentActivity").Call("ApplyPermissions");
+        #endif
         actionAgree?.Invoke();
         Destroy(gameObject);
     }

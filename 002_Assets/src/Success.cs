@@ -111,8 +111,7 @@ public class Success : MonoBehaviour {
     }
 
     private void ShowStar() {
-        // With zero stars Complete is called, and it does nothing, so neither ActionComplete nor
-        // Destroy ever runs for star 0.
+        // With zero stars Complete ends the sequence at once.
         if (star > 0) {
             iTweenUtil.ScaleTo(successStar, this.gameObject, new Vector3(1, 1, 1), 1, 0,"ShowStar", iTween.EaseType.linear, iTween.LoopType.none);
         } else {
@@ -133,6 +132,8 @@ public class Success : MonoBehaviour {
                     iTweenUtil.ScaleTo(successLele, this.gameObject, new Vector3(0, 0, 0), 1, 0,"HideLele", iTween.EaseType.linear, iTween.LoopType.none);
                 });
             });
+        } else {
+            CompleteFlyStar();
         }
     }
 

@@ -16,7 +16,7 @@ public class SwitchUI : MonoBehaviour
     /// Units per second; moving between the two stops at -32 and 32 takes 64 / 200 = 0.32 seconds.
     /// </summary>
     private float speed = 200;          //动画速度
-    private bool isOn;                  //是否为开
+    private bool isOn = true;           //是否为开
     private bool runAnima;              //是否播放动画
 
     //提示框文本
@@ -29,9 +29,8 @@ public class SwitchUI : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        // Starts on; assigning IsOn before Awake still works because the setter fetches the
+        // Starts on; a value assigned to IsOn before Awake is kept, and the setter fetches the
         // transform itself.
-        isOn = true;
         runAnima = false;
         transformSlect = imageSelect.GetComponent<Transform>();
     }

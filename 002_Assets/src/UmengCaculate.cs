@@ -8,8 +8,8 @@ public class UmengCaculate {
 
 	#if UNITY_ANDROID
 			if (level != string.Empty) {
-			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = jc.GetStatic <AndroidJavaObject>("currentActivity");
+			using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject jo = jc.GetStatic <AndroidJavaObject>("currentActivity"))
 				jo.Call("StartLevel", level);
 			}
 	#endif
@@ -18,8 +18,8 @@ public class UmengCaculate {
 	static public void FinishLevel(string level) {
 	#if UNITY_ANDROID
 			if (level != string.Empty) {
-			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+			using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
 			jo.Call("FinishLevel", level);
 			}
 	#endif
@@ -28,8 +28,8 @@ public class UmengCaculate {
 	static public void FailLevel(string level) {
 	#if UNITY_ANDROID
 			if (level != string.Empty) {
-			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+			using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
 			jo.Call("FailLevel", level);
 			}
 	#endif

@@ -120,7 +120,7 @@ public class UserApi
 	public IEnumerator MobileLogin(string mobile, string captcha, Action<bool, string, UserInfo> callback)
 	{
 		string device = ApplicationUtil.GetDevice();
-		string url = AppConst.ApiHost + "member/login.html?type=mobile&mobile=" + mobile + "&vcode=" + captcha + "&devid=" + ApplicationUtil.GetDeviceUniqueIdentifier() + "&channel=" + ApplicationUtil.GetChannelId() + GetUserGlobaParam();
+		string url = AppConst.ApiHost + "member/login.html?type=mobile&mobile=" + Uri.EscapeDataString(mobile) + "&vcode=" + Uri.EscapeDataString(captcha) + "&devid=" + ApplicationUtil.GetDeviceUniqueIdentifier() + "&channel=" + ApplicationUtil.GetChannelId() + GetUserGlobaParam();
 		NetworkService service = new NetworkService();
 		yield return service.CallAPI(url, (isOk, text) =>
 			{
@@ -134,7 +134,7 @@ public class UserApi
 	public IEnumerator GetCaptcha(string mobile, Action<bool, string, bool> callback)
 	{
 		//mobile: 手机号
-        string url = AppConst.ApiHost + "member/vcode.html?mobile=" + mobile;
+        string url = AppConst.ApiHost + "member/vcode.html?mobile=" + Uri.EscapeDataString(mobile);
 		WWWForm wForm = new WWWForm();
 		NetworkService service = new NetworkService();
 		yield return service.CallAPI(url, (isOk, text) =>
@@ -174,7 +174,7 @@ public class UserApi
 	public IEnumerator BindingMobile(string mobile, string captcha, Action<bool, string, UserInfo, IList<StudyProgressInfo>> callback)
 	{
 		int userId = Membership.Instance.UserId;
-		string url = AppConst.ApiHost + "member/bind.html?id=" + userId + "&mobile=" + mobile + "&vcode=" + captcha;
+		string url = AppConst.ApiHost + "member/bind.html?id=" + userId + "&mobile=" + Uri.EscapeDataString(mobile) + "&vcode=" + Uri.EscapeDataString(captcha);
 		NetworkService service = new NetworkService();
 		yield return service.CallAPI(url, (isOk, text) =>
 			{
@@ -225,7 +225,7 @@ public class UserApi
 	/// </summary>
 	public IEnumerator Certification(int id, string name, string idNo, Action<bool, string> callback)
 	{
-		string url = AppConst.ApiHost + "member/certification.html?id=" + id + "&name=" + name + "&idno=" + idNo;
+		string url = AppConst.ApiHost + "member/certification.html?id=" + id + "&name=" + Uri.EscapeDataString(name) + "&idno=" + Uri.EscapeDataString(idNo);
 		NetworkService service = new NetworkService();
 		yield return service.CallAPI(url, (isOk, text) =>
 			{

@@ -1,9 +1,10 @@
 // Part of the Unity engine stand-in, the phone stand-in: AndroidJavaClass/AndroidJavaObject record each call to the Java side and answer plainly.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial class AndroidJavaObject
+    public partial class AndroidJavaObject : IDisposable
     {
         /// <summary>
         /// Every Call made, as "object.method(arg1,arg2)", and each page opened (Application.OpenURL), oldest first.
@@ -40,6 +41,13 @@ namespace UnityEngine
         private void Record(string methodName, object[] args)
         {
             Record(javaName + "." + methodName + "(" + string.Join(",", args) + ")");
+        }
+
+        /// <summary>
+        /// No Java reference is held, so there is nothing to release.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         internal static void Record(string call)

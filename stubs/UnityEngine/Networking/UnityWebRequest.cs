@@ -36,6 +36,7 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; } = -1;
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
+        public bool isHttpError { get { return !isNetworkError && responseCode >= 400; } }
 
         public UnityWebRequest(string url, string method)
         {
