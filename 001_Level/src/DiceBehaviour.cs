@@ -95,12 +95,12 @@ public class DiceBehaviour : ILMonoBehaviour
         if (param == "ShowDice")
         {
             Status = DiceStatus.ShowEnd;
-            RotateDise();
+            RotateDice();
             SendStatusChange();
         }
     }
 
-    void RotateDise()
+    void RotateDice()
     {
         rotating = true;
     }
