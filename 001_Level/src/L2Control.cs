@@ -26,9 +26,9 @@ public class L2Control : ILMonoBehaviour
 
     GameObject role;
 
-    GameObject roatBaobao;
-    GameObject roatLele;
-    GameObject roat;
+    GameObject roadBaobao;
+    GameObject roadLele;
+    GameObject road;
 
     int roleIndex;
     int showNumIndex;
@@ -64,7 +64,7 @@ public class L2Control : ILMonoBehaviour
     //引导步骤
     int guideStep;
 
-    bool isMoveingRole;
+    bool isMovingRole;
 
     ParticleSystem gameEndEffect;
 
@@ -104,8 +104,8 @@ public class L2Control : ILMonoBehaviour
         audioEffects = GameObject.Find("AudioEffects").GetComponent<AudioSource>();
         audioDub = GameObject.Find("AudioDub").GetComponent<AudioSource>();
 
-        roatBaobao = GameObject.Find("roadBaobao");
-        roatLele = GameObject.Find("roadLele");
+        roadBaobao = GameObject.Find("roadBaobao");
+        roadLele = GameObject.Find("roadLele");
 
         diceBehaviour = dice.GetComponent<DiceBehaviour>();
         // Assignment, not +=, so this controller is the die's only listener.
@@ -124,13 +124,13 @@ public class L2Control : ILMonoBehaviour
         // Lele always takes the first turn.
         PlayLele();
 
-        SetRightPlantPosition();
+        SetRightPlanePosition();
     }
 
     void PlayLele()
     {
         playingLele = true;
-        roat = roatLele;
+        road = roadLele;
         role = lele;
         roleBehaviour = leLeBehaviour;
         PlayRole();
@@ -139,7 +139,7 @@ public class L2Control : ILMonoBehaviour
     void PlayBaobao()
     {
         playingLele = false;
-        roat = roatBaobao;
+        road = roadBaobao;
         role = baobao;
         roleBehaviour = baoBaoBehaviour;
         PlayRole();
@@ -159,7 +159,7 @@ public class L2Control : ILMonoBehaviour
                 ShowDice();
                 break;
             case L2Role.CallbackType.HideNumber:
-                isMoveingRole = false;
+                isMovingRole = false;
                 HideNumber();
                 break;
         }
@@ -167,8 +167,7 @@ public class L2Control : ILMonoBehaviour
 
     void ShowDice()
     {
-        Vector3 position = Vector3.zero;
-        position = role.transform.localPosition;
+        Vector3 position = role.transform.localPosition;
         position.y += 1.13f;
         position.z = -1.4f;
         diceBehaviour.ShowDice(position);
@@ -209,7 +208,7 @@ public class L2Control : ILMonoBehaviour
         }
         if (Input.GetMouseButtonDown(0))
         {
-            if (isMoveingRole)
+            if (isMovingRole)
             {
                 return;
             }
@@ -288,11 +287,11 @@ public class L2Control : ILMonoBehaviour
     void ClickRightNum(int index)
     {
         // Guards against a second accepted tap while the role is already walking.
-        if (isMoveingRole)
+        if (isMovingRole)
         {
             return;
         }
-        isMoveingRole = true;
+        isMovingRole = true;
 
         canTouchNumButton = false;
 
@@ -322,7 +321,7 @@ public class L2Control : ILMonoBehaviour
             }
             else
             {
-                obj = roat.transform.Find("level2_button" + i);
+                obj = road.transform.Find("level2_button" + i);
             }
             Vector3 v = obj.position;
             v.y += 0.5f;
@@ -404,7 +403,7 @@ public class L2Control : ILMonoBehaviour
         {
             yield break;
         }
-        GameObject numberObj = (GameObject)Instantiate(obj);
+        GameObject numberObj = Instantiate(obj);
         l2NumberBehaviour = numberObj.GetComponent<L2NumberBehaviour>();
         l2NumberBehaviour.NumberStatusChange = NumberStatusChange;
         l2NumberBehaviour.Show(dice.transform.position);
@@ -449,7 +448,7 @@ public class L2Control : ILMonoBehaviour
                 //第一次播放，显示提示
                 if (firstPlay)
                 {
-                    GameObject obj = roat.transform.Find("level2_button" + (diceNum + roleIndex)).gameObject;
+                    GameObject obj = road.transform.Find("level2_button" + (diceNum + roleIndex)).gameObject;
                     ShowHint(obj.transform.position);
                     if (guideStep == 1)
                     {
@@ -515,7 +514,7 @@ public class L2Control : ILMonoBehaviour
         }
         else
         {
-            GameObject spriteNum = roat.transform.Find("level2_button" + index).gameObject.transform.Find("spriteNum").gameObject;
+            GameObject spriteNum = road.transform.Find("level2_button" + index).gameObject.transform.Find("spriteNum").gameObject;
             spriteNum.SetActive(true);
             SpriteRenderer spriteRender = spriteNum.GetComponent<SpriteRenderer>();
             Sprite sprite = ResourcesUtil.Load<Sprite>("Sprites/level2_num" + showNumIndex + ".png");
@@ -560,7 +559,7 @@ public class L2Control : ILMonoBehaviour
         if (index == 25)
             obj = GameObject.Find("level2_button" + index).gameObject;
         else
-            obj = roat.transform.Find("level2_button" + index).gameObject;
+            obj = road.transform.Find("level2_button" + index).gameObject;
 
         GameObject spriteNum = obj.transform.Find("spriteNum").gameObject;
 
@@ -635,7 +634,7 @@ public class L2Control : ILMonoBehaviour
         // The game is not over, so the turn passes to the other role.
         if (beginIndex + hideButtonIndex > roleIndex)
         {
-            PlayNexeRole();
+            PlayNextRole();
             yield break;
         }
 
@@ -646,7 +645,7 @@ public class L2Control : ILMonoBehaviour
     /// <summary>
     /// 播放下一个角色
     /// </summary>
-    void PlayNexeRole()
+    void PlayNextRole()
     {
         playingLele = !playingLele;
         LocationRole();
@@ -670,7 +669,6 @@ public class L2Control : ILMonoBehaviour
         // boundWidth.
         if (CheckBound(cameraPosition))
         {
-            float width = ApplicationUtil.GetFrustumWidth();
             cameraPosition.x = (boundWidth - halfFrustumWidth);
         }
         iTweenUtil.MoveTo(gameObject, gameObject, cameraPosition, 1.0f, 0, "LocationRole");
@@ -685,7 +683,7 @@ public class L2Control : ILMonoBehaviour
             explosionSource.SetActive(false);
             fractured.SetActive(false);
             fractured.GetComponent<FracturedObject>().ResetChunks();
-            SetRightPlantPosition();
+            SetRightPlanePosition();
             if (playingLele)
             {
                 PlayLele();
@@ -700,21 +698,21 @@ public class L2Control : ILMonoBehaviour
     /// <summary>
     /// 设置右边平台挡板位置
     /// </summary>
-    void SetRightPlantPosition()
+    void SetRightPlanePosition()
     {
         // The walls are placed at the viewport's right edge and mirrored to the left, so the
         // bouncing die stays on screen.
         Vector3 position = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, Mathf.Abs(0 - Camera.main.transform.position.z)));
         float width = position.x;
-        Vector3 rightPlanPostion = rightPlane.transform.position;
-        rightPlanPostion.x = width;
-        rightPlane.transform.position = rightPlanPostion;
+        Vector3 rightPlanePosition = rightPlane.transform.position;
+        rightPlanePosition.x = width;
+        rightPlane.transform.position = rightPlanePosition;
 
         float diff = position.x - Camera.main.transform.position.x;
         float left = Camera.main.transform.position.x - diff;
-        Vector3 leftPlanPostion = leftPlane.transform.position;
-        leftPlanPostion.x = left;
-        leftPlane.transform.position = leftPlanPostion;
+        Vector3 leftPlanePosition = leftPlane.transform.position;
+        leftPlanePosition.x = left;
+        leftPlane.transform.position = leftPlanePosition;
     }
 
     /// <summary>
@@ -732,7 +730,6 @@ public class L2Control : ILMonoBehaviour
     float halfFrustumWidth;
     private bool CheckBound(Vector3 cameraPosition)
     {
-        float frustumWidth = ApplicationUtil.GetFrustumWidth();
         // True when the right side of the view would pass the board's right edge.
         if (cameraPosition.x + halfFrustumWidth > boundWidth)
         {
