@@ -137,7 +137,7 @@ public class Level1Control : MonoBehaviour
     /// <summary>
     /// 已拖动物体个数
     /// </summary>
-    int moveCompeteCount;
+    int moveCompleteCount;
 
     /// <summary>
     /// 总共可移动数量
@@ -202,13 +202,13 @@ public class Level1Control : MonoBehaviour
         armatureContour.AddEventListener("complete", HandleContour);
 
         armatureBookBag = bookBag.transform.Find("bookbagAnim").GetComponent<UnityArmatureComponent>();
-        armatureBookBag.AddEventListener("complete", HandBookBag);
+        armatureBookBag.AddEventListener("complete", HandleBookBag);
 
         armatureYellowBox = yellowBox.transform.Find("boxAnim").GetComponent<UnityArmatureComponent>();
-        armatureYellowBox.AddEventListener("complete", HandlerYelloBox);
+        armatureYellowBox.AddEventListener("complete", HandleYellowBox);
 
         armatureGreenBox = greenBox.transform.Find("boxAnim").GetComponent<UnityArmatureComponent>();
-        armatureGreenBox.AddEventListener("complete", HandlerGreenBox);
+        armatureGreenBox.AddEventListener("complete", HandleGreenBox);
         #endregion
 
         rendererList = new List<MeshRenderer>();
@@ -264,7 +264,7 @@ public class Level1Control : MonoBehaviour
         });
     }
 
-    private void HandlerGreenBox(string type, EventObject eventObject)
+    private void HandleGreenBox(string type, EventObject eventObject)
     {
         if (type == EventObject.COMPLETE)
         {
@@ -284,7 +284,7 @@ public class Level1Control : MonoBehaviour
         }
     }
 
-    private void HandlerYelloBox(string type, EventObject eventObject)
+    private void HandleYellowBox(string type, EventObject eventObject)
     {
         if (type == EventObject.COMPLETE)
         {
@@ -300,7 +300,7 @@ public class Level1Control : MonoBehaviour
         }
     }
 
-    private void HandBookBag(string type, EventObject eventObject)
+    private void HandleBookBag(string type, EventObject eventObject)
     {
         if (type == EventObject.COMPLETE)
         {
@@ -874,7 +874,7 @@ public class Level1Control : MonoBehaviour
             // Resets the move counters for the click-to-pack phase. moveCount equals the number of
             // loaded sprites for this question.
             moveIndex = 0;
-            moveCompeteCount = 0;
+            moveCompleteCount = 0;
             moveCount = dicQuestion[curQuestion].Count;
         }
     }
@@ -1021,10 +1021,10 @@ public class Level1Control : MonoBehaviour
         // 播放：飘……
         PlayAudio(audioEffects, "fly");
 
-        moveCompeteCount++;
+        moveCompleteCount++;
         // Once all items have landed, the container closes and leaves. The bag question has no
         // container and goes straight to PlayStep.
-        if (moveCompeteCount >= moveCount)
+        if (moveCompleteCount >= moveCount)
         {
             if (curQuestion == arrQuestion[1] || curQuestion == arrQuestion[5])
             {
@@ -1032,7 +1032,7 @@ public class Level1Control : MonoBehaviour
             }
             else if (curQuestion == arrQuestion[2] || curQuestion == arrQuestion[4])
             {
-                MoveYelloBoxToEnd();
+                MoveYellowBoxToEnd();
             }
             else if (curQuestion == arrQuestion[3] || curQuestion == arrQuestion[6])
             {
@@ -1060,7 +1060,7 @@ public class Level1Control : MonoBehaviour
     /// <summary>
     /// 移动橡皮盒到指定位置
     /// </summary>
-    private void MoveYelloBoxToEnd()
+    private void MoveYellowBoxToEnd()
     {
         SetParent(yellowBox);
         armatureYellowBox.sortingOrder = 21;
