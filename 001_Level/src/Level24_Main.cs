@@ -25,7 +25,7 @@ public class Level24_Main : MonoBehaviour {
 	Dictionary<string, GameObject> Fruit_List;
     Dictionary<string, bool> Fruit_Used_List;
     Dictionary<string, Vector3> Fruit_Position;
-    Dictionary<string, bool> Fruit_Choosed;
+    Dictionary<string, bool> Fruit_Chosen;
     Dictionary<string, UnityArmatureComponent> Ani_List;
 
 
@@ -99,7 +99,7 @@ public class Level24_Main : MonoBehaviour {
         Fruit_List = new Dictionary<string, GameObject>();
         Fruit_Used_List = new Dictionary<string, bool>();
         Fruit_Position = new Dictionary<string, Vector3>();
-        Fruit_Choosed = new Dictionary<string, bool>();
+        Fruit_Chosen = new Dictionary<string, bool>();
         mupaiList = new List<GameObject>();
         Ani_List = new Dictionary<string, UnityArmatureComponent>();
         finishAniList = new List<UnityArmatureComponent>();
@@ -227,40 +227,40 @@ public class Level24_Main : MonoBehaviour {
 		yield return new WaitForSeconds(_game_audio.length);
 
     	switch(Choose_Fruit){
-            case 0:
+            case FRUIT_RED_APPLE:
               _game_audio = ResourcesUtil.Load<AudioClip>("Audios/red_apple.mp3");
      	      audioPlayer.clip = _game_audio;
 			  audioPlayer.Play();
 			  
 
      	      break;
-     	     case 1:
+     	     case FRUIT_GREEN_APPLE:
               _game_audio = ResourcesUtil.Load<AudioClip>("Audios/green_apple.mp3");
      	      audioPlayer.clip = _game_audio;
 			  audioPlayer.Play();
 			  
      	      break;
-     	      case 3:
+     	      case FRUIT_GRAPE:
               _game_audio = ResourcesUtil.Load<AudioClip>("Audios/grape.mp3");
      	      audioPlayer.clip = _game_audio;
 			  audioPlayer.Play();
 			  
      	      break;
-     	      case 4:
+     	      case FRUIT_KIWI:
               _game_audio = ResourcesUtil.Load<AudioClip>("Audios/kiwi.mp3");
      	      audioPlayer.clip = _game_audio;
 			  audioPlayer.Play();
 
 			  
      	      break;
-     	      case 2:
+     	      case FRUIT_ORANGE:
               _game_audio = ResourcesUtil.Load<AudioClip>("Audios/orange.mp3");
      	      audioPlayer.clip = _game_audio;
 			  audioPlayer.Play();
 
 			 
      	      break;
-     	      case 5:
+     	      case FRUIT_BANANA:
               _game_audio = ResourcesUtil.Load<AudioClip>("Audios/banana.mp3");
      	      audioPlayer.clip = _game_audio;
 			  audioPlayer.Play();
@@ -440,17 +440,17 @@ public class Level24_Main : MonoBehaviour {
     	StartCoroutine(ShowFruit(Choose_Fruit,"position_5"));
         // Fruits share the stop points, so starting the next walk before this one has cleared its
         // stop could make them overlap.
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_1"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_3"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_2"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_7"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_9"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         // The prompt and tapping start only after the last spawn wait, so all fruits are in their
         // slots first.
         StartCoroutine(ShowLevel1_Audio());
@@ -464,13 +464,13 @@ public class Level24_Main : MonoBehaviour {
         // still standing and become this round's two targets. These four become the four targets
         // of round 4.
         StartCoroutine(ShowFruit((Choose_Fruit+3)%6,"position_5"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+3)%6,"position_4"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+3)%6,"position_6"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+3)%6,"position_8"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowLevel2_Audio());
     }
 
@@ -493,15 +493,15 @@ public class Level24_Main : MonoBehaviour {
         // Offset +2 from the value before ShowLevel4_Audio's increment is one type past the next
         // target. Fruits placed here wait for a later round's count.
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_1"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_2"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_3"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_7"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_9"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowLevel4_Audio());
       
          yield return null;
@@ -512,13 +512,13 @@ public class Level24_Main : MonoBehaviour {
     	gameWorking = false;
     	
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_4"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_5"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_6"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_8"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowLevel5_Audio());
       
          yield return null;
@@ -529,15 +529,15 @@ public class Level24_Main : MonoBehaviour {
     	gameWorking = false;
     	
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_7"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_9"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_1"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_2"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_3"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowLevel5_Audio());
       
          yield return null;
@@ -548,17 +548,17 @@ public class Level24_Main : MonoBehaviour {
     	gameWorking = false;
     	
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_4"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_5"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_6"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_7"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_8"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_9"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowLevel5_Audio());
       
          yield return null;
@@ -569,19 +569,19 @@ public class Level24_Main : MonoBehaviour {
     	gameWorking = false;
     	
         StartCoroutine(ShowFruit((Choose_Fruit+2)%6,"position_1"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_2"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_3"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_4"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_5"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_6"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_7"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowLevel5_Audio());
       
          yield return null;
@@ -592,21 +592,21 @@ public class Level24_Main : MonoBehaviour {
     	gameWorking = false;
     	
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_2"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_3"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_4"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_5"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_6"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_7"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_8"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowFruit((Choose_Fruit+1)%6,"position_9"));
-        yield return new WaitForSeconds((float)2.5);
+        yield return new WaitForSeconds(2.5f);
         StartCoroutine(ShowLevel5_Audio());
       
          yield return null;
@@ -619,7 +619,7 @@ public class Level24_Main : MonoBehaviour {
     IEnumerator ChangeFigure(int type)
     {
     	iTween.RotateTo(figure, iTween.Hash("x", 0, "y", 90, "z", 0, "easeType", iTween.EaseType.easeInBack, "time", 0.5f));
-    	yield return new WaitForSeconds((float)0.5);
+    	yield return new WaitForSeconds(0.5f);
     	figure.transform.localScale = new Vector3(1f,1f,1f);
     	switch(type){
             case 0:
@@ -649,26 +649,26 @@ public class Level24_Main : MonoBehaviour {
     IEnumerator ShowFruit(int type)
     {
     	iTween.RotateTo(fruit, iTween.Hash("x", 0, "y", 90, "z", 0, "easeType", iTween.EaseType.easeInBack, "time", 0.5f));
-    	yield return new WaitForSeconds((float)0.5);
+    	yield return new WaitForSeconds(0.5f);
     	fruit.transform.localScale = new Vector3(1f,1f,1f);
     	switch(type){
-            case 0:
+            case FRUIT_RED_APPLE:
               fruit.GetComponent<SpriteRenderer>().sprite = ResourcesUtil.Load<Sprite>("Sprites/image_redapple.png");
               break;
-              case 1:
+              case FRUIT_GREEN_APPLE:
               fruit.GetComponent<SpriteRenderer>().sprite = ResourcesUtil.Load<Sprite>("Sprites/image_greenapple.png");
               break;
               
-              case 3:
+              case FRUIT_GRAPE:
               fruit.GetComponent<SpriteRenderer>().sprite = ResourcesUtil.Load<Sprite>("Sprites/image_grape.png");
               break;
-              case 4:
+              case FRUIT_KIWI:
               fruit.GetComponent<SpriteRenderer>().sprite = ResourcesUtil.Load<Sprite>("Sprites/image_kiwi.png");
               break;
-              case 2:
+              case FRUIT_ORANGE:
               fruit.GetComponent<SpriteRenderer>().sprite = ResourcesUtil.Load<Sprite>("Sprites/image_orange.png");
               break;
-              case 5:
+              case FRUIT_BANANA:
               fruit.GetComponent<SpriteRenderer>().sprite = ResourcesUtil.Load<Sprite>("Sprites/image_banana.png");
               break;
     	}
@@ -687,7 +687,7 @@ public class Level24_Main : MonoBehaviour {
     		num = 0;
     	}
     	iTween.RotateTo(showNum, iTween.Hash("x", 0, "y", 90, "z", 0, "easeType", iTween.EaseType.easeInBack, "time", 0.5f));
-    	yield return new WaitForSeconds((float)0.5);
+    	yield return new WaitForSeconds(0.5f);
 
     	// The card starts at scale zero from Awake, and this makes it visible on first use.
     	showNum.transform.localScale = new Vector3(1f,1f,1f);
@@ -738,32 +738,32 @@ public class Level24_Main : MonoBehaviour {
         Fruit_Used_List[pos_name] = true;
         GameObject _inst = null;
         // fruitIndex is never reset. It keeps instance names unique across rounds, which
-        // Fruit_Choosed.Add and Ani_List.Add need, because both throw on a duplicate key.
+        // Fruit_Chosen.Add and Ani_List.Add need, because both throw on a duplicate key.
         fruitIndex++;
 
         switch (type)
         {
-            case 0:
+            case FRUIT_RED_APPLE:
             _inst = Instantiate(Red_Apple_Inst, Start_1, Quaternion.identity);
             _inst.name += "_"+fruitIndex;
             break;
-            case 1:
+            case FRUIT_GREEN_APPLE:
             _inst = Instantiate(Green_Apple_Inst, Start_1, Quaternion.identity);
             _inst.name += "_"+fruitIndex;
             break;
-            case 2:
+            case FRUIT_ORANGE:
             _inst = Instantiate(Orange_Inst, Start_1, Quaternion.identity);
             _inst.name += "_"+fruitIndex;
             break;
-            case 3:
+            case FRUIT_GRAPE:
             _inst = Instantiate(Grape_Inst, Start_1, Quaternion.identity);
             _inst.name += "_"+fruitIndex;
             break;
-            case 4:
+            case FRUIT_KIWI:
             _inst = Instantiate(Kiwi_Inst, Start_1, Quaternion.identity);
             _inst.name += "_"+fruitIndex;
             break;
-            case 5:
+            case FRUIT_BANANA:
             _inst = Instantiate(Banana_Inst, Start_1, Quaternion.identity);
             _inst.name += "_"+fruitIndex;
             break;
@@ -772,7 +772,7 @@ public class Level24_Main : MonoBehaviour {
      	// A type outside 0..5 leaves _inst null, so nothing is spawned or registered.
      	if(_inst!=null){
      		// Every spawned fruit starts as unpicked. The Update tap checks look this key up.
-     		Fruit_Choosed.Add(_inst.name,false);
+     		Fruit_Chosen.Add(_inst.name,false);
      		if(pos_name.Equals("position_1")||pos_name.Equals("position_4")||pos_name.Equals("position_7")){
      		   iTween.MoveTo(_inst,iTween.Hash("x",pos_list[0].x,"y", pos_list[0].y,"z", pos_list[0].z,"easeType", iTween.EaseType.easeInBack,"time", 1f
                     ,"oncomplete", "iTweenOncomplete","oncompletetarget",this.gameObject, "oncompleteparams","1")
@@ -1024,7 +1024,7 @@ hideMuPai();
     /// </summary>
     IEnumerator ChooseRight(GameObject _obj)
     {
-    	Fruit_Choosed[_obj.name] = true;
+    	Fruit_Chosen[_obj.name] = true;
 
     	showNumBurst(_obj,finishedNum+1);
 
@@ -1304,11 +1304,11 @@ hideMuPai();
     				// fruit prefab's name starting with "fruit". Once FruitMove renames a fruit
     				// "target_N", it leaves this branch for the target branches below.
     				if(collider2Ds[i].gameObject.name.StartsWith("fruit")){
-    					// Fruit_Choosed has an entry only for names added in ShowFruit, and the
+    					// Fruit_Chosen has an entry only for names added in ShowFruit, and the
     					// indexer throws on any other "fruit..." name. The flag is set as soon as
     					// ChooseRight starts, so a fruit that is still walking away cannot be
     					// scored twice.
-    					if(!Fruit_Choosed[collider2Ds[i].gameObject.name]&&collider2Ds[i].gameObject.name.StartsWith("fruit_greenapple")){
+    					if(!Fruit_Chosen[collider2Ds[i].gameObject.name]&&collider2Ds[i].gameObject.name.StartsWith("fruit_greenapple")){
     						// isTouched is cleared on a hit so a held press scores one tap, not
     						// one per frame. A new tap needs a fresh mouse-down.
     						isTouched = false;
@@ -1323,7 +1323,7 @@ hideMuPai();
                             	Ani_List[collider2Ds[i].gameObject.name].animation.Play("5",-1);
                             	StartCoroutine(showWrongAudio());
                             }
-    					}else if(!Fruit_Choosed[collider2Ds[i].gameObject.name]&&collider2Ds[i].gameObject.name.StartsWith("fruit_orange")){
+    					}else if(!Fruit_Chosen[collider2Ds[i].gameObject.name]&&collider2Ds[i].gameObject.name.StartsWith("fruit_orange")){
     						isTouched = false;
     						if(Choose_Fruit== FRUIT_ORANGE){
                                 StartCoroutine(ChooseRight(collider2Ds[i].gameObject));
@@ -1331,7 +1331,7 @@ hideMuPai();
                             	Ani_List[collider2Ds[i].gameObject.name].animation.Play("5",-1);
                             	StartCoroutine(showWrongAudio());
                             }
-    					}else if(!Fruit_Choosed[collider2Ds[i].gameObject.name]&&collider2Ds[i].gameObject.name.StartsWith("fruit_redapple")){
+    					}else if(!Fruit_Chosen[collider2Ds[i].gameObject.name]&&collider2Ds[i].gameObject.name.StartsWith("fruit_redapple")){
     						isTouched = false;
     						if(Choose_Fruit== FRUIT_RED_APPLE){
                                 StartCoroutine(ChooseRight(collider2Ds[i].gameObject));
@@ -1340,7 +1340,7 @@ hideMuPai();
                             	StartCoroutine(showWrongAudio());
                             }
 
-    					}else if(!Fruit_Choosed[collider2Ds[i].gameObject.name]&&collider2Ds[i].gameObject.name.StartsWith("fruit_kiwi")){
+    					}else if(!Fruit_Chosen[collider2Ds[i].gameObject.name]&&collider2Ds[i].gameObject.name.StartsWith("fruit_kiwi")){
     						isTouched = false;
 
     						if(Choose_Fruit== FRUIT_KIWI){
@@ -1349,7 +1349,7 @@ hideMuPai();
                             	Ani_List[collider2Ds[i].gameObject.name].animation.Play("5",-1);
                             	StartCoroutine(showWrongAudio());
                             }
-    					}else if(!Fruit_Choosed[collider2Ds[i].gameObject.name]&&collider2Ds[i].gameObject.name.StartsWith("fruit_banana")){
+    					}else if(!Fruit_Chosen[collider2Ds[i].gameObject.name]&&collider2Ds[i].gameObject.name.StartsWith("fruit_banana")){
     						isTouched = false;
     						if(Choose_Fruit== FRUIT_BANANA){
                                 StartCoroutine(ChooseRight(collider2Ds[i].gameObject));
@@ -1357,7 +1357,7 @@ hideMuPai();
                             	Ani_List[collider2Ds[i].gameObject.name].animation.Play("5",-1);
                             	StartCoroutine(showWrongAudio());
                             }
-    					}else if(!Fruit_Choosed[collider2Ds[i].gameObject.name]&&collider2Ds[i].gameObject.name.StartsWith("fruit_grape")){
+    					}else if(!Fruit_Chosen[collider2Ds[i].gameObject.name]&&collider2Ds[i].gameObject.name.StartsWith("fruit_grape")){
     						isTouched = false;
     						if(Choose_Fruit== FRUIT_GRAPE){
                                 StartCoroutine(ChooseRight(collider2Ds[i].gameObject));
