@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Drag-and-drop controller: a pressed object follows the pointer, and on release glides back to
 /// where it was picked up or, when CheckCorrect accepts the hovered target, moves onto that target.
-/// While a tween runs (isMoveing), input and target messages are ignored.
+/// While a tween runs (isMoving), input and target messages are ignored.
 /// </summary>
 public class MoveTargetTouch : MonoBehaviour {
     public bool IsCopy = false;	// 是否出現copy物件
@@ -41,7 +41,7 @@ public class MoveTargetTouch : MonoBehaviour {
     private GameObject touchObject = null;
     private bool isInTarget = false;
     private Vector3 originPosition;
-    private bool isMoveing = false;
+    private bool isMoving = false;
     private GameObject targetObject = null;
     private Vector3 offset;
 
@@ -52,7 +52,7 @@ public class MoveTargetTouch : MonoBehaviour {
     {
         isInTarget = false;
         originPosition = Vector3.zero;
-        isMoveing = false;
+        isMoving = false;
         if (MoveSpeed == 0)
         {
             MoveSpeed = 0.5f;
@@ -92,7 +92,7 @@ public class MoveTargetTouch : MonoBehaviour {
 
     public void Update()
     {
-        if (isMoveing)
+        if (isMoving)
         {
             return;
         }
@@ -147,7 +147,7 @@ public class MoveTargetTouch : MonoBehaviour {
             }
         }
         // This runs even in the frame of a release; the tween started on release then takes over
-        // because isMoveing blocks further updates.
+        // because isMoving blocks further updates.
         if (isTouched && touchObject != null)
         {
             Vector3 destination = TouchUtil.GetCurrentPlatformClickPosition(Camera.main) + offset;
@@ -168,7 +168,7 @@ public class MoveTargetTouch : MonoBehaviour {
             return;
         }
 
-        if (isMoveing)
+        if (isMoving)
         {
             return;
         }
@@ -194,7 +194,7 @@ public class MoveTargetTouch : MonoBehaviour {
 
     private void CollisionTarget(bool leave, GameObject touch, GameObject target)
     {
-        if (isMoveing)
+        if (isMoving)
         {
             return;
         }
@@ -224,7 +224,7 @@ public class MoveTargetTouch : MonoBehaviour {
 
     private void MoveToTarget()
     {
-        if (isMoveing)
+        if (isMoving)
         {
             return;
         }
@@ -256,7 +256,7 @@ public class MoveTargetTouch : MonoBehaviour {
             z = tempPosition.z;
         }
 
-        isMoveing = true;
+        isMoving = true;
         Vector3 moveToVector = new Vector3(tempPosition.x, tempPosition.y, z);
         // The "MoveTarget" label comes back in iTweenOncomplete, which clears the drag state and
         // unlocks input.
@@ -280,7 +280,7 @@ public class MoveTargetTouch : MonoBehaviour {
         {
             // Scaling, like rotation, runs alongside the move and is untagged, so only the move's
             // completion is reported.
-            Vector3 rotate = ScaleTargetVector(touchObject, targetObject);
+            Vector3 scale = ScaleTargetVector(touchObject, targetObject);
             GameObject scaleObj = null;
             if (ScaleTargetObject != null)
             {
@@ -290,7 +290,7 @@ public class MoveTargetTouch : MonoBehaviour {
             {
                 scaleObj = touchObject;
             }
-            iTweenUtil.ScaleTo(scaleObj, this.gameObject, rotate, ScaleSpeed, 0, string.Empty, iTween.EaseType.linear, iTween.LoopType.none);
+            iTweenUtil.ScaleTo(scaleObj, this.gameObject, scale, ScaleSpeed, 0, string.Empty, iTween.EaseType.linear, iTween.LoopType.none);
         }
 
         if (MoveTargetCallback != null)
@@ -301,7 +301,7 @@ public class MoveTargetTouch : MonoBehaviour {
 
     private void MoveOrigin()
     {
-        if (isMoveing)
+        if (isMoving)
         {
             return;
         }
@@ -317,7 +317,7 @@ public class MoveTargetTouch : MonoBehaviour {
         // The current z is kept so the return does not change draw depth unless MoveOriginInject
         // overrides it.
         Vector3 originPoint = new Vector3(originPosition.x, originPosition.y, touchObject.transform.position.z);
-        isMoveing = true;
+        isMoving = true;
 
         if (MoveOriginInject != null)
         {
@@ -330,11 +330,11 @@ public class MoveTargetTouch : MonoBehaviour {
 
     /// <summary>
     /// Completion handler for the iTween moves; the string is the label passed to MoveTo, and any
-    /// other label only clears isMoveing.
+    /// other label only clears isMoving.
     /// </summary>
-    private void iTweenOncomplete(string parame)
+    private void iTweenOncomplete(string param)
     {
-        if (parame == "MoveOrigin")
+        if (param == "MoveOrigin")
         {
             if (MoveOriginCompleteCallback != null)
             {
@@ -351,7 +351,7 @@ public class MoveTargetTouch : MonoBehaviour {
             isTouched = false;
             isInTarget = false;
         }
-        else if (parame == "MoveTarget")
+        else if (param == "MoveTarget")
         {
             if (MoveTargetCompleteCallback != null)
             {
@@ -362,6 +362,6 @@ public class MoveTargetTouch : MonoBehaviour {
             isInTarget = false;
         }
 
-        isMoveing = false;
+        isMoving = false;
     }
 }

@@ -18,7 +18,7 @@ public class Num10Manager : BaseNumManager
     private GameObject touchObject;
 
     private bool isTouched; // 觸碰
-    private bool reseting;
+    private bool resetting;
     private int writeIndex = 0;
     private GameObject curPart; // 物件
 
@@ -50,7 +50,7 @@ public class Num10Manager : BaseNumManager
 
     private IList<Vector3[]> pathList;
     private int pathIndex;
-    private bool isGuideing;
+    private bool isGuiding;
     // 開始
     private void Start()
     {
@@ -107,29 +107,24 @@ public class Num10Manager : BaseNumManager
     {
         this.writePath = this.partList[this.writeIndex];
         this.writePath.EnableFill = true;
-        int index = 1;
         // writeIndex 0..3: strokes 0 and 1 use the clouds, 2 and 3 the brushes; even ones use path
         // 0 and odd ones path 1.
         switch (this.writeIndex)
         {
             case 0:
                 this.moveItem = this.cloudMove;
-                index = 1;
                 this.pathIndex = 0;
                 break;
             case 1:
                 this.moveItem = this.cloudMove2;
-                index = 2;
                 this.pathIndex = 1;
                 break;
             case 2:
                 this.moveItem = this.brush;
-                index = 1;
                 this.pathIndex = 0;
                 break;
             case 3:
                 this.moveItem = this.brush2;
-                index = 2;
                 this.pathIndex = 1;
                 this.PlayAudioDub("num10/num10_dub2");
                 break;
@@ -142,14 +137,14 @@ public class Num10Manager : BaseNumManager
 
 
 
-        this.reseting = false;
+        this.resetting = false;
         this.Guide();
     }
 
 
     private void Guide()
     {
-        if (isGuideing)
+        if (isGuiding)
         {
             return;
         }
@@ -162,7 +157,7 @@ public class Num10Manager : BaseNumManager
 
     private void StopGuide()
     {
-        isGuideing = false;
+        isGuiding = false;
         // Stops every coroutine on this object, not only the guide.
         StopAllCoroutines();
     }
@@ -174,7 +169,7 @@ public class Num10Manager : BaseNumManager
     /// </summary>
     private IEnumerator AutoFillCoroutine()
     {
-        this.isGuideing = true;
+        this.isGuiding = true;
         yield return new WaitForSeconds(1.5f);
         writePath.Fill(0f);
 
@@ -220,7 +215,7 @@ public class Num10Manager : BaseNumManager
 
                 return;
             }
-            if (this.reseting)
+            if (this.resetting)
             {
                 return;
             }
@@ -230,7 +225,7 @@ public class Num10Manager : BaseNumManager
             }
 
             // Only the Default layer is hit, so other layers never block a trace.
-            RaycastHit2D hit = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, 0f, (int)this.defaultLayer);
+            RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, 0f, this.defaultLayer);
             if (hit.collider != null)
             {
                 if (hit.collider.gameObject.name == this.startName)
@@ -260,18 +255,18 @@ public class Num10Manager : BaseNumManager
         }
         if (isTouched)
         {
-            if (this.reseting)
+            if (this.resetting)
             {
                 return;
             }
-            RaycastHit2D hit = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, 0f, (int)this.defaultLayer);
+            RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, 0f, this.defaultLayer);
             if (hit.collider != null)
             {
                 // While dragging, the finger must stay on the start or stroke collider; leaving
                 // both resets the stroke.
                 if (hit.collider.gameObject.name == this.startName || hit.collider.gameObject.name == this.strokesName)
                 {
-                    if (this.isGuideing)
+                    if (this.isGuiding)
                     {
                         StopGuide();
                     }
@@ -284,7 +279,7 @@ public class Num10Manager : BaseNumManager
                     return;
                 }
             }
-            if (!this.reseting)
+            if (!this.resetting)
             {
                 this.GoOriginal();
             }
@@ -301,7 +296,7 @@ public class Num10Manager : BaseNumManager
 
         if (!this.writePath.completed)
         {
-            this.reseting = true;
+            this.resetting = true;
             this.writePath.Reset();
         }
     }
@@ -348,7 +343,7 @@ public class Num10Manager : BaseNumManager
     /// </summary>
     private void OnResetComplete(GameObject o)
     {
-        this.reseting = false;
+        this.resetting = false;
 
         this.Guide();
     }

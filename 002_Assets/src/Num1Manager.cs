@@ -40,13 +40,13 @@ public class Num1Manager : BaseNumManager {
 
     private bool isEnd = false;
 
-    private bool reseting = false;
+    private bool resetting = false;
 
     private GameObject itemToEat;
     private BoxCollider2D colliderBegin;
     private BoxCollider2D colliderPath;
 
-    private bool isGuideing = false;
+    private bool isGuiding = false;
     private LinearMovePath movePath1;
     IList<GameObject> itemList;
 
@@ -108,19 +108,19 @@ public class Num1Manager : BaseNumManager {
 
     void Guide()
     {
-        if(isGuideing){
+        if(isGuiding){
             return;
         }
         StartCoroutine(AutoFillCoroutine());
     }
 
     /// <summary>
-    /// StopAllCoroutines also stops a running ResetItem, which would leave reseting true and
+    /// StopAllCoroutines also stops a running ResetItem, which would leave resetting true and
     /// triggerIndex unchanged.
     /// </summary>
     void StopGuide()
     {
-        isGuideing = false;
+        isGuiding = false;
         StopAllCoroutines();
     }
 
@@ -131,7 +131,7 @@ public class Num1Manager : BaseNumManager {
     /// </summary>
     IEnumerator AutoFillCoroutine()
     {
-        isGuideing = true;
+        isGuiding = true;
         yield return new WaitForSeconds(1.5f);
 
         if(playStatus == PlayStatus.DrawNum){
@@ -172,7 +172,7 @@ public class Num1Manager : BaseNumManager {
                 return;
             }
 
-            if(reseting){
+            if(resetting){
                 return;
             }
 
@@ -223,7 +223,7 @@ public class Num1Manager : BaseNumManager {
 
             // Letting go before the end always throws the attempt away: the fill is reset or the
             // cream slides back.
-            if(isTouched && !reseting){
+            if(isTouched && !resetting){
                 GoOriginal();
             }
             isTouched = false;
@@ -237,7 +237,7 @@ public class Num1Manager : BaseNumManager {
         }
 
         if(isTouched){
-            if(reseting){
+            if(resetting){
                 return;
             }
 
@@ -254,7 +254,7 @@ public class Num1Manager : BaseNumManager {
                 // While the finger stays on the shape's colliders, the child's input ends the hint
                 // and drives the fill or the cream.
                 if(hit.collider.gameObject.name == "pathBegin" || hit.collider.gameObject.name == "path" || hit.collider.gameObject.name == "cream"){
-                    if(isGuideing){
+                    if(isGuiding){
                         StopGuide();
                     }
                     Vector3 touchPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -285,12 +285,12 @@ public class Num1Manager : BaseNumManager {
                 return;
             }
 
-            if(!reseting){
+            if(!resetting){
                 GoOriginal();
             }
-        }else if(reseting){
+        }else if(resetting){
             if(triggerIndex < 0){
-                reseting = false;
+                resetting = false;
             }
         }
     }
@@ -425,7 +425,7 @@ public class Num1Manager : BaseNumManager {
     /// </summary>
     void ItemTrigger(GameObject item)
     {
-        if(reseting){
+        if(resetting){
             return;
         }
 
@@ -438,7 +438,7 @@ public class Num1Manager : BaseNumManager {
     }
 
     /// <summary>
-    /// Restores touched items from the highest index down, 0.01 s apart; Update clears reseting
+    /// Restores touched items from the highest index down, 0.01 s apart; Update clears resetting
     /// once triggerIndex reaches -1.
     /// </summary>
     IEnumerator ResetItem()
@@ -447,10 +447,10 @@ public class Num1Manager : BaseNumManager {
         if(isEnd){
             yield break;
         }
-        reseting = true;
+        resetting = true;
 
         if(triggerIndex < 0){
-            reseting = false;
+            resetting = false;
             yield break;
         }
 

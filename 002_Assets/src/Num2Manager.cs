@@ -30,7 +30,7 @@ public class Num2Manager : BaseNumManager {
 
     GameObject touchObject;
     bool isTouched = false;
-    bool reseting = false;
+    bool resetting = false;
 
     bool showLocomotives = false;
 
@@ -55,7 +55,7 @@ public class Num2Manager : BaseNumManager {
     WritePath writePath;
     IList<WritePath> partList;
 
-    private bool isGuideing = false;
+    private bool isGuiding = false;
     private RadialMovePath movePath1;
     private RadialMovePath movePath2;
     private LinearMovePath movePath3;
@@ -85,7 +85,7 @@ public class Num2Manager : BaseNumManager {
         nodeIndex = 0;
 
         isTouched = false;
-        reseting = false;
+        resetting = false;
 
         showLocomotives = false;
 
@@ -140,7 +140,7 @@ public class Num2Manager : BaseNumManager {
 
     void Guide()
     {
-        if(isGuideing){
+        if(isGuiding){
             return;
         }
         StartCoroutine(AutoFillCoroutine());
@@ -148,13 +148,13 @@ public class Num2Manager : BaseNumManager {
 
     void StopGuide()
     {
-        isGuideing = false;
+        isGuiding = false;
         StopAllCoroutines();
     }
 
     IEnumerator AutoFillCoroutine()
     {
-        isGuideing = true;
+        isGuiding = true;
         yield return new WaitForSeconds(1.5f);
 
         // writePath is set only by PlayWritePath, so the stepIndex 1 branch needs it to have run.
@@ -200,7 +200,7 @@ public class Num2Manager : BaseNumManager {
                 return;
             }
 
-            if(reseting){
+            if(resetting){
                 return;
             }
 
@@ -230,14 +230,14 @@ public class Num2Manager : BaseNumManager {
                 audioEffects.Stop();
             }
 
-            if(isTouched && !reseting){
+            if(isTouched && !resetting){
                 GoOriginal();
             }
             isTouched = false;
         }
 
         if(isTouched){
-            if(isGuideing){
+            if(isGuiding){
                 StopGuide();
             }
 
@@ -287,7 +287,7 @@ public class Num2Manager : BaseNumManager {
         }
         else if(stepIndex == 0)
         {
-            SetStoneStatue(true);
+            SetStoneStatus(true);
             // Drill start point; stones are set immune first so the drill passing back does not
             // break them.
             iTweenUtil.MoveTo(drill, gameObject, new Vector3(-1f, 1.48f, 1f), 0.3f, 0, string.Empty, iTween.EaseType.linear, iTween.LoopType.none);
@@ -297,7 +297,7 @@ public class Num2Manager : BaseNumManager {
     }
 
     // isGoOriginal: true,  make stone cannot destroy
-    void SetStoneStatue(bool isGoOriginal)
+    void SetStoneStatus(bool isGoOriginal)
     {
         for(var i = 0; i < stones.transform.childCount; i++)
         {
@@ -309,7 +309,7 @@ public class Num2Manager : BaseNumManager {
 
 	void StoneTrigger(GameObject stone)
     {
-        if(reseting){
+        if(resetting){
             return;
         }
 
@@ -326,11 +326,11 @@ public class Num2Manager : BaseNumManager {
     /// </summary>
     IEnumerator ResetStone()
     {
-        reseting = true;
+        resetting = true;
         if(triggerIndex < 0){
-            SetStoneStatue(false);
+            SetStoneStatus(false);
             nodeIndex = 0;
-            reseting = false;
+            resetting = false;
             yield break;
         }
 
@@ -341,10 +341,10 @@ public class Num2Manager : BaseNumManager {
             triggerIndex --;
         }
 
-        SetStoneStatue(false);
+        SetStoneStatus(false);
 
         nodeIndex = 0;
-        reseting = false;
+        resetting = false;
     }
 
     void ShowPathWay()

@@ -17,7 +17,7 @@ public class Num3Manager : BaseNumManager
 
 	private bool isTouched = false;
 
-	private bool reseting = false;
+	private bool resetting = false;
 
 	private int stepIndex;
 	private int totalStep;
@@ -35,7 +35,7 @@ public class Num3Manager : BaseNumManager
     private IList<Vector3[]> pathList;
     private int pathIndex;
     
-    private bool isGuideing;
+    private bool isGuiding;
 
     private GameObject flower;
     private UnityArmatureComponent flowerArmature;
@@ -95,7 +95,7 @@ public class Num3Manager : BaseNumManager
 
     private void Play()
     {
-        reseting = false;
+        resetting = false;
         writePath = partList[writeIndex];
 		writePath.EnableFill = true;
         Guide();
@@ -103,7 +103,7 @@ public class Num3Manager : BaseNumManager
 
     private void Guide()
     {
-        if (isGuideing)
+        if (isGuiding)
         {
             return;
         }
@@ -117,13 +117,13 @@ public class Num3Manager : BaseNumManager
 
     private void StopGuide()
     {
-        isGuideing = false;
+        isGuiding = false;
         StopAllCoroutines();
     }
 
     private IEnumerator AutoFillCoroutine()
     {
-        isGuideing = true;
+        isGuiding = true;
         // The guide loops until StopGuide: wait 1.5 s, fill to 0.35 in 0.005 steps (70 frames at
         // least, since each wait lasts at least one frame), rewind, wait, repeat.
         yield return new WaitForSeconds(1.5f);
@@ -146,7 +146,7 @@ public class Num3Manager : BaseNumManager
         {
             moveItem.SetActive(false);
         }
-        // Rewinding runs through OnResetComplete, which calls Play and so Guide; isGuideing is
+        // Rewinding runs through OnResetComplete, which calls Play and so Guide; isGuiding is
         // still true, so that does not start a second coroutine.
         GoOriginal();
         yield return new WaitForSeconds(1.5f);
@@ -175,7 +175,7 @@ public class Num3Manager : BaseNumManager
 				return;
 			}
 
-			if(reseting)
+			if(resetting)
 			{
 				return;
 			}
@@ -210,9 +210,9 @@ public class Num3Manager : BaseNumManager
 
             audioEffects.Stop();
             moveItem.SetActive(false);
-            // The reseting check keeps a rewind already in progress from being restarted on
+            // The resetting check keeps a rewind already in progress from being restarted on
             // release.
-            if (isTouched && !reseting)
+            if (isTouched && !resetting)
 			{
 				GoOriginal();
 			}
@@ -222,7 +222,7 @@ public class Num3Manager : BaseNumManager
 
 		if(isTouched)
 		{
-			if(reseting)
+			if(resetting)
 			{
 				return;
 			}
@@ -235,7 +235,7 @@ public class Num3Manager : BaseNumManager
             RaycastHit2D hit2D = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 			if ( hit2D.collider != null && hit2D.collider.gameObject.name  == "collider")
 			{
-                if (isGuideing)
+                if (isGuiding)
                 {
                     StopGuide();
                 }
@@ -249,7 +249,7 @@ public class Num3Manager : BaseNumManager
 			else
 			{
                 // Leaving the collider mid-drag counts as a failed stroke and rewinds it.
-                if (!reseting)
+                if (!resetting)
                 {
                     GoOriginal();
                 }
@@ -269,14 +269,14 @@ public class Num3Manager : BaseNumManager
         {
             return;
         }
-        reseting = true;
+        resetting = true;
         if (!writePath.completed)
 		{
 			writePath.Reset ();
 		} 
 		else 
 		{
-			reseting = false;
+			resetting = false;
 		}
 
 	}

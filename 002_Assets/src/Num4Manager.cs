@@ -19,7 +19,7 @@ public class Num4Manager : BaseNumManager {
 
 	private bool isTouched = false;
 
-	private bool reseting = false;
+	private bool resetting = false;
 
 	private int writeIndex;
     private GameObject curPart;
@@ -43,7 +43,7 @@ public class Num4Manager : BaseNumManager {
     private IList<Vector3[]> pathList;
     private int pathIndex;
 
-    private bool isGuideing;
+    private bool isGuiding;
 
     // Use this for initialization
     void Start ()
@@ -104,13 +104,13 @@ public class Num4Manager : BaseNumManager {
     {
         writePath = partList[writeIndex];
         writePath.EnableFill = true;
-        reseting = false;
+        resetting = false;
         Guide();
     }
 
     private void Guide()
     {
-        if (isGuideing)
+        if (isGuiding)
         {
             return;
         }
@@ -123,13 +123,13 @@ public class Num4Manager : BaseNumManager {
 
     private void StopGuide()
     {
-        isGuideing = false;
+        isGuiding = false;
         StopAllCoroutines();
     }
 
     private IEnumerator AutoFillCoroutine()
     {
-        isGuideing = true;
+        isGuiding = true;
         yield return new WaitForSeconds(1.5f);
         writePath.Fill(0f);
         // Each guide round fills to 0.3 in 0.01 steps, then drains back to 0 twice as fast,
@@ -187,7 +187,7 @@ public class Num4Manager : BaseNumManager {
 				return;
 			}
 
-			if(reseting)
+			if(resetting)
 			{
 				return;
 			}
@@ -220,7 +220,7 @@ public class Num4Manager : BaseNumManager {
 			}
  
             audioEffects.Stop();
-            if (isTouched && !reseting)
+            if (isTouched && !resetting)
 			{
 				GoOriginal();
 			}
@@ -230,7 +230,7 @@ public class Num4Manager : BaseNumManager {
 
 		if(isTouched)
 		{
-			if(reseting)
+			if(resetting)
 			{
 				return;
 			}
@@ -240,7 +240,7 @@ public class Num4Manager : BaseNumManager {
             // of the active area.
             if (hit2D.collider != null && (hit2D.collider.gameObject.name == startName || hit2D.collider.gameObject.name == strokesName))
             {
-                if (isGuideing)
+                if (isGuiding)
                 {
                     StopGuide();
                 }
@@ -257,7 +257,7 @@ public class Num4Manager : BaseNumManager {
             }
             else
             {
-                if(!reseting)
+                if(!resetting)
                 {
                     GoOriginal();
                 }
@@ -275,14 +275,14 @@ public class Num4Manager : BaseNumManager {
         {
             return;
         }
-        reseting = true;
+        resetting = true;
         if (!writePath.completed)
         {
             writePath.Reset();
         }
         else
         {
-            reseting = false;
+            resetting = false;
         }
 
     }

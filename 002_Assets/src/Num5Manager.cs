@@ -22,7 +22,7 @@ public class Num5Manager : BaseNumManager
     private GameObject touchObject;
     private Vector2 rectSize;
     private bool isTouched;           // 是否触摸到开始按钮
-    private bool reseting;            // 是否正在自动归位
+    private bool resetting;           // 是否正在自动归位
     private int stepIndex;            // 第几步
     private int totalStep;            // 一共的教学步数
     private int strokesNum;           // 笔画顺序
@@ -35,7 +35,7 @@ public class Num5Manager : BaseNumManager
     protected string ItemMoveAnimName;
     private Dictionary<int, IList<Num5Wheat>> dicWheatScript;
     private bool scaleZero;           // 物体一开始是0
-    private bool isGuideing;          // 引导中？
+    private bool isGuiding;           // 引导中？
 
     private GameObject start1;
     private GameObject start2;
@@ -133,7 +133,7 @@ public class Num5Manager : BaseNumManager
     /// </summary>
     void Guide()
     {
-        if (isGuideing)
+        if (isGuiding)
         {
             return;
         }
@@ -146,7 +146,7 @@ public class Num5Manager : BaseNumManager
     /// </summary>
 	void StopGuide()
     {
-        isGuideing = false;
+        isGuiding = false;
         StopAllCoroutines();
     }
 
@@ -154,7 +154,7 @@ public class Num5Manager : BaseNumManager
 
     IEnumerator AutoFillCoroutine()
     {
-        isGuideing = true;
+        isGuiding = true;
 
         yield return new WaitForSeconds(1.5f);
 
@@ -194,7 +194,7 @@ public class Num5Manager : BaseNumManager
             if (isTouched)
                 return;
 
-            if (reseting)
+            if (resetting)
                 return;
 
             RaycastHit2D rh = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
@@ -231,7 +231,7 @@ public class Num5Manager : BaseNumManager
             }
 
             isTouched = false;
-            if (!reseting)
+            if (!resetting)
             {
                 GoOriginal();
             }
@@ -243,7 +243,7 @@ public class Num5Manager : BaseNumManager
                 return;
 
             // Touching the item ends the demo so the child's drag takes over.
-            if (isGuideing)
+            if (isGuiding)
             {
                 StopGuide();
             }
@@ -356,7 +356,7 @@ public class Num5Manager : BaseNumManager
 
         nodeIndex = 0;
         isTouched = false;
-        reseting = false;
+        resetting = false;
         strokesNum++;
         // Both strokes done moves on to the next step, which resets strokesNum and calls Play
         // again.
@@ -536,7 +536,7 @@ public class Num5Manager : BaseNumManager
     {
         // Triggers raised while wheat is being rolled back are ignored so the reset count does not
         // grow mid-loop.
-        if (reseting)
+        if (resetting)
             return;
 
         string strIndex = wheat.name.Replace("item", string.Empty);
@@ -570,13 +570,13 @@ public class Num5Manager : BaseNumManager
     /// <returns></returns>
     private IEnumerator ResetItem()
     {
-        reseting = true;
+        resetting = true;
 
         // triggerIndex stays -1 when no wheat was passed, so there is nothing to roll back.
         if (triggerIndex < 0)
         {
             nodeIndex = 0;
-            reseting = false;
+            resetting = false;
             yield break;
         }
 
@@ -595,7 +595,7 @@ public class Num5Manager : BaseNumManager
         }
 
         nodeIndex = 0;
-        reseting = false;
+        resetting = false;
     }
 
     #region iTween回调

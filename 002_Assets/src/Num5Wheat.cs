@@ -46,7 +46,6 @@ public class Num5Wheat : MonoBehaviour
         rect.center = (Vector2)touchPoint - rectSize / 2;
         rect.size = rectSize;
 
-        List<Vector3> list = new List<Vector3>();
         if (rect.Contains(gameObject.transform.position))
         {
             if (scaleZero)

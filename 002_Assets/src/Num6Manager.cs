@@ -13,7 +13,7 @@ public class Num6Manager : BaseNumManager {
     private GameObject items;
     private GameObject touchObject;
     private bool isTouched;
-    private bool reseting;
+    private bool resetting;
     private int writeIndex;
 
     private GameObject curPart;
@@ -42,7 +42,7 @@ public class Num6Manager : BaseNumManager {
     private CircleCollider2D colliderLight4;
     private CircleCollider2D colliderLight5;
     private BoxCollider2D colliderEnd;
-    private bool isGuideing;
+    private bool isGuiding;
     private Vector3[] pathNodes;
     private GameObject light1;
     private RadialMovePath movePath1;
@@ -120,7 +120,7 @@ public class Num6Manager : BaseNumManager {
         if (writeIndex == 1) {
             for (int i = 0; i < lightList.Count; i ++) {
                 GameObject go = lightList[i];
-                go.GetComponent<Num6Light>().showType = 1;
+                go.GetComponent<Num6Light>().showType = (int)Num6Type.Animation;
             }
             light1.GetComponent<UnityArmatureComponent>().animation.Play("2", -1);
             GameObject part1 = GameObject.Find("line");
@@ -135,7 +135,7 @@ public class Num6Manager : BaseNumManager {
     }
 
     private void Guide() {
-        if (isGuideing) {
+        if (isGuiding) {
             return;
         }
         // The guide only runs on passes 0 and 2; pass 1 gets no demonstration.
@@ -145,7 +145,7 @@ public class Num6Manager : BaseNumManager {
     }
 
     private void StopGuide() {
-        isGuideing = false;
+        isGuiding = false;
         Debug.Log("StopGuide");
         // Stops every coroutine on this component, including a running ShowLine2 fade or
         // ResetItem, not just the guide.
@@ -158,7 +158,7 @@ public class Num6Manager : BaseNumManager {
     /// least one frame.
     /// </summary>
     IEnumerator AutoFillCoroutine() {
-        isGuideing = true;
+        isGuiding = true;
         yield return new WaitForSeconds(1.5f);
         // The collider is off while the guide moves the item so its path does not trigger lamps.
         moveItem.GetComponent<CircleCollider2D>().enabled = false;
@@ -236,7 +236,7 @@ public class Num6Manager : BaseNumManager {
             if (isTouched) {
                 return;
             }
-            if (reseting) {
+            if (resetting) {
                 return;
             }
             // A zero-length raycast with zero direction acts as a point test under the pointer.
@@ -257,7 +257,7 @@ public class Num6Manager : BaseNumManager {
                 return;
             }
             if (isTouched) {
-                if (!reseting) {
+                if (!resetting) {
                     GoOriginal();
                 }
             }
@@ -270,14 +270,14 @@ public class Num6Manager : BaseNumManager {
         // While dragging, leaving every stroke collider counts the same as letting go and sends
         // the item back.
         if (isTouched) {
-            if (reseting) {
+            if (resetting) {
                 return;
             }
             RaycastHit2D trigger = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, 0f, defaultLayer);
             if (trigger.collider != null) {
                 string colliderName = trigger.collider.gameObject.name;
                 if (colliderName == startName || colliderName == "strokes1" || colliderName == "strokes2" || colliderName == "strokes3") {
-                    if (isGuideing) {
+                    if (isGuiding) {
                         StopGuide();
                     }
                     // Entering strokes2 locks the stroke order: strokes1 is closed and strokes3
@@ -300,7 +300,7 @@ public class Num6Manager : BaseNumManager {
                     return;
                 }
             }
-            if (!reseting) {
+            if (!resetting) {
                 GoOriginal();
             }
         }
@@ -314,18 +314,18 @@ public class Num6Manager : BaseNumManager {
 
     /// <summary>
     /// Sends moveItem back to the start and, unless the end was reached, resets the lamps lit in
-    /// this attempt. reseting blocks new input until ResetValue runs.
+    /// this attempt. resetting blocks new input until ResetValue runs.
     /// </summary>
     private void GoOriginal() {
         isTouched = false;
-        if (reseting) {
+        if (resetting) {
             return;
         }
         if (playNextArea) {
             return;
         }
         Debug.Log("GoOriginal");
-        reseting = true;
+        resetting = true;
         strokes1Collider.enabled = false;
         strokes2Collider.enabled = false;
         strokes3Collider.enabled = false;
@@ -347,7 +347,7 @@ public class Num6Manager : BaseNumManager {
     /// reached is kept so the reset covers all lamps up to it.
     /// </summary>
     private void ItemTrigger(GameObject item) {
-        if (reseting) {
+        if (resetting) {
             return;
         }
         string goName = item.name.Replace("light", string.Empty);
@@ -379,7 +379,7 @@ public class Num6Manager : BaseNumManager {
 
     private void ResetValue() {
         moveItem.GetComponent<CircleCollider2D>().enabled = true;
-        reseting = false;
+        resetting = false;
         triggerIndex = -1;
         strokes3Enable = false;
         strokes1Collider.enabled = true;

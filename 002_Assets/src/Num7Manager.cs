@@ -10,7 +10,7 @@ public class Num7Manager : BaseNumManager {
     private GameObject items;
     private GameObject touchObject;
     private bool isTouched;
-    private bool reseting;
+    private bool resetting;
     private int stepIndex;
     private int totalStep;
 
@@ -18,7 +18,7 @@ public class Num7Manager : BaseNumManager {
     private GameObject leafs;
     private GameObject hand;
     private bool isEnd;
-    private bool isGuideing;
+    private bool isGuiding;
     private Vector3[] pathNodes;
     private LinearMovePath movePath1;
     private LinearMovePath movePath2;
@@ -60,14 +60,14 @@ public class Num7Manager : BaseNumManager {
     }
 
     private void Guide() {
-        if (isGuideing) {
+        if (isGuiding) {
             return;
         }
         StartCoroutine(AutoFillCoroutine());
     }
 
     private void StopGuide() {
-        isGuideing = false;
+        isGuiding = false;
         StopAllCoroutines();
     }
 
@@ -77,7 +77,7 @@ public class Num7Manager : BaseNumManager {
     /// pause.
     /// </summary>
     IEnumerator AutoFillCoroutine() {
-        isGuideing = true;
+        isGuiding = true;
         yield return new WaitForSeconds(1.5f);
         float percent = 0f;
         while (percent < 1f) {
@@ -106,7 +106,7 @@ public class Num7Manager : BaseNumManager {
             if (isTouched) {
                 return;
             }
-            if (reseting) {
+            if (resetting) {
                 return;
             }
             // There is no layer mask here, so any 2D collider under the pointer can be hit.
@@ -127,7 +127,7 @@ public class Num7Manager : BaseNumManager {
                 return;
             }
             isTouched = false;
-            if (!reseting) {
+            if (!resetting) {
                 GoOriginal();
             }
             // stepIndex never exceeds 3, so effects are stopped on every release before the area
@@ -137,7 +137,7 @@ public class Num7Manager : BaseNumManager {
             }
         }
         if (isTouched) {
-            if (reseting) {
+            if (resetting) {
                 return;
             }
             if (isEnd) {
@@ -146,7 +146,7 @@ public class Num7Manager : BaseNumManager {
             RaycastHit2D trigger = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
             if (trigger.collider != null) {
                 if (trigger.collider.gameObject.name == "start" || trigger.collider.gameObject.name == "collider") {
-                    if (isGuideing) {
+                    if (isGuiding) {
                         StopGuide();
                     }
                     Vector3 worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -167,14 +167,14 @@ public class Num7Manager : BaseNumManager {
                 }
             } else {
                 Debug.Log("触摸到外面");
-                if (!reseting) {
+                if (!resetting) {
                     GoOriginal();
                 }
             }
         } else {
-            if (reseting) {
+            if (resetting) {
                 if (triggerIndex < 0) {
-                    reseting = false;
+                    resetting = false;
                 }
             }
         }
@@ -238,7 +238,7 @@ public class Num7Manager : BaseNumManager {
     /// Item names are "itemN" with N already zero-based, unlike the lamp names in Num6Manager.
     /// </summary>
     private void ItemTrigger(GameObject item) {
-        if (reseting) {
+        if (resetting) {
             return;
         }
         string goName = item.name.Replace("item", string.Empty);
@@ -261,16 +261,16 @@ public class Num7Manager : BaseNumManager {
     }
 
     /// <summary>
-    /// Resets items from the highest reached down to index 0, one per 0.01 s wait, with reseting
+    /// Resets items from the highest reached down to index 0, one per 0.01 s wait, with resetting
     /// set so ItemTrigger ignores items touched meanwhile.
     /// </summary>
     IEnumerator ResetItem() {
         if (isEnd) {
             yield break;
         }
-        reseting = true;
+        resetting = true;
         if (triggerIndex < 0) {
-            reseting = false;
+            resetting = false;
             yield break;
         }
         while (triggerIndex > -1) {
@@ -290,7 +290,7 @@ public class Num7Manager : BaseNumManager {
             triggerIndex --;
         }
 
-        reseting = false;
+        resetting = false;
         movePathIndex = 0;
     }
 

@@ -18,7 +18,7 @@ public class Num8Manager : BaseNumManager
 
     private bool isTouched;
 
-    private bool reseting;
+    private bool resetting;
 
     private int stepIndex;
 
@@ -52,7 +52,7 @@ public class Num8Manager : BaseNumManager
 
     private iTweenPath tweenPath;
 
-    private bool isGuideing;
+    private bool isGuiding;
 
     private GameObject strokes1;
 
@@ -87,8 +87,8 @@ public class Num8Manager : BaseNumManager
         this.itemList = new List<GameObject>();
         for (int i = 0; i < this.clouds.transform.childCount; i++)
         {
-            GameObject gameObject = this.clouds.transform.GetChild(i).gameObject;
-            this.itemList.Add(gameObject);
+            GameObject cloud = this.clouds.transform.GetChild(i).gameObject;
+            this.itemList.Add(cloud);
         }
         this.start = GameObject.Find("start");
         this.end = GameObject.Find("end");
@@ -122,7 +122,7 @@ public class Num8Manager : BaseNumManager
 
     private void Guide()
     {
-        if (this.isGuideing)
+        if (this.isGuiding)
         {
             return;
         }
@@ -131,15 +131,15 @@ public class Num8Manager : BaseNumManager
 
     private void StopGuide()
     {
-        this.isGuideing = false;
-        // StopAllCoroutines also stops a running ResetItem, which can leave reseting set; Update
+        this.isGuiding = false;
+        // StopAllCoroutines also stops a running ResetItem, which can leave resetting set; Update
         // clears it when nothing is touched and triggerIndex is below zero.
         base.StopAllCoroutines();
     }
 
     private IEnumerator AutoFillCoroutine()
     {
-        this.isGuideing = true;
+        this.isGuiding = true;
         yield return new WaitForSeconds(1.5f);
         this.isEnd = false;
         // The demo walks only the first seven path nodes, so the path needs at least seven nodes
@@ -187,7 +187,7 @@ public class Num8Manager : BaseNumManager
                 Debug.Log("isTouched");
                 return;
             }
-            if (this.reseting)
+            if (this.resetting)
             {
                 Debug.Log("reseting");
                 return;
@@ -223,7 +223,7 @@ public class Num8Manager : BaseNumManager
                 return;
             }
             this.isTouched = false;
-            if (!this.reseting)
+            if (!this.resetting)
             {
                 this.GoOriginal();
             }
@@ -235,14 +235,14 @@ public class Num8Manager : BaseNumManager
         if (!this.isTouched)
         {
             // This recovers from a reset cut short, so taps are not blocked forever by a stale
-            // reseting flag.
-            if (this.reseting && this.triggerIndex < 0)
+            // resetting flag.
+            if (this.resetting && this.triggerIndex < 0)
             {
-                this.reseting = false;
+                this.resetting = false;
             }
             return;
         }
-        if (this.reseting)
+        if (this.resetting)
         {
             return;
         }
@@ -258,7 +258,7 @@ public class Num8Manager : BaseNumManager
             // collider, and a miss, fall through to the end check or to GoOriginal.
             if (name == "start" || name == this.curColliderName || name == this.nextColliderName)
             {
-                if (this.isGuideing)
+                if (this.isGuiding)
                 {
                     this.StopGuide();
                 }
@@ -307,7 +307,7 @@ public class Num8Manager : BaseNumManager
         else
         {
             Debug.Log("触摸到外面");
-            if (!this.reseting)
+            if (!this.resetting)
             {
                 this.GoOriginal();
             }
@@ -408,9 +408,9 @@ public class Num8Manager : BaseNumManager
             this.itemList.Clear();
             for (int i = 0; i < this.stars.transform.childCount; i++)
             {
-                GameObject gameObject = this.stars.transform.GetChild(i).gameObject;
-                iTweenUtil.ScaleTo(gameObject, base.gameObject, new Vector3(1f, 1f, 1f), 0.5f, 0f, string.Empty, iTween.EaseType.linear, iTween.LoopType.none);
-                this.itemList.Add(gameObject);
+                GameObject star = this.stars.transform.GetChild(i).gameObject;
+                iTweenUtil.ScaleTo(star, base.gameObject, new Vector3(1f, 1f, 1f), 0.5f, 0f, string.Empty, iTween.EaseType.linear, iTween.LoopType.none);
+                this.itemList.Add(star);
             }
             this.PlayAudioDub("num8/num8_dub2", false);
         }
@@ -441,9 +441,9 @@ public class Num8Manager : BaseNumManager
         {
             for (int i = 0; i < this.clouds.transform.childCount; i++)
             {
-                GameObject gameObject = this.clouds.transform.GetChild(i).gameObject;
-                Num8Cloud component = gameObject.GetComponent<Num8Cloud>();
-                component.CheckItem(touchPosition);
+                GameObject cloud = this.clouds.transform.GetChild(i).gameObject;
+                Num8Cloud cloudScript = cloud.GetComponent<Num8Cloud>();
+                cloudScript.CheckItem(touchPosition);
             }
             return;
         }
@@ -451,11 +451,11 @@ public class Num8Manager : BaseNumManager
         {
             for (int j = 0; j < this.stars.transform.childCount; j++)
             {
-                GameObject gameObject2 = this.stars.transform.GetChild(j).gameObject;
-                Num8Star component2 = gameObject2.GetComponent<Num8Star>();
-                if (component2 != null)
+                GameObject star = this.stars.transform.GetChild(j).gameObject;
+                Num8Star starScript = star.GetComponent<Num8Star>();
+                if (starScript != null)
                 {
-                    component2.CheckItem(touchPosition);
+                    starScript.CheckItem(touchPosition);
                 }
             }
         }
@@ -467,7 +467,7 @@ public class Num8Manager : BaseNumManager
     /// </summary>
     private void ItemTrigger(GameObject item)
     {
-        if (this.reseting)
+        if (this.resetting)
         {
             return;
         }
@@ -483,10 +483,10 @@ public class Num8Manager : BaseNumManager
         // Item names are read as the prefix plus a one-based number, for example "cloud3" gives
         // index 2; a name that does not parse gives 0, which becomes index -1 and is ignored.
         string s = item.name.Replace(replaceString, string.Empty);
-        int num = DataConverter.ToInt(s, 0) - 1;
-        if (num > this.triggerIndex)
+        int index = DataConverter.ToInt(s, 0) - 1;
+        if (index > this.triggerIndex)
         {
-            this.triggerIndex = num;
+            this.triggerIndex = index;
         }
     }
 
@@ -522,10 +522,10 @@ public class Num8Manager : BaseNumManager
         {
             yield break;
         }
-        this.reseting = true;
+        this.resetting = true;
         if (this.triggerIndex < 0)
         {
-            this.reseting = false;
+            this.resetting = false;
             this.movePathIndex = 0;
             this.ResetCollider();
             yield break;
@@ -554,7 +554,7 @@ public class Num8Manager : BaseNumManager
             this.triggerIndex--;
         }
         this.nodeIndex = 0;
-        this.reseting = false;
+        this.resetting = false;
         this.triggerIndex = -1;
         this.movePathIndex = 0;
         this.ResetCollider();

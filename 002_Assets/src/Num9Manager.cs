@@ -16,7 +16,7 @@ public class Num9Manager : BaseNumManager
 
     private bool isTouched;
 
-    private bool reseting;
+    private bool resetting;
 
     private int stepIndex;
 
@@ -42,7 +42,7 @@ public class Num9Manager : BaseNumManager
 
     private bool isEnd;
 
-    private bool isGuideing;
+    private bool isGuiding;
 
     private Vector3[] pathNodes;
 
@@ -73,19 +73,19 @@ public class Num9Manager : BaseNumManager
         this.turnipList = new List<Num9Turnip>();
         for (int i = 0; i < this.items.transform.childCount; i++)
         {
-            GameObject gameObject = this.items.transform.GetChild(i).gameObject;
-            this.itemList.Add(gameObject);
-            Num9Turnip component = gameObject.GetComponent<Num9Turnip>();
-            this.turnipList.Add(component);
+            GameObject item = this.items.transform.GetChild(i).gameObject;
+            this.itemList.Add(item);
+            Num9Turnip turnip = item.GetComponent<Num9Turnip>();
+            this.turnipList.Add(turnip);
         }
         this.collider3 = GameObject.Find("collider3").GetComponent<PolygonCollider2D>();
         this.collider3.enabled = false;
         Messenger<GameObject>.AddListener("ItemTrigger", new Action<GameObject>(this.ItemTrigger));
-        GameObject gameObject2 = GameObject.Find("guidePath");
-        iTweenPath component2 = gameObject2.GetComponent<iTweenPath>();
+        GameObject guidePathObject = GameObject.Find("guidePath");
+        iTweenPath guidePath = guidePathObject.GetComponent<iTweenPath>();
         // The guide path is copied into an array for iTween.PointOnPath, which takes a fraction
         // from 0 to 1.
-        this.pathNodes = component2.nodes.ToArray();
+        this.pathNodes = guidePath.nodes.ToArray();
         this.movePath1 = GameObject.Find("movePath1").GetComponent<RadialMovePath>();
         this.movePath2 = GameObject.Find("movePath2").GetComponent<RadialMovePath>();
         this.movePath3 = GameObject.Find("movePath3").GetComponent<RadialMovePath>();
@@ -106,7 +106,7 @@ public class Num9Manager : BaseNumManager
 
     private void Guide()
     {
-        if (this.isGuideing)
+        if (this.isGuiding)
         {
             return;
         }
@@ -115,13 +115,13 @@ public class Num9Manager : BaseNumManager
 
     private void StopGuide()
     {
-        this.isGuideing = false;
+        this.isGuiding = false;
         base.StopAllCoroutines();
     }
 
     private IEnumerator AutoFillCoroutine()
     {
-        this.isGuideing = true;
+        this.isGuiding = true;
         yield return new WaitForSeconds(1.5f);
         this.isEnd = false;
         float percent = 0f;
@@ -166,7 +166,7 @@ public class Num9Manager : BaseNumManager
             {
                 return;
             }
-            if (this.reseting)
+            if (this.resetting)
             {
                 return;
             }
@@ -196,7 +196,7 @@ public class Num9Manager : BaseNumManager
                 return;
             }
             this.isTouched = false;
-            if (!this.reseting)
+            if (!this.resetting)
             {
                 this.GoOriginal();
             }
@@ -207,13 +207,13 @@ public class Num9Manager : BaseNumManager
         }
         if (!this.isTouched)
         {
-            if (this.reseting && this.triggerIndex < 0)
+            if (this.resetting && this.triggerIndex < 0)
             {
-                this.reseting = false;
+                this.resetting = false;
             }
             return;
         }
-        if (this.reseting)
+        if (this.resetting)
         {
             return;
         }
@@ -227,7 +227,7 @@ public class Num9Manager : BaseNumManager
             string name = hit2D2.collider.gameObject.name;
             if (name == "start" || name == "collider1" || name == "collider2" || name == "collider3")
             {
-                if (this.isGuideing)
+                if (this.isGuiding)
                 {
                     this.StopGuide();
                 }
@@ -276,7 +276,7 @@ public class Num9Manager : BaseNumManager
                 return;
             }
         }
-        else if (!this.reseting)
+        else if (!this.resetting)
         {
             this.GoOriginal();
         }
@@ -350,7 +350,7 @@ public class Num9Manager : BaseNumManager
 
     private void ItemTrigger(GameObject item)
     {
-        if (this.reseting)
+        if (this.resetting)
         {
             return;
         }
@@ -366,11 +366,11 @@ public class Num9Manager : BaseNumManager
         {
             // Each pick in step 2 makes a copy that flies to a random x between 2.56 and 3.9 along
             // a fixed row.
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.turnipPrefab, this.frameTurnip.transform);
-            gameObject.transform.position = item.transform.position;
-            float num2 = UnityEngine.Random.Range(2.56f, 3.9f);
-            iTweenUtil.MoveTo(gameObject, base.gameObject, new Vector3(num2, -2.6f, 1f), 0.5f, 0f, "MoveTumip", iTween.EaseType.linear, iTween.LoopType.none);
-            iTweenUtil.ScaleTo(gameObject, base.gameObject, new Vector3(2f, 2f, 2f), 0.5f, 0f, string.Empty, iTween.EaseType.linear, iTween.LoopType.none);
+            GameObject turnipCopy = UnityEngine.Object.Instantiate<GameObject>(this.turnipPrefab, this.frameTurnip.transform);
+            turnipCopy.transform.position = item.transform.position;
+            float targetX = UnityEngine.Random.Range(2.56f, 3.9f);
+            iTweenUtil.MoveTo(turnipCopy, base.gameObject, new Vector3(targetX, -2.6f, 1f), 0.5f, 0f, "MoveTumip", iTween.EaseType.linear, iTween.LoopType.none);
+            iTweenUtil.ScaleTo(turnipCopy, base.gameObject, new Vector3(2f, 2f, 2f), 0.5f, 0f, string.Empty, iTween.EaseType.linear, iTween.LoopType.none);
         }
     }
 
@@ -380,9 +380,9 @@ public class Num9Manager : BaseNumManager
         {
             return;
         }
-        // reseting is set here before the coroutine runs, so touches are blocked at once;
+        // resetting is set here before the coroutine runs, so touches are blocked at once;
         // ResetValue clears it.
-        this.reseting = true;
+        this.resetting = true;
         base.StartCoroutine(this.ResetItem());
         if (this.stepIndex == 2)
         {
@@ -434,7 +434,7 @@ public class Num9Manager : BaseNumManager
     private void ResetValue()
     {
         this.triggerIndex = -1;
-        this.reseting = false;
+        this.resetting = false;
         this.collider3.enabled = false;
         this.collider3Enable = false;
         this.movePathIndex = 0;

@@ -25,7 +25,7 @@ public class WritePath : MonoBehaviour {
 
     private float amount;
     private bool isCompleted;
-    private bool reseting;
+    private bool resetting;
 
     public float fillAmount
     {
@@ -69,7 +69,7 @@ public class WritePath : MonoBehaviour {
     /// </summary>
     public void Fill(Vector3 worldPt)
     {
-        if (!EnableFill || reseting || isCompleted)
+        if (!EnableFill || resetting || isCompleted)
         {
             return;
         }
@@ -89,7 +89,7 @@ public class WritePath : MonoBehaviour {
     public void Reset()
     {
         isCompleted = false;
-        if (reseting)
+        if (resetting)
         {
             return;
         }
@@ -98,7 +98,7 @@ public class WritePath : MonoBehaviour {
 
     private IEnumerator ResetCoroutine()
     {
-        reseting = true;
+        resetting = true;
         yield return null;
         while (amount > 0f)
         {
@@ -109,7 +109,7 @@ public class WritePath : MonoBehaviour {
             }
             yield return null;
         }
-        reseting = false;
+        resetting = false;
         if (OnResetComplete != null)
         {
             OnResetComplete(gameObject);
