@@ -15,12 +15,12 @@ public class BubbbleTouche : MonoBehaviour
 
     private int aniNum;
 
-    bool isExplred;
+    bool isExploded;
 
     private ParticleSystem effect;
     private void Awake()
     {
-        isExplred = false;
+        isExploded = false;
         ani = this.gameObject.GetComponent<DragonBones.UnityArmatureComponent>();
         // Random upward push: x in -100..99, y in 30..199 (integer Random.Range excludes the max).
         this.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-100, 100), UnityEngine.Random.Range(30, 200)));
@@ -67,9 +67,9 @@ public class BubbbleTouche : MonoBehaviour
     {
 
         // Shared with showAction so a tap and the timeout cannot both count the same bubble.
-        if (!isExplred)
+        if (!isExploded)
         {
-            isExplred = true;
+            isExploded = true;
             AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audios/gift/au_bubble"), new Vector3(0f, 0f, -10f));
             // Pop animation is the idle name plus one, e.g. idle "5" pops with "6".
             ani.animation.Play((aniNum + 1) + "", -1);
@@ -95,9 +95,9 @@ public class BubbbleTouche : MonoBehaviour
         AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audios/gift/show_gift_" + audio_rand_num), new Vector3(0f, 0f, -5f));
 
         yield return new WaitForSeconds(20f);
-        if (!isExplred)
+        if (!isExploded)
         {
-            isExplred = true;
+            isExploded = true;
             AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audios/gift/au_bubble"), new Vector3(0f, 0f, -10f));
             ani.animation.Play((aniNum + 1) + "", -1);
             ani.gameObject.GetComponent<Rigidbody2D>().simulated = false;

@@ -14,12 +14,12 @@ public class GiftTouched : MonoBehaviour
 
     private int aniNum;
 
-    bool isExplred;
+    bool isExploded;
 
     private ParticleSystem effect;
     private void Awake()
     {
-        isExplred = false;
+        isExploded = false;
         ani = this.gameObject.GetComponent<DragonBones.UnityArmatureComponent>();
         this.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-100, 100), UnityEngine.Random.Range(30, 200)));
         // Fixed at 1, so only the confetti case runs.
@@ -64,9 +64,9 @@ public class GiftTouched : MonoBehaviour
     IEnumerator touching()
     {
 
-        if (!isExplred)
+        if (!isExploded)
         {
-            isExplred = true;
+            isExploded = true;
             AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audios/pin/au_pang"), new Vector3(0f, 0f, -10f));
             ani.animation.Play((aniNum + 1) + "", -1);
             ani.gameObject.GetComponent<Rigidbody2D>().simulated = false;
@@ -92,9 +92,9 @@ public class GiftTouched : MonoBehaviour
         AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audios/gift/show_gift_" + audio_rand_num), new Vector3(0f, 0f, -5f));
 
         yield return new WaitForSeconds(20f);
-        if (!isExplred)
+        if (!isExploded)
         {
-            isExplred = true;
+            isExploded = true;
             AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audios/pin/au_pang"), new Vector3(0f, 0f, -10f));
             ani.animation.Play((aniNum + 1) + "", -1);
             ani.gameObject.GetComponent<Rigidbody2D>().simulated = false;

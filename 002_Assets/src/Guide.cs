@@ -114,16 +114,16 @@ public class Guide : MonoBehaviour
     /// Camera position at start; layout constants are relative to the camera and these offsets move
     /// them into world space.
     /// </summary>
-    private float offseX = 0;
-    private float offseY = 0;
+    private float offsetX = 0;
+    private float offsetY = 0;
     private void Start()
     {
         num1List = new List<UnityArmatureComponent>();
         num2List = new List<UnityArmatureComponent>();
         inBoatList = new List<UnityArmatureComponent>();
         transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, 0);
-        offseX = Camera.main.transform.position.x;
-        offseY = Camera.main.transform.position.y;
+        offsetX = Camera.main.transform.position.x;
+        offsetY = Camera.main.transform.position.y;
 
         boat = GameObject.Find("boat");
         bubbleNum1 = GameObject.Find("bubbleNum1");
@@ -138,7 +138,7 @@ public class Guide : MonoBehaviour
         audioDub.enabled = true;
         bubbleEndY = 2.52f;
         // Height fruits jump to before landing, measured from the camera's vertical position.
-        jumpY = 0.1f + offseY;
+        jumpY = 0.1f + offsetY;
         canTouch = false;
 
         string[] fruitNameArray = new string[] { "apple", "orange", "strawberry", "watermelon" };
@@ -231,7 +231,7 @@ public class Guide : MonoBehaviour
 
         // Shore slots hold ten entries, so num1 + num2 beyond ten runs past the list.
         Vector3 nextPosition = num1PositionList[positionIndex];
-        Vector3 targetPosition = new Vector3(nextPosition.x + offseX, nextPosition.y + offseY, nextPosition.z);
+        Vector3 targetPosition = new Vector3(nextPosition.x + offsetX, nextPosition.y + offsetY, nextPosition.z);
 
         positionIndex++;
         string direction = "13";
@@ -249,7 +249,7 @@ public class Guide : MonoBehaviour
         {
             Debug.Log("动物跳完了");
             //移动船
-            yield return new WaitForMoveTo(boat, this.gameObject, new Vector3(12.88f + offseX, -1.79f + offseY, 0), 0, 4f, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
+            yield return new WaitForMoveTo(boat, this.gameObject, new Vector3(12.88f + offsetX, -1.79f + offsetY, 0), 0, 4f, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
             for (int i = 0; i < num1List.Count; i++)
             {
                 num1List[i].animation.Play("7");
@@ -260,10 +260,10 @@ public class Guide : MonoBehaviour
             }
             PlayAudio(audioDub, "Guide/num_" + (num1 + num2));
 
-            bubbleNum3.transform.position = new Vector3(-0.73f + offseX, 0.96f + offseY);
+            bubbleNum3.transform.position = new Vector3(-0.73f + offsetX, 0.96f + offsetY);
             bubbleNum3.transform.localScale = new Vector3(0.2f, 0.2f, 1);
             iTweenUtil.ScaleTo(bubbleNum3, this.gameObject, new Vector3(0.8f, 0.8f, 1), 0.3f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
-            yield return new WaitForMoveTo(bubbleNum3, this.gameObject, new Vector3(3f + offseX, bubbleEndY + offseY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
+            yield return new WaitForMoveTo(bubbleNum3, this.gameObject, new Vector3(3f + offsetX, bubbleEndY + offsetY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
             yield return PlayFormula();
         }
 
@@ -308,13 +308,13 @@ public class Guide : MonoBehaviour
                 inBoatList[i].animation.Play("7");
             }
             PlayAudio(audioDub, "Guide/num_" + num2);
-            bubbleNum2.transform.position = new Vector3(1.25f + offseX, -1.29f + offseY);
+            bubbleNum2.transform.position = new Vector3(1.25f + offsetX, -1.29f + offsetY);
             bubbleNum2.transform.localScale = new Vector3(0.2f, 0.2f, 1);
             iTweenUtil.ScaleTo(bubbleNum2, this.gameObject, new Vector3(0.8f, 0.8f, 1), 0.3f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
-            yield return new WaitForMoveTo(bubbleNum2, this.gameObject, new Vector3(0f + offseX, bubbleEndY + offseY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
+            yield return new WaitForMoveTo(bubbleNum2, this.gameObject, new Vector3(0f + offsetX, bubbleEndY + offsetY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
 
             //移动船
-            yield return new WaitForMoveTo(boat, this.gameObject, new Vector3(12.88f + offseX, -1.79f + offseY, 0), 0, 4f, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
+            yield return new WaitForMoveTo(boat, this.gameObject, new Vector3(12.88f + offsetX, -1.79f + offsetY, 0), 0, 4f, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
             for (int i = 0; i < num1List.Count; i++)
             {
                 num1List[i].animation.Play("7");
@@ -327,11 +327,11 @@ public class Guide : MonoBehaviour
                 bubbleNum3.transform.position = shore.transform.GetChild(0).transform.position;
                 bubbleNum3.transform.localScale = new Vector3(0.2f, 0.2f, 1);
                 iTweenUtil.ScaleTo(bubbleNum3, this.gameObject, new Vector3(0.8f, 0.8f, 1), 0.3f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
-                yield return new WaitForMoveTo(bubbleNum3, this.gameObject, new Vector3(3f + offseX, bubbleEndY + offseY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
+                yield return new WaitForMoveTo(bubbleNum3, this.gameObject, new Vector3(3f + offsetX, bubbleEndY + offsetY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
             }
             else
             {
-                bubbleNum3.transform.position = new Vector3(3f + offseX, bubbleEndY + offseY, 0);
+                bubbleNum3.transform.position = new Vector3(3f + offsetX, bubbleEndY + offsetY, 0);
                 yield return new WaitForScaleTo(bubbleNum3, this.gameObject, new Vector3(0.8f, 0.8f, 1), 0.3f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
             }
 
@@ -347,8 +347,8 @@ public class Guide : MonoBehaviour
         // The operator and equal bubbles rise first, then each part is spoken in turn, waiting for
         // each clip's length.
         yield return new WaitForSeconds(0.5f);
-        iTweenUtil.MoveTo(bubbleOperator, this.gameObject, new Vector3(bubbleOperator.transform.position.x, bubbleEndY + offseY, 0), 0.5f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
-        iTweenUtil.MoveTo(bubbleEqual, this.gameObject, new Vector3(bubbleEqual.transform.position.x, bubbleEndY + offseY, 0), 0.5f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
+        iTweenUtil.MoveTo(bubbleOperator, this.gameObject, new Vector3(bubbleOperator.transform.position.x, bubbleEndY + offsetY, 0), 0.5f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
+        iTweenUtil.MoveTo(bubbleEqual, this.gameObject, new Vector3(bubbleEqual.transform.position.x, bubbleEndY + offsetY, 0), 0.5f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
         yield return new WaitForSeconds(0.5f);
 
         bubbleNum1.transform.Find("anim").GetComponent<UnityArmatureComponent>().animation.Play("2");
@@ -399,13 +399,13 @@ public class Guide : MonoBehaviour
         float time = 0;
         for (int i = 0; i < num1List.Count; i++)
         {
-            var fruitAniamtion = num1List[i];
-            fruitAniamtion.animation.Play("7");
+            var fruitAnimation = num1List[i];
+            fruitAnimation.animation.Play("7");
             if (time == 0)
             {
                 // Uses the first fruit's animation length as the wait, assuming all fruits share
                 // it.
-                time = fruitAniamtion.animation.lastAnimationState.totalTime;
+                time = fruitAnimation.animation.lastAnimationState.totalTime;
             }
         }
         PlayAudio(audioDub, "Guide/num_" + num1);
@@ -420,8 +420,8 @@ public class Guide : MonoBehaviour
         bubbleNum1.transform.position = shore.transform.GetChild(0).transform.position;
         bubbleNum1.transform.localScale = new Vector3(0.2f, 0.2f, 1);
         iTweenUtil.ScaleTo(bubbleNum1, this.gameObject, new Vector3(0.8f, 0.8f, 1), 0.3f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
-        yield return new WaitForMoveTo(bubbleNum1, this.gameObject, new Vector3(-3f + offseX, bubbleEndY + offseY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
-        iTweenUtil.MoveTo(boat, this.gameObject, new Vector3(2.36f + offseX, -1.79f + offseY, 0), 2, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
+        yield return new WaitForMoveTo(bubbleNum1, this.gameObject, new Vector3(-3f + offsetX, bubbleEndY + offsetY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
+        iTweenUtil.MoveTo(boat, this.gameObject, new Vector3(2.36f + offsetX, -1.79f + offsetY, 0), 2, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
         // Waits half a second beyond the two-second boat move so it has settled.
         yield return new WaitForSeconds(2.5f);
 
@@ -431,11 +431,11 @@ public class Guide : MonoBehaviour
             float secTime = 0;
             for (int i = 0; i < num2List.Count; i++)
             {
-                var fruitAniamtion = num2List[i];
-                fruitAniamtion.animation.Play("7");
+                var fruitAnimation = num2List[i];
+                fruitAnimation.animation.Play("7");
                 if (secTime == 0)
                 {
-                    secTime = fruitAniamtion.animation.lastAnimationState.totalTime;
+                    secTime = fruitAnimation.animation.lastAnimationState.totalTime;
                 }
             }
             PlayAudio(audioDub, "Guide/num_" + num2);
@@ -445,10 +445,10 @@ public class Guide : MonoBehaviour
             {
                 num2List[i].animation.Play("1");
             }
-            bubbleNum2.transform.position = new Vector3(1.25f + offseX, -1.29f + offseY);
+            bubbleNum2.transform.position = new Vector3(1.25f + offsetX, -1.29f + offsetY);
             bubbleNum2.transform.localScale = new Vector3(0.2f, 0.2f, 1);
             iTweenUtil.ScaleTo(bubbleNum2, this.gameObject, new Vector3(0.8f, 0.8f, 1), 0.3f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
-            yield return new WaitForMoveTo(bubbleNum2, this.gameObject, new Vector3(0f + offseX, bubbleEndY + offseY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
+            yield return new WaitForMoveTo(bubbleNum2, this.gameObject, new Vector3(0f + offsetX, bubbleEndY + offsetY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
             yield return new WaitForSeconds(0.5f);
         }
         canTouch = true;
@@ -464,7 +464,7 @@ public class Guide : MonoBehaviour
                     // Points at the last fruit the player should tap; index num1 - 1 needs num1 of
                     // at least 1, and likewise num2 below.
                     Vector3 nextPosition = num1PositionList[num1 - 1];
-                    Vector3 targetPosition = new Vector3(nextPosition.x + offseX, nextPosition.y + offseY, nextPosition.z);
+                    Vector3 targetPosition = new Vector3(nextPosition.x + offsetX, nextPosition.y + offsetY, nextPosition.z);
                     hint.transform.position = targetPosition;
                 }
                 else
@@ -527,7 +527,7 @@ public class Guide : MonoBehaviour
             gameObject.transform.parent = shore.transform;
             gameObject.AddComponent<GuideFruit>();
             Vector3 nextPosition = num1PositionList[i];
-            Vector3 targetPosition = new Vector3(nextPosition.x + offseX, nextPosition.y + offseY, nextPosition.z);
+            Vector3 targetPosition = new Vector3(nextPosition.x + offsetX, nextPosition.y + offsetY, nextPosition.z);
             gameObject.transform.position = targetPosition;
             gameObject.name = "item" + i;
             num1List.Add(unityArmatureComponent);

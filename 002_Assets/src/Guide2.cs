@@ -56,8 +56,8 @@ public class Guide2 : MonoBehaviour
     /// Camera position captured in Start; every hard-coded world position below is relative to it,
     /// so the guide works wherever the camera sits.
     /// </summary>
-    private float offseX;
-    private float offseY;
+    private float offsetX;
+    private float offsetY;
     // Start is called before the first frame update
     void Start()
     {
@@ -85,8 +85,8 @@ public class Guide2 : MonoBehaviour
 
         // Centres the guide on the camera, keeping z at 0 so sprites stay on the 2D plane.
         this.gameObject.transform.position = new Vector3(Camera.main.transform.position.x,Camera.main.transform.position.y,0);
-        offseX = Camera.main.transform.position.x;
-        offseY = Camera.main.transform.position.y;
+        offsetX = Camera.main.transform.position.x;
+        offsetY = Camera.main.transform.position.y;
 
         bubbleEndY = 2.52f;
         // Click counters start at 1, so the tap that makes the counter equal num1 or num2 is the
@@ -174,7 +174,7 @@ public class Guide2 : MonoBehaviour
 
             // Random x within carriage 1's floor so the pieces spread out instead of stacking.
             float xIndex = UnityEngine.Random.Range(-0.74f, 0.03f);
-            Vector3 targetPos=new Vector3(xIndex+offseX, -2.53f+offseY, 0f);
+            Vector3 targetPos=new Vector3(xIndex+offsetX, -2.53f+offsetY, 0f);
             colliderObject.GetComponent<AudioSource>().Play();
             yield return new WaitForMoveTo(colliderObject, gameObject, targetPos, 0.5f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
             armatureCarriage1.animation.Play("4", -1);
@@ -202,9 +202,9 @@ public class Guide2 : MonoBehaviour
         gameStatus = GameStatus.ShowNum1;
         yield return new WaitForSeconds(0.3f);
         bubbleNum1.transform.localScale = Vector3.zero;
-        bubbleNum1.transform.position=new Vector3(-0.45f+offseX,-2.06f+offseY);
+        bubbleNum1.transform.position=new Vector3(-0.45f+offsetX,-2.06f+offsetY);
         iTweenUtil.ScaleTo(bubbleNum1, gameObject, new Vector3(0.8f, 0.8f, 1), 0.5f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
-        yield return new WaitForMoveTo(bubbleNum1, gameObject, new Vector3(-3+offseX, bubbleEndY+offseY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
+        yield return new WaitForMoveTo(bubbleNum1, gameObject, new Vector3(-3+offsetX, bubbleEndY+offsetY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
         PlayAudio(audioDub, "Guide/num_" + num1);
 
         GameObject v2 = GameObject.Find(vegetable2Name);
@@ -239,7 +239,7 @@ public class Guide2 : MonoBehaviour
 
             // x range for carriage 2, to the right of carriage 1's range.
             float xIndex = UnityEngine.Random.Range(1.0f, 1.86f);
-            Vector3 targetPos = new Vector3(xIndex+offseX, -2.53f+offseY, 0);
+            Vector3 targetPos = new Vector3(xIndex+offsetX, -2.53f+offsetY, 0);
             colliderObject.GetComponent<AudioSource>().Play();
             yield return new WaitForMoveTo(colliderObject, gameObject, targetPos, 0.5f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
             armatureCarriage2.animation.Play("4", -1);
@@ -261,23 +261,23 @@ public class Guide2 : MonoBehaviour
         gameStatus = GameStatus.ShowNum2;
         yield return new WaitForSeconds(0.3f);
         bubbleNum2.transform.localScale = Vector3.zero;
-        bubbleNum2.transform.position = new Vector3(1.43f+offseX, -2.06f+offseY);
+        bubbleNum2.transform.position = new Vector3(1.43f+offsetX, -2.06f+offsetY);
         iTweenUtil.ScaleTo(bubbleNum2, gameObject, new Vector3(0.8f, 0.8f, 1), 0.5f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
-        yield return new WaitForMoveTo(bubbleNum2, gameObject, new Vector3(0+offseX, bubbleEndY+offseY, 0), 1, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
+        yield return new WaitForMoveTo(bubbleNum2, gameObject, new Vector3(0+offsetX, bubbleEndY+offsetY, 0), 1, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
         PlayAudio(audioDub, "Guide/num_" + num2);
         // The operator and equal bubbles keep their x and rise only to the bubble row.
         gameStatus = GameStatus.Complete;
         yield return new WaitForSeconds(0.5f);
-        iTweenUtil.MoveTo(bubbleOperator, gameObject, new Vector3(bubbleOperator.transform.position.x, bubbleEndY+offseY, 0), 0.5f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
-        iTweenUtil.MoveTo(bubbleEqual, gameObject, new Vector3(bubbleEqual.transform.position.x, bubbleEndY+offseY, 0), 0.5f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
+        iTweenUtil.MoveTo(bubbleOperator, gameObject, new Vector3(bubbleOperator.transform.position.x, bubbleEndY+offsetY, 0), 0.5f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
+        iTweenUtil.MoveTo(bubbleEqual, gameObject, new Vector3(bubbleEqual.transform.position.x, bubbleEndY+offsetY, 0), 0.5f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
         yield return new WaitForSeconds(0.5f);
         PlayAudio(audioEffects, "Guide/guide_train_call");
         // Locomotive "5" plays once; the COMPLETE listener returns it to "1".
         armatureLocomotive.animation.Play("5", -1);
         bubbleNum3.transform.localScale = Vector3.zero;
-        bubbleNum3.transform.position = new Vector3(-3.8f+offseX, -1.69f+offseY);
+        bubbleNum3.transform.position = new Vector3(-3.8f+offsetX, -1.69f+offsetY);
         iTweenUtil.ScaleTo(bubbleNum3, gameObject, new Vector3(0.8f, 0.8f, 1), 0.5f, 0, "", iTween.EaseType.linear, iTween.LoopType.none);
-        yield return new WaitForMoveTo(bubbleNum3, gameObject, new Vector3(3+offseX, bubbleEndY+offseY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
+        yield return new WaitForMoveTo(bubbleNum3, gameObject, new Vector3(3+offsetX, bubbleEndY+offsetY, 0), 1f, 0, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
         // Sum spoken, e.g. num1 2 and num2 3 gives Guide/num_5.
         PlayAudio(audioDub, "Guide/num_" +(num1+num2));        
         yield return new WaitForSeconds(1.5f);
@@ -319,7 +319,7 @@ public class Guide2 : MonoBehaviour
         yield return new WaitForSeconds(0.3f);
 
         // The train leaves over 3.5 s with no delay; RemoveGuide then runs.
-        yield return new WaitForMoveTo(train, gameObject, new Vector3(-14.52f+offseX,-2.49f+offseY,0), 0f, 3.5f, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
+        yield return new WaitForMoveTo(train, gameObject, new Vector3(-14.52f+offsetX,-2.49f+offsetY,0), 0f, 3.5f, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
 
         RemoveGuide();
     }
@@ -329,7 +329,7 @@ public class Guide2 : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         PlayAudio(audioEffects, "Guide/guide_train");
         // Status is still None while the train drives in, so taps are ignored.
-        yield return new WaitForMoveTo(train, gameObject, new Vector3(0.61f+offseX,-2.49f+offseY), 0f, 3.5f, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
+        yield return new WaitForMoveTo(train, gameObject, new Vector3(0.61f+offsetX,-2.49f+offsetY), 0f, 3.5f, "", iTweenCustom.EaseType.linear, iTweenCustom.LoopType.none);
         audioEffects.Stop();
         armatureSmoke.gameObject.SetActive(false);
         armatureLocomotive.animation.Play("1", -1);
@@ -354,7 +354,7 @@ public class Guide2 : MonoBehaviour
     private void InitNum1()
     {
         GameObject fruit1 = Instantiate(Resources.Load<GameObject>("Prefabs/guide/"+vegetable1Name));
-        fruit1.transform.position=new Vector3( -2.74f+ offseX, 0.4f + offseY);
+        fruit1.transform.position=new Vector3( -2.74f+ offsetX, 0.4f + offsetY);
         fruit1.name=vegetable1Name;
         fruit1.transform.parent = this.gameObject.transform;
 
@@ -369,7 +369,7 @@ public class Guide2 : MonoBehaviour
     private void InitNum2()
     {
         GameObject fruit2 = Instantiate(Resources.Load<GameObject>("Prefabs/guide/" + vegetable2Name));
-        fruit2.transform.position=new Vector3( 2.74f+ offseX,0.4f + offseY);
+        fruit2.transform.position=new Vector3( 2.74f+ offsetX,0.4f + offsetY);
         fruit2.name = vegetable2Name;
         fruit2.transform.parent = this.gameObject.transform;
         for (int i = 0; i < fruit2.transform.childCount; i++)

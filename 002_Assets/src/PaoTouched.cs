@@ -3,19 +3,19 @@ using System.Collections;
 using DragonBones;
 
 /// <summary>
-/// A gift bursts either on tap or automatically after 20 seconds, whichever comes first. isExplred
+/// A gift bursts either on tap or automatically after 20 seconds, whichever comes first. isExploded
 /// makes the burst run only once.
 /// </summary>
 public class PaoTouched : MonoBehaviour {
 
     private UnityArmatureComponent ani;
     private int aniNum;
-    private bool isExplred;
+    private bool isExploded;
     private ParticleSystem effect;
 
     void Awake()
     {
-        isExplred = false;
+        isExploded = false;
         ani = gameObject.GetComponent<UnityArmatureComponent>();
         // Random launch force. Integer Random.Range excludes its maximum, so x falls in -100..99
         // and y in 30..199.
@@ -54,9 +54,9 @@ public class PaoTouched : MonoBehaviour {
 
     IEnumerator touching()
     {
-        if (!isExplred)
+        if (!isExploded)
         {
-            isExplred = true;
+            isExploded = true;
             AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audios/gift/au_pao"), new Vector3(0, 0, -10));
             // The burst clip is named one above the show clip, so "1" is followed by "2".
             ani.animation.Play((aniNum + 1) + "", -1);
@@ -82,9 +82,9 @@ public class PaoTouched : MonoBehaviour {
         AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audios/gift/show_gift_" + audio_rand_num), new Vector3(0, 0, -5));
         // Auto-burst path if the gift was not tapped within 20 seconds.
         yield return new WaitForSeconds(20);
-        if (!isExplred)
+        if (!isExploded)
         {
-            isExplred = true;
+            isExploded = true;
             AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audios/gift/au_pao"), new Vector3(0, 0, -10));
             ani.animation.Play((aniNum + 1) + "", -1);
             ani.gameObject.GetComponent<Rigidbody2D>().simulated = false;

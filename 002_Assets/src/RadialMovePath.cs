@@ -28,9 +28,9 @@ public class RadialMovePath : MonoBehaviour {
         }
     }
 
-    public void Move(Vector3 touchPostion)
+    public void Move(Vector3 touchPosition)
     {
-        RadialMove(touchPostion);
+        RadialMove(touchPosition);
     }
 
     public void RadialMove(Vector3 touchPosition)

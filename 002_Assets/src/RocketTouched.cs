@@ -4,17 +4,17 @@ using DragonBones;
 
 /// <summary>
 /// A rocket bursts either on tap or automatically after 20 seconds, whichever comes first.
-/// isExplred makes the burst run only once.
+/// isExploded makes the burst run only once.
 /// </summary>
 public class RocketTouched : MonoBehaviour {
     private UnityArmatureComponent ani;
     private int aniNum;
-    private bool isExplred;
+    private bool isExploded;
     private ParticleSystem effect;
 
     void Awake()
     {
-        isExplred = false;
+        isExploded = false;
         ani = gameObject.GetComponent<UnityArmatureComponent>();
         // Random launch force, with x in -100..99 and y in 30..199.
         gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-100, 100), Random.Range(30, 200)));
@@ -53,9 +53,9 @@ public class RocketTouched : MonoBehaviour {
 
     IEnumerator touching()
     {
-        if (!isExplred)
+        if (!isExploded)
         {
-            isExplred = true;
+            isExploded = true;
             AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audios/gift/au_pao"), new Vector3(0, 0, -10));
             ani.animation.Play((aniNum + 1) + "", -1);
             ani.gameObject.GetComponent<Rigidbody2D>().simulated = false;
@@ -78,9 +78,9 @@ public class RocketTouched : MonoBehaviour {
         AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audios/gift/au_rocket_appear"), new Vector3(0, 0, -8));
         // Auto-burst path if the rocket was not tapped within 20 seconds.
         yield return new WaitForSeconds(20);
-        if (!isExplred)
+        if (!isExploded)
         {
-            isExplred = true;
+            isExploded = true;
             AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audios/gift/au_pao"), new Vector3(0, 0, -10));
             ani.animation.Play((aniNum + 1) + "", -1);
             ani.gameObject.GetComponent<Rigidbody2D>().simulated = false;

@@ -32,7 +32,7 @@ public class SwitchUI : MonoBehaviour
         // Starts on; a value assigned to IsOn before Awake is kept, and the setter fetches the
         // transform itself.
         runAnima = false;
-        transformSlect = imageSelect.GetComponent<Transform>();
+        transformSelect = imageSelect.GetComponent<Transform>();
     }
 
     /// <summary>
@@ -45,9 +45,9 @@ public class SwitchUI : MonoBehaviour
         {
             // The setter can run before Awake when another script sets the value first, so the
             // transform is fetched lazily.
-            if (transformSlect == null)
+            if (transformSelect == null)
             {
-                transformSlect = imageSelect.GetComponent<Transform>();
+                transformSelect = imageSelect.GetComponent<Transform>();
             }
 
             isOn = value;
@@ -55,7 +55,7 @@ public class SwitchUI : MonoBehaviour
             // the text.
             if (!runAnima)
             {
-                Vector3 sPos = transformSlect.localPosition;
+                Vector3 sPos = transformSelect.localPosition;
 
                 // On is the left stop at -32, off the right stop at 32; returning early skips
                 // SetText when the knob is already in place.
@@ -71,7 +71,7 @@ public class SwitchUI : MonoBehaviour
                     if (sPos.x == 32) return;
                     sPos.x = 32;
                 }
-                transformSlect.localPosition = sPos;
+                transformSelect.localPosition = sPos;
                 SetText();
             }
         }
@@ -84,7 +84,7 @@ public class SwitchUI : MonoBehaviour
     {
         if (runAnima)
         {
-            Vector3 sPos = transformSlect.localPosition;
+            Vector3 sPos = transformSelect.localPosition;
             if (isOn)
             {
                 //开启
@@ -114,14 +114,14 @@ public class SwitchUI : MonoBehaviour
                 }
             }
 
-            transformSlect.localPosition = sPos;
+            transformSelect.localPosition = sPos;
         }
     }
 
     /// <summary>
     /// 选择动画
     /// </summary>
-    private Transform transformSlect;
+    private Transform transformSelect;
 
     /// <summary>
     /// 设置文本

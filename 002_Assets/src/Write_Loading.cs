@@ -13,7 +13,7 @@ public class Write_Loading : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // Keeps the device from dimming or sleeping during play.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         StartCoroutine(delayTimer());
 	}
 
