@@ -81,7 +81,6 @@ public class AssistApi
 
 	public IEnumerator GetVersion(Action<bool, string, VersionInfo> callback)
 	{
-		string platform = ApplicationUtil.GetPlatform();
 		string url = AppConst.ApiHost + "other/appupdate.html";
 		NetworkService service = new NetworkService();
 
@@ -104,8 +103,6 @@ public class AssistApi
 	public IEnumerator AddException(string title, string content, Action<bool> callback)
 	{
 		int userId = Membership.GetInstance().UserId;
-		string platform = ApplicationUtil.GetPlatform();
-		string version = Application.version;
 
 		string device = "mobile";
 		if (ApplicationUtil.IsPad())

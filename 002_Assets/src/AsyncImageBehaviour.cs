@@ -80,17 +80,17 @@ public class AsyncImageBehaviour : MonoBehaviour
         www.Dispose();
         try
         {
-            byte[] bytes2 = tex2d.EncodeToPNG();
-            File.WriteAllBytes(path + GetFileName(url), bytes2);
+            byte[] bytes = tex2d.EncodeToPNG();
+            File.WriteAllBytes(path + GetFileName(url), bytes);
         }
         catch (System.Exception)
         {
             
         }
-        Sprite m_sprite = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0, 0));
-        if (m_sprite != null && image != null)
+        Sprite sprite = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0, 0));
+        if (sprite != null && image != null)
         {
-            image.sprite = m_sprite;
+            image.sprite = sprite;
         }
     }
 
@@ -102,8 +102,8 @@ public class AsyncImageBehaviour : MonoBehaviour
         if (image != null)
         {
             Texture2D tex2d = www.texture;
-            Sprite m_sprite2 = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0, 0));
-            image.sprite = m_sprite2;
+            Sprite sprite = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0, 0));
+            image.sprite = sprite;
         }
         www.Dispose();
     }

@@ -134,7 +134,7 @@ public class DataConverter
 
     public static string AesDecrypt(string data)
     {
-        byte[] toEncryptArray = Convert.FromBase64String(data);
+        byte[] toDecryptArray = Convert.FromBase64String(data);
 
         RijndaelManaged rijndaelManaged = new RijndaelManaged();
         rijndaelManaged.Key = UTF8Encoding.UTF8.GetBytes("YOUR_AES_KEY_32_BYTES_LONG______"); ;
@@ -142,7 +142,7 @@ public class DataConverter
         rijndaelManaged.Padding = PaddingMode.PKCS7;
 
         ICryptoTransform ict = rijndaelManaged.CreateDecryptor();
-        byte[] resultArray = ict.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+        byte[] resultArray = ict.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
 
         return UTF8Encoding.UTF8.GetString(resultArray);
     }

@@ -150,7 +150,6 @@ public class FileUtil
 
     public static string LoadFile(string filePath)
     {
-        string path = filePath;
         string head = string.Empty;
 
         if (filePath.StartsWith(Application.streamingAssetsPath))

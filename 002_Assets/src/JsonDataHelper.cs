@@ -170,30 +170,30 @@ public class JsonDataHelper
 
     public T GetSingleValue<T>(bool isOk, string text, System.Action<T, object> convertAction) where T : ApiResultInfo, new()
     {
-        T stringValue = new T();
+        T valueInfo = new T();
         if (isOk)
         {
             JsonData resultData = JsonMapper.ToObject(text);
             int code = JsonDataConverter.GetInt(resultData, "code", -1);
             if (code == 0)
             {
-                stringValue.Code = 0;
+                valueInfo.Code = 0;
                 var data = JsonDataConverter.GetValue(resultData, "data");
-                convertAction(stringValue, data);
+                convertAction(valueInfo, data);
             }
             else
             {                
-                stringValue.Code = code;
+                valueInfo.Code = code;
                 string errMsg = JsonDataConverter.GetString(resultData, "msg");
-                stringValue.ErrMsg = errMsg;
+                valueInfo.ErrMsg = errMsg;
             }
         }
         else
         {
-            stringValue.Code = -1;
-            stringValue.ErrMsg = text;
+            valueInfo.Code = -1;
+            valueInfo.ErrMsg = text;
         }
-        return stringValue;
+        return valueInfo;
     }
 
     public ApiStringValueInfo GetStringValue(bool isOk, string text)

@@ -342,10 +342,7 @@ public class LevelResService
     /// <returns></returns>
     public bool CheckVideoInBundle(int levelId, string videoName)
     {
-        string path = PathHelper.GetSaveDirectory();
-        string _tempPath = PathHelper.VideoDirector + "/Level" + levelId + "/" + videoName;
-        // Only levels 1 to 3 have their videos packaged with the app; the other path values are
-        // not used for the result.
+        // Only levels 1 to 3 have their videos packaged with the app.
         if (levelId == 1 || levelId == 2 || levelId == 3)
         {
             return true;

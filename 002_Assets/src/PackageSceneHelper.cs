@@ -10,10 +10,10 @@ public class PackageSceneHelper
     /// </summary>
     public static void LoadVideo(string videoPath, string videoName)
     {
-        string mppvideoPath = PathHelper.AddFileProtocol(videoPath);
+        string videoUrl = PathHelper.AddFileProtocol(videoPath);
 
         LoadVideoSceneCtrl load_ctrl = new LoadVideoSceneCtrl();
-        load_ctrl.VideoPath = mppvideoPath;
+        load_ctrl.VideoPath = videoUrl;
         load_ctrl.VideoName = videoName;
         load_ctrl.IsTeaching = false;
         LoadingCtrl.getInstance().AddScene(load_ctrl);

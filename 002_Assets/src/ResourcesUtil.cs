@@ -9,9 +9,9 @@ public class ResourcesUtil
 	public static T Load<T>(string path) where T : UnityEngine.Object
 	{
 		path = "Assets/Resources/" + path;
-		AssetBundle mAssetBudle = AssetBundleManager.getInstance().assetBundle;
+		AssetBundle assetBundle = AssetBundleManager.getInstance().assetBundle;
 
-		T obj = mAssetBudle.LoadAsset<T>(path);
+		T obj = assetBundle.LoadAsset<T>(path);
 
 		return obj;
 	}

@@ -42,7 +42,6 @@ public class SettingBasic : MonoBehaviour
         GameObject prefab = Resources.Load<GameObject>(prefabPath);
         GameObject obj = GameObject.Instantiate<GameObject>(prefab);
         GameObject canvas = GameObject.Find("CanvasPopup");
-        MobileBinding mobileBinding = obj.GetComponent<MobileBinding>();
         obj.transform.parent = canvas.transform;
         RectTransform rect = obj.GetComponent<RectTransform>();
         rect.offsetMin = new Vector2(0, 0);

@@ -14,8 +14,7 @@ public class UserApi
 
 	public IEnumerator GuestLoagin(Action<bool, string, UserInfo> callback)
 	{
-		string device = ApplicationUtil.GetDevice();
-		string url = AppConst.ApiHost + "member/login.html?type=guest&channel=" + ApplicationUtil.GetChannelId() + "&devid=" + ApplicationUtil.GetDeviceUniqueIdentifier() + GetUserGlobaParam();
+		string url = AppConst.ApiHost + "member/login.html?type=guest&channel=" + ApplicationUtil.GetChannelId() + "&devid=" + ApplicationUtil.GetDeviceUniqueIdentifier() + GetUserGlobalParam();
 		NetworkService service = new NetworkService();
 		yield return service.CallAPI(url, (isOk, text) =>
 			{
@@ -28,8 +27,7 @@ public class UserApi
 
 	public IEnumerator VerifyToken(int userId, string token, Action<bool, string, UserInfo> callback)
 	{
-		string device = ApplicationUtil.GetDevice();
-		string url = AppConst.ApiHost + "member/verify.html?user_id=" + userId + "&token=" + token + "&devid=" + ApplicationUtil.GetDeviceUniqueIdentifier() + GetUserGlobaParam();
+		string url = AppConst.ApiHost + "member/verify.html?user_id=" + userId + "&token=" + token + "&devid=" + ApplicationUtil.GetDeviceUniqueIdentifier() + GetUserGlobalParam();
 		NetworkService service = new NetworkService();
 		yield return service.CallAPI(url, (isOk, text) =>
 			{
@@ -45,7 +43,6 @@ public class UserApi
 	/// </summary>
 	public IEnumerator GetUserInfo(Action<bool, string, UserInfo> callback)
 	{
-		string device = ApplicationUtil.GetDevice();
 		int userId = Membership.GetInstance().UserId;
 		string url = AppConst.ApiHost + "member/info.html?id=" + userId;
 		NetworkService service = new NetworkService();
@@ -83,7 +80,6 @@ public class UserApi
 
 	public IEnumerator ThirdLogin(string loginType, string data, Action<bool, string, UserInfo> callback)
 	{
-		WWWForm wForm = new WWWForm();
 		string[] arrData = data.Split(new char[] { ',' });
         StringBuilder sbParam = new StringBuilder();
         if (arrData != null && arrData.Length > 0)
@@ -105,7 +101,7 @@ public class UserApi
 			}
 		}
 
-		string url = AppConst.ApiHost + "member/login.html?type=" + loginType + "&devid=" + ApplicationUtil.GetDeviceUniqueIdentifier() + "&channel=" + ApplicationUtil.GetChannelId() + sbParam  + GetUserGlobaParam();
+		string url = AppConst.ApiHost + "member/login.html?type=" + loginType + "&devid=" + ApplicationUtil.GetDeviceUniqueIdentifier() + "&channel=" + ApplicationUtil.GetChannelId() + sbParam  + GetUserGlobalParam();
 		Debug.Log("url=" + AppConst.ApiHost + "member/login.html?type=" + loginType);
 		NetworkService service = new NetworkService();
 		yield return service.CallAPI(url, (isOk, text) =>
@@ -119,8 +115,7 @@ public class UserApi
 
 	public IEnumerator MobileLogin(string mobile, string captcha, Action<bool, string, UserInfo> callback)
 	{
-		string device = ApplicationUtil.GetDevice();
-		string url = AppConst.ApiHost + "member/login.html?type=mobile&mobile=" + Uri.EscapeDataString(mobile) + "&vcode=" + Uri.EscapeDataString(captcha) + "&devid=" + ApplicationUtil.GetDeviceUniqueIdentifier() + "&channel=" + ApplicationUtil.GetChannelId() + GetUserGlobaParam();
+		string url = AppConst.ApiHost + "member/login.html?type=mobile&mobile=" + Uri.EscapeDataString(mobile) + "&vcode=" + Uri.EscapeDataString(captcha) + "&devid=" + ApplicationUtil.GetDeviceUniqueIdentifier() + "&channel=" + ApplicationUtil.GetChannelId() + GetUserGlobalParam();
 		NetworkService service = new NetworkService();
 		yield return service.CallAPI(url, (isOk, text) =>
 			{
@@ -135,7 +130,6 @@ public class UserApi
 	{
 		//mobile: 手机号
         string url = AppConst.ApiHost + "member/vcode.html?mobile=" + Uri.EscapeDataString(mobile);
-		WWWForm wForm = new WWWForm();
 		NetworkService service = new NetworkService();
 		yield return service.CallAPI(url, (isOk, text) =>
 			{
@@ -160,7 +154,7 @@ public class UserApi
 		);
 	}
 
-    private string GetUserGlobaParam()
+    private string GetUserGlobalParam()
     {
         string strLaunchTime = PlayerPrefs.GetString(UserDefaultKey.LaunchTime, string.Empty);
         var version = " 主框架:";

@@ -75,10 +75,10 @@ public class UserService
     //设置推荐头像
     public void SetRecommendPortrait(int index, Image imgPortrait)
     {
-        Texture2D c = Resources.Load<Texture2D>("Sprites/Avatar/avatar_" + index);
+        Texture2D texture = Resources.Load<Texture2D>("Sprites/Avatar/avatar_" + index);
         // An unknown index leaves the current portrait as it is.
-        if (c == null) return;
-        Sprite img = Sprite.Create(c, new Rect(0, 0, c.width, c.height), new Vector2(0.5f, 0.5f));
+        if (texture == null) return;
+        Sprite img = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         imgPortrait.sprite = img;
     }
 

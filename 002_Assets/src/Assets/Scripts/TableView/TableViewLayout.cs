@@ -17,12 +17,12 @@ namespace Assets.Scripts.TableView
 
 		public float Spacing {
 			get {return layout.spacing;}
-			set {layout.spacing = (float)value;}
+			set {layout.spacing = value;}
 		}
 
 		public RectOffset Padding {
 			get {return layout.padding;}
-			set {layout.padding = (RectOffset)value;}
+			set {layout.padding = value;}
 		}
 
 		/// <summary>
