@@ -36,9 +36,9 @@ public class CanvasMain: MonoBehaviour
         gameObject.GetComponent<RectTransform>().localPosition = new Vector3(-difference / 100, 0, 0);
 
         this.RefreshUserInfo();
-        int isAditing = PlayerPrefs.GetInt(UserDefaultKey.Auditing);
+        int isAuditing = PlayerPrefs.GetInt(UserDefaultKey.Auditing);
         // When the auditing flag is 1, all membership entry points are hidden.
-        if (isAditing == 1)
+        if (isAuditing == 1)
         {
             btnVip.SetActive(false);
             imgUserVip.gameObject.SetActive(false);

@@ -20,11 +20,11 @@ public class DownlaodFile : MonoBehaviour
     private Dictionary<string, UnityWebRequest> listRequest = new Dictionary<string, UnityWebRequest>();
     private bool networkOff = false;
 
-    private bool stoping = false;
+    private bool stopping = false;
 
     public _DownloadHandler StartDownload(string url, string savePath)
     {
-        stoping = false;
+        stopping = false;
         networkOff = false;
         if (listRequest.ContainsKey(url))
         {
@@ -50,7 +50,7 @@ public class DownlaodFile : MonoBehaviour
 
     public void StopDownload()
     {
-        stoping = true;
+        stopping = true;
         foreach (var url in listRequest.Keys)
         {
             UnityWebRequest request = null;
@@ -73,13 +73,13 @@ public class DownlaodFile : MonoBehaviour
             request.Dispose();
         }
         listRequest.Clear();
-        stoping = false;
+        stopping = false;
     }
 
 
     private void Update()
     {
-        if (stoping)
+        if (stopping)
         {
             return;
         }

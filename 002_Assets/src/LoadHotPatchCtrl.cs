@@ -36,11 +36,11 @@ public class LoadHotPatchCtrl : ILoadSceneCtrl
      
         Debug.Log("ScenePath=" + ScenePath);
         
-        LoadAssemblyItem assets = new LoadAssemblyItem(false, AssemblyPath);
-        mQueue.AddItem(assets);
+        LoadAssemblyItem assemblyItem = new LoadAssemblyItem(false, AssemblyPath);
+        mQueue.AddItem(assemblyItem);
       
-        LoadAssetBundleItem Assetsitem = new LoadAssetBundleItem(false, AssetPath);
-        mQueue.AddItem(Assetsitem);
+        LoadAssetBundleItem assetsItem = new LoadAssetBundleItem(false, AssetPath);
+        mQueue.AddItem(assetsItem);
  
         LoadSceneBundleItem lsbItem = new LoadSceneBundleItem(false, ScenePath);
         mQueue.AddItem(lsbItem);

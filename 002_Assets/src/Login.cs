@@ -21,7 +21,7 @@ public class Login : MonoBehaviour
     {
         // Hands the Android activity the writable data path before anything else; this uses the
         // Android player class, so it only works in Android builds.
-        StartCoroutine(CopyFileForAndorid());
+        StartCoroutine(CopyFileForAndroid());
         StartCoroutine(AssistService.getInstance().GetServerTime());
         StartCoroutine(AssistService.getInstance().GetSetting());
 
@@ -74,7 +74,7 @@ public class Login : MonoBehaviour
 
     }
 
-    IEnumerator CopyFileForAndorid()
+    IEnumerator CopyFileForAndroid()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");

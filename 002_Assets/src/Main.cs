@@ -88,7 +88,7 @@ public class Main : MonoBehaviour
         // After a win the success sequence replaces the welcome voice prompts.
         if (LevelSceneHelper.IsCompleteNow && LevelSceneHelper.LevelId > 0)
         {
-            StartCoroutine(this.ComplateLevel());
+            StartCoroutine(this.CompleteLevel());
         }
         else
         {
@@ -232,8 +232,8 @@ public class Main : MonoBehaviour
         if (firstPlayApp && this.hint == null)
         {
             // 新手提示
-            GameObject heintItem = Resources.Load<GameObject>("Prefabs/main/Hint");
-            this.hint = Instantiate<GameObject>(heintItem);
+            GameObject hintItem = Resources.Load<GameObject>("Prefabs/main/Hint");
+            this.hint = Instantiate<GameObject>(hintItem);
             this.hint.transform.parent = this.lele.transform;
             this.hint.transform.position = finalPosition;
         }
@@ -267,7 +267,7 @@ public class Main : MonoBehaviour
         LevelSceneHelper.IsNewPlay = false;
     }
 
-    private IEnumerator ComplateLevel()
+    private IEnumerator CompleteLevel()
     {
         yield return new WaitForSeconds(0.5f);
         this.ShowSuccess();

@@ -19,7 +19,7 @@ public class MessageBoxBehaviour : MonoBehaviour
     public Sprite sCancel;
 
     private bool isShowMsgBox;
-    private Action confirmAciton;
+    private Action confirmAction;
     private Action cancelAction;
 
     public MessageBoxBehaviour()
@@ -82,8 +82,8 @@ public class MessageBoxBehaviour : MonoBehaviour
 
         if (!string.IsNullOrEmpty(spriteTitle))
         {
-            Sprite spriteTittle = Resources.Load<Sprite>(spriteTitle);
-            Title.GetComponent<Image>().sprite = spriteTittle;
+            Sprite titleSprite = Resources.Load<Sprite>(spriteTitle);
+            Title.GetComponent<Image>().sprite = titleSprite;
         }
         else
         {
@@ -111,7 +111,7 @@ public class MessageBoxBehaviour : MonoBehaviour
         btnConfirm.SetActive(true);
         btnCancel2.SetActive(true);
         
-        confirmAciton = actionConfirm;
+        confirmAction = actionConfirm;
         cancelAction = actionCancel;
         textMsg.alignment = textAlign;
 
@@ -137,8 +137,8 @@ public class MessageBoxBehaviour : MonoBehaviour
 
         if (!string.IsNullOrEmpty(spriteTitle))
         {
-            Sprite spriteTittle = Resources.Load<Sprite>(spriteTitle);
-            Title.GetComponent<Image>().sprite = spriteTittle;
+            Sprite titleSprite = Resources.Load<Sprite>(spriteTitle);
+            Title.GetComponent<Image>().sprite = titleSprite;
         }
         else
         {
@@ -164,9 +164,9 @@ public class MessageBoxBehaviour : MonoBehaviour
         gameObject.SetActive(false);
         isShowMsgBox = false;
 
-        if (confirmAciton != null)
+        if (confirmAction != null)
         {
-            confirmAciton.Invoke();
+            confirmAction.Invoke();
         }
     }
 }
