@@ -224,7 +224,7 @@ public class DownloadTests
         queue.OnQueueComplete += (sender, e) => completed = true;
         queue.Start();
         Assert.True(completed);
-        Assert.False(queue.IsRuning);
+        Assert.False(queue.IsRunning);
 
         var apiList = new[] { new LevelResInfo { ResId = "level9_game", LevelId = 9, Version = "1.0", ResType = LevelResType.Game, LevelFile = "level9_game_v1.0.zip" } };
         LevelResService.getInstance().UpdateList(apiList);

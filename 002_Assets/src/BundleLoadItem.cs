@@ -9,24 +9,24 @@ public abstract class BundleLoadItem : ILoadItem
     public event EventHandler OnComplete;
     public event EventHandler<MsgEventArgs> OnException;
 
-    private bool canSkinException;
+    private bool canSkipException;
     private string path;
     private string completeMsg;
     private string failMsg;
     private string errorText;
 
-    protected BundleLoadItem(bool canSkinException, string path, string completeMsg, string failMsg, string errorText)
+    protected BundleLoadItem(bool canSkipException, string path, string completeMsg, string failMsg, string errorText)
     {
-        this.canSkinException = canSkinException;
+        this.canSkipException = canSkipException;
         this.path = path;
         this.completeMsg = completeMsg;
         this.failMsg = failMsg;
         this.errorText = errorText;
     }
 
-    public bool CanSkinException
+    public bool CanSkipException
     {
-        get { return canSkinException; }
+        get { return canSkipException; }
     }
 
     protected abstract IEnumerator Load(string path);

@@ -16,7 +16,7 @@ public class DownloadQueueItem : IQueueItem
         this.isVideo = isVideo;
     }
 
-    public bool CanSkinException
+    public bool CanSkipException
     {
         get { return false; }
     }

@@ -19,7 +19,7 @@ public class FileExistQueueItem : IQueueItem
         this.fileName = fileName;
     }
 
-    public bool CanSkinException
+    public bool CanSkipException
     {
         get { return false; }
     }

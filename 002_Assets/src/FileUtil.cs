@@ -66,7 +66,7 @@ public class FileUtil
         return false;
     }
 
-    public static void Upzip(string zipPath, string extractPath)
+    public static void Unzip(string zipPath, string extractPath)
     {
         using (ZipInputStream stream = new ZipInputStream(File.OpenRead(zipPath)))
         {

@@ -11,7 +11,7 @@ public interface ILoadItem
     /// <summary>
     /// 出错时是否可以跳过，继续执行下一项
     /// </summary>
-    bool CanSkinException { get; }
+    bool CanSkipException { get; }
 
     void Begin();
 }

@@ -14,7 +14,7 @@ public interface IQueueItem
     /// <summary>
     /// 出错时是否可以跳过，继续执行下一项
     /// </summary>
-    bool CanSkinException { get; }
+    bool CanSkipException { get; }
 
     void Begin();
 

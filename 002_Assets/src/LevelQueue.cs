@@ -12,7 +12,7 @@ public class LevelQueue
     public event CompleteHandler OnQueueComplete;
     public event QuitHandler OnQueueQuit;
 
-    public bool IsRuning = false;
+    public bool IsRunning = false;
 
     private int runIndex = 0;
 
@@ -40,7 +40,7 @@ public class LevelQueue
     public void Start()
     {
         runIndex = 0;
-        IsRuning = true;
+        IsRunning = true;
         isStop = false;
         if (queueList.Count == 0)
         {
@@ -52,7 +52,7 @@ public class LevelQueue
     public void Stop()
     {
         isStop = true;
-        IsRuning = false;
+        IsRunning = false;
         foreach (IQueueItem item in queueList)
         {
             item.Stop();
@@ -113,7 +113,7 @@ public class LevelQueue
         IQueueItem item = (IQueueItem)sender;
         // Items that permit it are skipped past on error; any other error ends the whole queue
         // with the item's message.
-        if (item.CanSkinException)
+        if (item.CanSkipException)
         {
             runIndex++;
             RunItem();
@@ -125,7 +125,7 @@ public class LevelQueue
 
     private void QueueQuit(string msg)
     {
-        IsRuning = false;
+        IsRunning = false;
         CloseProgressPanel();
         queueList.Clear();
         if (OnQueueQuit != null)
@@ -136,7 +136,7 @@ public class LevelQueue
     }
     private void QueueComplete()
     {
-        IsRuning = false;
+        IsRunning = false;
         // The list is cleared, so Start again runs nothing until new items are added.
         queueList.Clear();
         CloseProgressPanel();

@@ -11,18 +11,18 @@ public class LoadAssemblyItem : ILoadItem
     public event EventHandler OnComplete;
     public event EventHandler<MsgEventArgs> OnException;
 
-    private bool canSkinException;
+    private bool canSkipException;
     private string assemblyPath;
 
-    public LoadAssemblyItem(bool canSkinException, string assemblyPath)
+    public LoadAssemblyItem(bool canSkipException, string assemblyPath)
     {
-        this.canSkinException = canSkinException;
+        this.canSkipException = canSkipException;
         this.assemblyPath = assemblyPath;
     }
 
-    public bool CanSkinException
+    public bool CanSkipException
     {
-        get { return canSkinException; }
+        get { return canSkipException; }
     }
 
     public void Begin()

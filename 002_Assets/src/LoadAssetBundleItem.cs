@@ -5,8 +5,8 @@ using System.Collections;
 /// </summary>
 public class LoadAssetBundleItem : BundleLoadItem
 {
-    public LoadAssetBundleItem(bool canSkinException, string assetPath)
-        : base(canSkinException, assetPath, MsgConst.LoadAssetBundleComplete, MsgConst.LoadAssetBundleFail, "加载关卡资源失败，请重新进入关卡")
+    public LoadAssetBundleItem(bool canSkipException, string assetPath)
+        : base(canSkipException, assetPath, MsgConst.LoadAssetBundleComplete, MsgConst.LoadAssetBundleFail, "加载关卡资源失败，请重新进入关卡")
     {
     }
 

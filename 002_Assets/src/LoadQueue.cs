@@ -15,7 +15,7 @@ public class LoadQueue
     public event CompleteHandler OnQueueComplete;
     public event QuitHandler OnQueueQuit;
 
-    public bool IsRuning=false;
+    public bool IsRunning=false;
     int runIndex = 0;
 
     IList<ILoadItem> queueList = new List<ILoadItem>();
@@ -52,7 +52,7 @@ public class LoadQueue
         // Restarting resets the cursor and stop flag, so a queue can only be rerun if items were
         // added again, because finishing or quitting clears the list.
         this.runIndex = 0;
-        this.IsRuning = true;
+        this.IsRunning = true;
         this.isStop = false;
         RunItem();
     }
@@ -63,7 +63,7 @@ public class LoadQueue
     public void Stop()
     {
         this.isStop = true;
-        this.IsRuning = false;
+        this.IsRunning = false;
         // Clearing before raising the quit event means handlers see an empty queue; a later item
         // callback then finds no items and does nothing.
         this.queueList.Clear();
@@ -126,7 +126,7 @@ public class LoadQueue
         ILoadItem item = (ILoadItem)sender;
         // Skippable items that fail are passed over like completed ones; any other failure ends
         // the whole queue with the item's message.
-        if (item.CanSkinException)
+        if (item.CanSkipException)
         {
             runIndex++;
             RunItem();
@@ -140,7 +140,7 @@ public class LoadQueue
 
     void QueueQuit(string msg)
     {
-        this.IsRuning = false;
+        this.IsRunning = false;
         this.queueList.Clear();
 
         if (OnQueueQuit != null)
@@ -152,7 +152,7 @@ public class LoadQueue
 
     void QueueComplete()
     {
-        this.IsRuning = false;
+        this.IsRunning = false;
         this.queueList.Clear();
         if (OnQueueComplete != null)
         {

@@ -5,8 +5,8 @@ using System.Collections;
 /// </summary>
 public class LoadSceneBundleItem : BundleLoadItem
 {
-    public LoadSceneBundleItem(bool canSkinException, string scenePath)
-        : base(canSkinException, scenePath, MsgConst.LoadSceneBundleComplete, MsgConst.LoadSceneBundleFail, "加载关卡场景失败，请重新进入关卡")
+    public LoadSceneBundleItem(bool canSkipException, string scenePath)
+        : base(canSkipException, scenePath, MsgConst.LoadSceneBundleComplete, MsgConst.LoadSceneBundleFail, "加载关卡场景失败，请重新进入关卡")
     {
     }
 

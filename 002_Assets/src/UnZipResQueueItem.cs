@@ -20,7 +20,7 @@ public class UnZipResQueueItem : IQueueItem
         this.isVideo = isVideo;
     }
 
-    public bool CanSkinException
+    public bool CanSkipException
     {
         get { return false; }
     }
@@ -56,7 +56,7 @@ public class UnZipResQueueItem : IQueueItem
                     Directory.Delete(extractPath, true);
                 }
                 Directory.CreateDirectory(extractPath);
-                FileUtil.Upzip(zipPath, extractPath);
+                FileUtil.Unzip(zipPath, extractPath);
                 File.Delete(zipPath);
             }
             catch (Exception e)
