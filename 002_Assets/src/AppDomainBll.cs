@@ -24,7 +24,7 @@ public class AppDomainBll
         return instance;
     }
 
-    public static void DestoryInstance()
+    public static void DestroyInstance()
     {
         if (instance != null)
         {

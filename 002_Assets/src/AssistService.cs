@@ -21,11 +21,11 @@ public class AssistService
 		return instance;
 	}
 
-	public static void DestoryInstance()
+	public static void DestroyInstance()
 	{
 		if (instance != null)
 		{
-			Debug.Log("AssistService DestoryInstance");
+			Debug.Log("AssistService DestroyInstance");
 			instance = null;
 		}
 	}

@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour
     /// Also destroys "level_margin_bg" if present. Destroy takes effect at frame end, but _instance
     /// clears at once, so Instance can still find the old object during this frame.
     /// </summary>
-    public static void DestoryInstance()
+    public static void DestroyInstance()
     {
         if (_instance != null)
         {

@@ -82,7 +82,7 @@ public class LoadMainSceneCtrl : ILoadSceneCtrl
                 {
                     // Hot-patch code and both bundle managers are released before loading Main; if
                     // any step throws, Main is never loaded and the error is only logged.
-                    AppDomainBll.DestoryInstance();
+                    AppDomainBll.DestroyInstance();
                     AssetBundleManager.getInstance().Remove();
                     SceneBundleManager.getInstance().Remove();
 

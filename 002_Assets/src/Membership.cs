@@ -69,7 +69,7 @@ public class Membership {
             CurLoginUser = null;
             PlayerPrefs.SetInt(UserDefaultKey.UserId, 0);
             PlayerPrefs.SetString(UserDefaultKey.UserToken, string.Empty);
-            GameManager.DestoryInstance();
+            GameManager.DestroyInstance();
             SceneManager.LoadScene("Login");
         });
     }
@@ -83,7 +83,7 @@ public class Membership {
         CurLoginUser = null;
         PlayerPrefs.SetInt(UserDefaultKey.UserId, 0);
         PlayerPrefs.SetString(UserDefaultKey.UserToken, string.Empty);
-        GameManager.DestoryInstance();
+        GameManager.DestroyInstance();
         SceneManager.LoadScene("Login");
     }
 

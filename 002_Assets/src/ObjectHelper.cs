@@ -11,7 +11,7 @@ public class ObjectHelper
     /// Destruction is deferred to the main thread through Loom. An object already gone by then is
     /// skipped.
     /// </summary>
-    public static void DesotryObject(UnityEngine.Object obj)
+    public static void DestroyObject(UnityEngine.Object obj)
     {
         Loom.QueueOnMainThread(() =>
         {
