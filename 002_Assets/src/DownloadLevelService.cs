@@ -92,10 +92,10 @@ public class DownloadLevelService
         waitList.Clear();
         if (curDownload != null)
         {
-            DownlaodFile._Instance.StopCoroutine(curDownload);
+            DownloadFile._Instance.StopCoroutine(curDownload);
             curDownload = null;
         }
-        DownlaodFile._Instance.StopDownload();
+        DownloadFile._Instance.StopDownload();
     }
 
     /// <summary>
@@ -105,7 +105,7 @@ public class DownloadLevelService
     public void Download(LocalLevelResInfo resInfo, Action<float> onProgress, Action<string> onEnd)
     {
         StopDownload();
-        curDownload = DownlaodFile._Instance.StartCoroutine(DownloadRes(resInfo, onProgress, onEnd));
+        curDownload = DownloadFile._Instance.StartCoroutine(DownloadRes(resInfo, onProgress, onEnd));
     }
 
     private void DownloadNext()
@@ -117,7 +117,7 @@ public class DownloadLevelService
         }
         LocalLevelResInfo resInfo = waitList[0];
         waitList.RemoveAt(0);
-        curDownload = DownlaodFile._Instance.StartCoroutine(DownloadRes(resInfo, null, (msg) => DownloadNext()));
+        curDownload = DownloadFile._Instance.StartCoroutine(DownloadRes(resInfo, null, (msg) => DownloadNext()));
     }
 
     private void ReloadDownload()
@@ -133,13 +133,13 @@ public class DownloadLevelService
         {
             if (handler == null || reload)
             {
-                // A request that failed stays listed in DownlaodFile, so it is cleared before the
+                // A request that failed stays listed in DownloadFile, so it is cleared before the
                 // download starts again from the bytes already saved.
                 reload = false;
-                DownlaodFile._Instance.StopDownload();
+                DownloadFile._Instance.StopDownload();
                 try
                 {
-                    handler = DownlaodFile._Instance.StartDownload(resInfo.LevelFile, GetFilePath(resInfo));
+                    handler = DownloadFile._Instance.StartDownload(resInfo.LevelFile, GetFilePath(resInfo));
                 }
                 catch (Exception e)
                 {

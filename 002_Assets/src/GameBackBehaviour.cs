@@ -38,7 +38,7 @@ public class GameBackBehaviour : MonoBehaviour
             
             if (LevelSceneHelper.LevelId > 0)
             {
-                UmengCaculate.FailLevel("Level" + LevelSceneHelper.LevelId);
+                UmengCalculate.FailLevel("Level" + LevelSceneHelper.LevelId);
             }
             var loadMainSceneCtrl = new LoadMainSceneCtrl();
             loadMainSceneCtrl.clearResources = true;

@@ -358,7 +358,7 @@ public class LevelItem : MonoBehaviour
         LevelSceneHelper.LoadVideoAndScene("scene_1.mp4", "scene_1");
 
         LoadingCtrl.getInstance().GoLoading();
-        UmengCaculate.StartLevel("Level" + this.levelId);
+        UmengCalculate.StartLevel("Level" + this.levelId);
     }
 
     /// <summary>

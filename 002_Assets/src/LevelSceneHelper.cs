@@ -67,7 +67,7 @@ public class LevelSceneHelper
         // Queue order is the trailer video, then the main scene. The finish is reported to
         // analytics before loading starts.
         LoadVideo("trailer.mp4", false);
-        UmengCaculate.FinishLevel("Level" + LevelId);
+        UmengCalculate.FinishLevel("Level" + LevelId);
         LoadMainSceneCtrl load_ctrl = new LoadMainSceneCtrl();
         // Finishing a level clears resources and updates progress, whereas
         // PackageSceneHelper.Complete does neither.

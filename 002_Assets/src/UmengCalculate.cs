@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-public class UmengCaculate {
+public class UmengCalculate {
 
   
 	static public void StartLevel(string level ) {

@@ -2,16 +2,16 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 
-public class DownlaodFile : MonoBehaviour
+public class DownloadFile : MonoBehaviour
 {
-    private static DownlaodFile instance;
-    public static DownlaodFile _Instance
+    private static DownloadFile instance;
+    public static DownloadFile _Instance
     {
         get
         {
             if (instance == null)
             {
-                instance = GameObject.Find("GameManager").AddComponent<DownlaodFile>();
+                instance = GameObject.Find("GameManager").AddComponent<DownloadFile>();
             }
             return instance;
         }
