@@ -16,8 +16,8 @@ public class AppConst
     public static float BundleRes_Level1_Video_Version_iOS = 1;
     public static float BundleRes_Level1_Video_Version_Android = 1;
 
-    public static float BundleRes_Moudle_Write_Version_iOS = 1;
-    public static float BundleRes_Moudle_Write_Version_Android = 1;
+    public static float BundleRes_Module_Write_Version_iOS = 1;
+    public static float BundleRes_Module_Write_Version_Android = 1;
 
 	public static string TrailerMp4 = "trailer.mp4";
 

@@ -12,9 +12,9 @@ public class AssetBundleManager
     private static AssetBundleManager _instance = null;
     public AssetBundleManager()
     {
-        ResourceBoundleList = new Dictionary<string, AssetBundle>();
+        ResourceBundleList = new Dictionary<string, AssetBundle>();
     }
-    public Dictionary<string, AssetBundle> ResourceBoundleList { get; private set; } 
+    public Dictionary<string, AssetBundle> ResourceBundleList { get; private set; } 
     public AssetBundle assetBundle { get; set; }
     /// <summary>
     ///   单例入口
@@ -34,7 +34,7 @@ public class AssetBundleManager
     public bool CheckComplete(String scenePath)
     {
         string cacheKey = scenePath;
-        if (ResourceBoundleList.ContainsKey(scenePath) && ResourceBoundleList[cacheKey] != null)
+        if (ResourceBundleList.ContainsKey(scenePath) && ResourceBundleList[cacheKey] != null)
         {
             return true;
         }
@@ -43,7 +43,7 @@ public class AssetBundleManager
     public bool CheckResourcesBundleLoaded(string key)
     {
         string cacheKey = key;
-        if (ResourceBoundleList.ContainsKey(cacheKey) && ResourceBoundleList[cacheKey] != null)
+        if (ResourceBundleList.ContainsKey(cacheKey) && ResourceBundleList[cacheKey] != null)
         {
             return true;
         }
@@ -53,11 +53,11 @@ public class AssetBundleManager
     {
         // Unload(true) also destroys objects already loaded from each bundle, so nothing may still
         // use them after this call.
-        foreach (AssetBundle item in ResourceBoundleList.Values)
+        foreach (AssetBundle item in ResourceBundleList.Values)
         {
             item.Unload(true);
         }
-        ResourceBoundleList.Clear();
+        ResourceBundleList.Clear();
     }
     /// <summary>
     /// 加载资源包
@@ -71,9 +71,9 @@ public class AssetBundleManager
         bool isLoaded = false;
         // A key mapped to null counts as not loaded and is dropped, so the Add on a later line
         // cannot hit a duplicate key.
-        if (ResourceBoundleList.ContainsKey(cacheKey))
+        if (ResourceBundleList.ContainsKey(cacheKey))
         {
-            if (ResourceBoundleList[cacheKey] != null)
+            if (ResourceBundleList[cacheKey] != null)
             {
                 isLoaded = true;
                 // A cached bundle still broadcasts the completion message, so listeners get the
@@ -83,7 +83,7 @@ public class AssetBundleManager
             else
             {
                 isLoaded = false;
-                ResourceBoundleList.Remove(cacheKey);
+                ResourceBundleList.Remove(cacheKey);
             }
         }
         if (!isLoaded)
@@ -97,7 +97,7 @@ public class AssetBundleManager
             bundle.Dispose();
             if (assetBundle != null)
             {
-                ResourceBoundleList.Add(cacheKey, assetBundle);
+                ResourceBundleList.Add(cacheKey, assetBundle);
                 Messenger<string>.Broadcast(MsgConst.LoadAssetBundleComplete, resourcePath);
             }
             else {

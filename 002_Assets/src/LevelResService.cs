@@ -323,7 +323,7 @@ public class LevelResService
     public string GetVideoPath(int levelId, string videoName)
     {
         string path = PathHelper.GetSaveDirectory();
-        string _tempPath = PathHelper.VideoDirector + "/Level" + levelId + "/" + videoName;
+        string _tempPath = PathHelper.VideoDirectory + "/Level" + levelId + "/" + videoName;
         if (levelId == 1 || levelId == 2 || levelId == 3)
         {
             return Application.streamingAssetsPath + "/res/" + _tempPath;
@@ -396,7 +396,7 @@ public class LevelResService
                 dir = PathHelper.LevelGameDirectory;
                 break;
             case LevelResType.Video:
-                dir = PathHelper.VideoDirector;
+                dir = PathHelper.VideoDirectory;
                 break;
         }
         return dir;
@@ -416,7 +416,7 @@ public class LevelResService
     /// <returns></returns>
     public string GetLevelVideoDirectory()
     {
-        return PathHelper.GetSaveDirectory() + PathHelper.VideoDirector + "/";
+        return PathHelper.GetSaveDirectory() + PathHelper.VideoDirectory + "/";
     }
 
     /// <summary>

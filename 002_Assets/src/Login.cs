@@ -85,7 +85,7 @@ public class Login : MonoBehaviour
     public void ClickGuestLogin()
     {
         GameManager.GetInstance().ShowLoading("正在匿名登录");
-        StartCoroutine(userApi.GuestLoagin((bool isOk,string msg,UserInfo userInfo)=> {
+        StartCoroutine(userApi.GuestLogin((bool isOk,string msg,UserInfo userInfo)=> {
             GameManager.GetInstance().HideLoading();
             if (isOk)
             {

@@ -4,7 +4,7 @@ using System.IO;
 public class PathHelper
 {
     public static string ConfigDirectory = "Config";
-    public static string VideoDirector = "Video";
+    public static string VideoDirectory = "Video";
     public static string LevelGameDirectory = "Levels";
     public static string LevelDll = "Level.dll";
     public static string WriteDirectory = "Write";

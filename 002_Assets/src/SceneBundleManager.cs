@@ -9,11 +9,11 @@ public class SceneBundleManager
 {
     public SceneBundleManager()
     {
-        SceneBoundleList = new Dictionary<string, AssetBundle>();
+        SceneBundleList = new Dictionary<string, AssetBundle>();
     }
     private static SceneBundleManager _instance = null;
 
-    public Dictionary<string, AssetBundle> SceneBoundleList { get; private set; }
+    public Dictionary<string, AssetBundle> SceneBundleList { get; private set; }
 
     public static SceneBundleManager getInstance()
     {
@@ -33,7 +33,7 @@ public class SceneBundleManager
     {
         string cacheKey = scenePath;
         // A key holding null counts as not loaded.
-        if (SceneBoundleList.ContainsKey(cacheKey) && SceneBoundleList[cacheKey] != null)
+        if (SceneBundleList.ContainsKey(cacheKey) && SceneBundleList[cacheKey] != null)
         {
             return true;
         }
@@ -45,13 +45,13 @@ public class SceneBundleManager
     /// </summary>
     public void Remove()
     {
-        foreach (var item in SceneBoundleList.Values)
+        foreach (var item in SceneBundleList.Values)
         {
             // Unload(true) also destroys objects loaded from the bundles, so nothing loaded from
             // them may still be in use.
             item.Unload(true);
         }
-        SceneBoundleList.Clear();
+        SceneBundleList.Clear();
     }
 
     /// <summary>
@@ -65,16 +65,16 @@ public class SceneBundleManager
 
         bool isLoaded = false;
         // A null entry left in the cache is dropped so the bundle is downloaded again.
-        if (SceneBoundleList.ContainsKey(cacheKey))
+        if (SceneBundleList.ContainsKey(cacheKey))
         {
-            if (SceneBoundleList[cacheKey] != null)
+            if (SceneBundleList[cacheKey] != null)
             {
                 isLoaded = true;
                 Messenger<string>.Broadcast(MsgConst.LoadSceneBundleComplete, scenePath);
             }
             else
             {
-                SceneBoundleList.Remove(cacheKey);
+                SceneBundleList.Remove(cacheKey);
                 isLoaded = false;
             }
         }
@@ -91,7 +91,7 @@ public class SceneBundleManager
             download = null;
             if (bundle != null)
             {
-                SceneBoundleList.Add(cacheKey, bundle);
+                SceneBundleList.Add(cacheKey, bundle);
                 Messenger<string>.Broadcast(MsgConst.LoadSceneBundleComplete, scenePath);
             }
             else

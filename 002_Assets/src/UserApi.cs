@@ -12,7 +12,7 @@ public class UserApi
 	{
 	}
 
-	public IEnumerator GuestLoagin(Action<bool, string, UserInfo> callback)
+	public IEnumerator GuestLogin(Action<bool, string, UserInfo> callback)
 	{
 		string url = AppConst.ApiHost + "member/login.html?type=guest&channel=" + ApplicationUtil.GetChannelId() + "&devid=" + ApplicationUtil.GetDeviceUniqueIdentifier() + GetUserGlobalParam();
 		NetworkService service = new NetworkService();
